@@ -1,0 +1,1870 @@
+    using System;
+    using System.Collections.Generic;
+    using System.Runtime.InteropServices;
+
+    namespace nsoftware.core
+    {
+
+    internal class cbs200g : IDisposable{
+    
+        private GCHandle objectHandle;
+        private cbs200e eventSink;
+        private bool disposed = false;
+
+        // imports
+
+
+    [DllImport("cbfsstorage", EntryPoint = "CBFSStorage_CBVault_Create", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+    static extern IntPtr CBFSStorage_CBVault_Create(cbs200f hEventsProc, IntPtr lpContext, String lpcKeyB, int opts);
+    [DllImport("cbfsstorage", EntryPoint = "CBFSStorage_CBVault_Destroy", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+    static extern int CBFSStorage_CBVault_Destroy(IntPtr lpObj);
+
+    [DllImport("cbfsstorage", EntryPoint = "CBFSStorage_CBVault_Get", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+    unsafe static extern int CBFSStorage_CBVault_GetInt(IntPtr lpObj, int propid, int arridx, int cbParam, [Out] long* lpdwResult);
+    [DllImport("cbfsstorage", EntryPoint = "CBFSStorage_CBVault_Get", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+    unsafe static extern IntPtr CBFSStorage_CBVault_GetLong(IntPtr lpObj, int propid, int arridx, int cbParam, [Out] long* lpdwResult);
+    [DllImport("cbfsstorage", EntryPoint = "CBFSStorage_CBVault_Get", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+    unsafe static extern bool CBFSStorage_CBVault_GetBool(IntPtr lpObj, int propid, int arridx, int cbParam, [Out] long* lpdwResult);
+    [DllImport("cbfsstorage", EntryPoint = "CBFSStorage_CBVault_Get", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+    unsafe static extern IntPtr CBFSStorage_CBVault_GetStr(IntPtr lpObj, int propid, int arridx, int cbParam, [Out] long* lpdwResult);
+    [DllImport("cbfsstorage", EntryPoint = "CBFSStorage_CBVault_Get", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
+    unsafe static extern IntPtr CBFSStorage_CBVault_GetStrW(IntPtr lpObj, int propid, int arridx, int cbParam, [Out] long* lpdwResult);
+
+    [DllImport("cbfsstorage", EntryPoint = "CBFSStorage_CBVault_Set", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+    static extern int CBFSStorage_CBVault_Set(IntPtr lpObj, int propid, int arridx, int lpValue, int cbParam);
+    [DllImport("cbfsstorage", EntryPoint = "CBFSStorage_CBVault_Set", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+    static extern int CBFSStorage_CBVault_Set(IntPtr lpObj, int propid, int arridx, ref long lpValue, int cbParam);
+    [DllImport("cbfsstorage", EntryPoint = "CBFSStorage_CBVault_Set", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+    static extern int CBFSStorage_CBVault_Set(IntPtr lpObj, int propid, int arridx, bool lpValue, int cbParam);
+    [DllImport("cbfsstorage", EntryPoint = "CBFSStorage_CBVault_Set", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+    static extern int CBFSStorage_CBVault_SetStr(IntPtr lpObj, int propid, int arridx, string lpValue, int cbParam);
+    [DllImport("cbfsstorage", EntryPoint = "CBFSStorage_CBVault_Set", CharSet = CharSet.Unicode, CallingConvention = CallingConvention.StdCall)]
+    static extern int CBFSStorage_CBVault_SetStrW(IntPtr lpObj, int propid, int arridx, string lpValue, int cbParam);
+
+    [DllImport("cbfsstorage", EntryPoint = "CBFSStorage_CBVault_Do", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+    unsafe static extern int CBFSStorage_CBVault_Do(IntPtr lpObj, int methid, int cparam, IntPtr * lpWParam, int* lpLParam, [Out] long* lpdwResult);
+
+    [DllImport("cbfsstorage", EntryPoint = "CBFSStorage_CBVault_GetLastErrorCode", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+    static extern int CBFSStorage_CBVault_GetLastErrorCode(IntPtr lpObj);
+    [DllImport("cbfsstorage", EntryPoint = "CBFSStorage_CBVault_GetLastError", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+    static extern IntPtr CBFSStorage_CBVault_GetLastError(IntPtr lpObj);
+
+    [DllImport("cbfsstorage", EntryPoint = "CBFSStorage_CBVault_GetEventErrorCode", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+    static extern int CBFSStorage_CBVault_GetEventErrorCode(IntPtr lpObj);
+    [DllImport("cbfsstorage", EntryPoint = "CBFSStorage_CBVault_SetEventErrorAndCode", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
+    static extern int CBFSStorage_CBVault_SetEventErrorAndCode(IntPtr lpObj, int errorcode, string description);
+
+    [DllImport("crypto", EntryPoint = "X509_TRUST_cleanup")]
+    protected static extern void X509_TRUST_cleanup();
+
+    [DllImport("ssl", EntryPoint = "SSL_load_error_strings")]
+    protected static extern void SSL_load_error_strings();
+    
+    [DllImport("libz", EntryPoint = "inflateEnd")]
+    protected static extern int inflateEnd(IntPtr ptr);
+
+    static unsafe int SetStringb(String s, IntPtr pput, int destLength){
+      if (String.IsNullOrEmpty(s) || pput == IntPtr.Zero) return 0; //nothing to do
+
+      fixed (char* sPtr = s) {
+        if (isAndroid()) return System.Text.Encoding.UTF8.GetBytes(sPtr, s.Length, (byte*)(void*)pput, destLength);
+        else{
+          if (s.Length > destLength) throw new ArgumentException("Cannot marshal string, too large for destination buffer.");
+          System.Text.Encoding.Unicode.GetBytes(sPtr, s.Length, (byte*)(void*)pput, destLength * 2);
+          return s.Length; // not including the null terminator
+          }
+        }
+
+    }
+
+    static long toLong(DateTime t){
+      if (t.Kind == DateTimeKind.Local || t.Year < 1601) {
+        if (t.Kind != DateTimeKind.Local || t.ToUniversalTime().Year < 1601) return 0;
+      }
+      return t.ToFileTimeUtc();
+    }
+
+    private String _lastError(IntPtr id) {
+      return String.Copy(Marshal.PtrToStringAnsi(CBFSStorage_CBVault_GetLastError(id)));
+    }
+
+    private int _lastErrorCode(IntPtr id) {
+      return CBFSStorage_CBVault_GetLastErrorCode(id);
+    }
+
+    private int _eventErrorCode(IntPtr id) {
+      return CBFSStorage_CBVault_GetEventErrorCode(id);
+    }
+
+    public void SetEventError(cbs200c error) {
+      if (error == null) {
+        CBFSStorage_CBVault_SetEventErrorAndCode(Id, 0, null);
+        return;
+      }
+      CBFSStorage_CBVault_SetEventErrorAndCode(Id, error.a(), error.b());
+    }
+
+    private IntPtr Id = IntPtr.Zero;
+    private unsafe cbs200f eventsProc = new cbs200f(cbs200g._eventCallback);
+    private Dictionary<int, System.IO.Stream> streams = new Dictionary<int, System.IO.Stream>();
+    
+    public cbs200g(Object sink, Object assembly, String key){
+      eventSink = (cbs200e)sink;
+      objectHandle = GCHandle.Alloc(this);
+
+      unsafe
+      {
+      Id = CBFSStorage_CBVault_Create(eventsProc, (IntPtr)objectHandle, null, isAndroid() ? 0 : 1);
+      }
+      if (Id == IntPtr.Zero)
+        throw new cbs200c(-1, "Fatal error: cannot create internal object.");
+
+      CBFSStorage_CBVault_SetStr(Id, 249, 0, key, 0);
+    }
+
+    ~cbs200g(){
+        dispose(false);
+    }
+
+    static cbs200g(){
+        try  {
+          Init();
+        }
+        catch {
+        }
+    }
+
+    static void Init(){
+    if(System.Type.GetType("Mono.Runtime") != null 
+      && (System.Environment.OSVersion.Platform == PlatformID.MacOSX
+      || System.Environment.OSVersion.Platform == PlatformID.Unix)) {
+        inflateEnd(IntPtr.Zero);
+        X509_TRUST_cleanup();
+        SSL_load_error_strings();
+    }
+    }
+ 
+    static bool? isAndroidMemo; // memoize
+
+    static bool isAndroid() {
+      if (!isAndroidMemo.HasValue) isAndroidMemo = Type.GetType("Mono.Runtime") != null 
+               && (Environment.OSVersion.Platform == PlatformID.MacOSX
+               || Environment.OSVersion.Platform == PlatformID.Unix);
+      return isAndroidMemo.Value;
+    }
+
+    public void Dispose()    {
+        dispose(true);
+        GC.SuppressFinalize(this);
+    }
+
+    public void dispose(bool disposing){
+      if (!disposed) {
+        lock(this) {
+          if (Id != IntPtr.Zero) CBFSStorage_CBVault_Destroy(Id);
+          Id = IntPtr.Zero;
+          objectHandle.Free();
+        }
+    }
+    disposed = true;
+    }
+
+    /*
+     * Stream callbacks
+     */
+    internal System.IO.Stream _getStream(IntPtr pStruct){
+      //first field of the struct must be streamId!!!
+      return _getStreamById(Marshal.ReadInt32(pStruct));
+    }
+
+    internal System.IO.Stream _getStreamById(Int32 streamId){
+      System.IO.Stream obj = null;
+      streams.TryGetValue(streamId, out obj);
+      return obj;
+    }
+
+    internal static unsafe int _eventCallback(IntPtr pObj, int eventId, int cparam, IntPtr * param, int* cbParam)
+    {
+      cbs200g target = (cbs200g)((GCHandle)pObj).Target;
+      if ((target == null) || (target.eventSink == null))
+        return 0; // cannot do much without target
+
+      System.Threading.Thread.BeginThreadAffinity();
+      switch (eventId)
+      {
+        case 500:   // stream read
+          System.IO.Stream streamread = target._getStream(*param);
+          byte[] bytesread = new byte[ cbParam[ 1 ] ];
+          cbParam[1] = streamread.Read(bytesread, 0, bytesread.Length);
+          Marshal.Copy(bytesread, 0, param[ 1 ], bytesread.Length);
+          break;
+
+        case 501:   // stream write
+          System.IO.Stream streamwrite = target._getStream(*param);
+          byte[] byteswrite = new byte[ cbParam[ 1 ] ];
+          Marshal.Copy(param[ 1 ], byteswrite, 0, cbParam[ 1 ]);
+          streamwrite.Write(byteswrite, 0, byteswrite.Length);
+          cbParam[ 1 ] = byteswrite.Length;
+          break;
+
+        case 502:   // stream seek
+          System.IO.Stream streamseek = target._getStream(*param);
+          long Seek_offset = Marshal.ReadInt64(param[ 1 ]);
+          System.IO.SeekOrigin Seek_origin = (System.IO.SeekOrigin)Marshal.ReadInt32(param[ 2 ]);
+          Marshal.WriteIntPtr(param[ 1 ], (IntPtr)streamseek.Seek(Seek_offset, Seek_origin));
+          break;
+
+        case 503:   // stream flush
+          System.IO.Stream streamflush = target._getStream(*param);
+          streamflush.Flush();
+          break;
+
+        case 504:   // stream close
+          System.IO.Stream streamclose = target._getStream(*param);
+          if (streamclose != null) streamclose.Close();
+          break;
+
+        case 506:   // stream length
+          System.IO.Stream streamlength = target._getStream(*param);
+          Marshal.WriteIntPtr(param[ 1 ], (IntPtr)streamlength.Length);
+          break;
+
+        case 1: //DataCompress
+          IntPtr DataCompress_input = ((long)param[0] == 0) ? IntPtr.Zero : new IntPtr((long)param[0]);
+          int DataCompress_inputSize = (int)param[1];
+          IntPtr DataCompress_output = ((long)param[2] == 0) ? IntPtr.Zero : new IntPtr((long)param[2]);
+          int[] DataCompress_outputSize = new int[]{ (int)param[3] };
+          int DataCompress_done = (int)param[4];
+          int[] DataCompress_consumed = new int[]{ (int)param[5] };
+          target.eventSink.FireDataCompress(DataCompress_input, DataCompress_inputSize, DataCompress_output, DataCompress_outputSize, DataCompress_done, DataCompress_consumed);
+          param[ 3 ] = (IntPtr)DataCompress_outputSize[0];
+          param[ 5 ] = (IntPtr)DataCompress_consumed[0];
+          break;
+
+        case 2: //DataDecompress
+          IntPtr DataDecompress_input = ((long)param[0] == 0) ? IntPtr.Zero : new IntPtr((long)param[0]);
+          int DataDecompress_inputSize = (int)param[1];
+          IntPtr DataDecompress_output = ((long)param[2] == 0) ? IntPtr.Zero : new IntPtr((long)param[2]);
+          int[] DataDecompress_outputSize = new int[]{ (int)param[3] };
+          int[] DataDecompress_consumed = new int[]{ (int)param[4] };
+          target.eventSink.FireDataDecompress(DataDecompress_input, DataDecompress_inputSize, DataDecompress_output, DataDecompress_outputSize, DataDecompress_consumed);
+          param[ 3 ] = (IntPtr)DataDecompress_outputSize[0];
+          param[ 4 ] = (IntPtr)DataDecompress_consumed[0];
+          break;
+
+        case 3: //DataDecrypt
+          IntPtr DataDecrypt_input = ((long)param[0] == 0) ? IntPtr.Zero : new IntPtr((long)param[0]);
+          int DataDecrypt_inputSize = (int)param[1];
+          IntPtr DataDecrypt_output = ((long)param[2] == 0) ? IntPtr.Zero : new IntPtr((long)param[2]);
+          int DataDecrypt_outputSize = (int)param[3];
+          IntPtr DataDecrypt_key = ((long)param[4] == 0) ? IntPtr.Zero : new IntPtr((long)param[4]);
+          int DataDecrypt_keySize = (int)param[5];
+          IntPtr DataDecrypt_iv = ((long)param[6] == 0) ? IntPtr.Zero : new IntPtr((long)param[6]);
+          int DataDecrypt_ivSize = (int)param[7];
+          int[] DataDecrypt_consumed = new int[]{ (int)param[8] };
+          target.eventSink.FireDataDecrypt(DataDecrypt_input, DataDecrypt_inputSize, DataDecrypt_output, DataDecrypt_outputSize, DataDecrypt_key, DataDecrypt_keySize, DataDecrypt_iv, DataDecrypt_ivSize, DataDecrypt_consumed);
+          param[ 8 ] = (IntPtr)DataDecrypt_consumed[0];
+          break;
+
+        case 4: //DataEncrypt
+          IntPtr DataEncrypt_input = ((long)param[0] == 0) ? IntPtr.Zero : new IntPtr((long)param[0]);
+          int DataEncrypt_inputSize = (int)param[1];
+          IntPtr DataEncrypt_output = ((long)param[2] == 0) ? IntPtr.Zero : new IntPtr((long)param[2]);
+          int DataEncrypt_outputSize = (int)param[3];
+          IntPtr DataEncrypt_key = ((long)param[4] == 0) ? IntPtr.Zero : new IntPtr((long)param[4]);
+          int DataEncrypt_keySize = (int)param[5];
+          IntPtr DataEncrypt_iv = ((long)param[6] == 0) ? IntPtr.Zero : new IntPtr((long)param[6]);
+          int DataEncrypt_ivSize = (int)param[7];
+          int[] DataEncrypt_consumed = new int[]{ (int)param[8] };
+          target.eventSink.FireDataEncrypt(DataEncrypt_input, DataEncrypt_inputSize, DataEncrypt_output, DataEncrypt_outputSize, DataEncrypt_key, DataEncrypt_keySize, DataEncrypt_iv, DataEncrypt_ivSize, DataEncrypt_consumed);
+          param[ 8 ] = (IntPtr)DataEncrypt_consumed[0];
+          break;
+
+        case 5: //Error
+          int Error_errorCode = (int)param[0];
+          string Error_description = isAndroid() ? Marshal.PtrToStringAnsi(param[1]) : Marshal.PtrToStringUni(param[1]);
+          target.eventSink.FireError(Error_errorCode, Error_description);
+          break;
+
+        case 6: //FilePasswordNeeded
+          string FilePasswordNeeded_fileName = isAndroid() ? Marshal.PtrToStringAnsi(param[0]) : Marshal.PtrToStringUni(param[0]);
+          string[] FilePasswordNeeded_password = new string[]{ isAndroid() ? Marshal.PtrToStringAnsi(param[1]) : Marshal.PtrToStringUni(param[1]) };
+          int[] FilePasswordNeeded_ttlInCache = new int[]{ (int)param[2] };
+          target.eventSink.FireFilePasswordNeeded(FilePasswordNeeded_fileName, FilePasswordNeeded_password, FilePasswordNeeded_ttlInCache);
+          cbParam[1] = SetStringb(FilePasswordNeeded_password[0], param[1], cbParam[1]);
+          param[2] = (IntPtr)FilePasswordNeeded_ttlInCache[0];
+          break;
+
+        case 7: //HashCalculate
+          IntPtr HashCalculate_input = ((long)param[0] == 0) ? IntPtr.Zero : new IntPtr((long)param[0]);
+          int HashCalculate_inputSize = (int)param[1];
+          IntPtr HashCalculate_salt = ((long)param[2] == 0) ? IntPtr.Zero : new IntPtr((long)param[2]);
+          int HashCalculate_saltSize = (int)param[3];
+          IntPtr HashCalculate_output = ((long)param[4] == 0) ? IntPtr.Zero : new IntPtr((long)param[4]);
+          int HashCalculate_outputSize = (int)param[5];
+          int[] HashCalculate_resultCode = new int[]{ (int)param[6] };
+          target.eventSink.FireHashCalculate(HashCalculate_input, HashCalculate_inputSize, HashCalculate_salt, HashCalculate_saltSize, HashCalculate_output, HashCalculate_outputSize, HashCalculate_resultCode);
+          param[ 6 ] = (IntPtr)HashCalculate_resultCode[0];
+          break;
+
+        case 8: //KeyDerive
+          IntPtr KeyDerive_password = ((long)param[0] == 0) ? IntPtr.Zero : new IntPtr((long)param[0]);
+          int KeyDerive_passwordSize = (int)param[1];
+          IntPtr KeyDerive_salt = ((long)param[2] == 0) ? IntPtr.Zero : new IntPtr((long)param[2]);
+          int KeyDerive_saltSize = (int)param[3];
+          IntPtr KeyDerive_key = ((long)param[4] == 0) ? IntPtr.Zero : new IntPtr((long)param[4]);
+          int KeyDerive_keySize = (int)param[5];
+          int[] KeyDerive_resultCode = new int[]{ (int)param[6] };
+          target.eventSink.FireKeyDerive(KeyDerive_password, KeyDerive_passwordSize, KeyDerive_salt, KeyDerive_saltSize, KeyDerive_key, KeyDerive_keySize, KeyDerive_resultCode);
+          param[ 6 ] = (IntPtr)KeyDerive_resultCode[0];
+          break;
+
+        case 9: //Progress
+          int Progress_operation = (int)param[0];
+          int Progress_current = (int)param[1];
+          int Progress_total = (int)param[2];
+          bool Progress_canStop = (param[3] != IntPtr.Zero);
+          bool[] Progress_stop = new bool[]{ param[4] != IntPtr.Zero };
+          target.eventSink.FireProgress(Progress_operation, Progress_current, Progress_total, Progress_canStop, Progress_stop);
+          param[ 4 ] = (Progress_stop[0]) ? (IntPtr)1 : IntPtr.Zero;
+          break;
+
+        case 10: //VaultClose
+          long VaultClose_vaultHandle = Marshal.ReadInt64(param[0]);
+          int[] VaultClose_resultCode = new int[]{ (int)param[1] };
+          target.eventSink.FireVaultClose(VaultClose_vaultHandle, VaultClose_resultCode);
+          param[ 1 ] = (IntPtr)VaultClose_resultCode[0];
+          break;
+
+        case 11: //VaultDelete
+          string VaultDelete_vault = isAndroid() ? Marshal.PtrToStringAnsi(param[0]) : Marshal.PtrToStringUni(param[0]);
+          int[] VaultDelete_resultCode = new int[]{ (int)param[1] };
+          target.eventSink.FireVaultDelete(VaultDelete_vault, VaultDelete_resultCode);
+          param[ 1 ] = (IntPtr)VaultDelete_resultCode[0];
+          break;
+
+        case 12: //VaultFlush
+          long VaultFlush_vaultHandle = Marshal.ReadInt64(param[0]);
+          int[] VaultFlush_resultCode = new int[]{ (int)param[1] };
+          target.eventSink.FireVaultFlush(VaultFlush_vaultHandle, VaultFlush_resultCode);
+          param[ 1 ] = (IntPtr)VaultFlush_resultCode[0];
+          break;
+
+        case 13: //VaultGetParentSize
+          string VaultGetParentSize_vault = isAndroid() ? Marshal.PtrToStringAnsi(param[0]) : Marshal.PtrToStringUni(param[0]);
+          long VaultGetParentSize_vaultHandle = Marshal.ReadInt64(param[1]);
+          long[] VaultGetParentSize_freeSpace = new long[]{ Marshal.ReadInt64(param[2]) };
+          int[] VaultGetParentSize_resultCode = new int[]{ (int)param[3] };
+          target.eventSink.FireVaultGetParentSize(VaultGetParentSize_vault, VaultGetParentSize_vaultHandle, VaultGetParentSize_freeSpace, VaultGetParentSize_resultCode);
+          Marshal.WriteInt64(param[ 2 ], VaultGetParentSize_freeSpace[0]);
+          param[ 3 ] = (IntPtr)VaultGetParentSize_resultCode[0];
+          break;
+
+        case 14: //VaultGetSize
+          long VaultGetSize_vaultHandle = Marshal.ReadInt64(param[0]);
+          long[] VaultGetSize_size = new long[]{ Marshal.ReadInt64(param[1]) };
+          int[] VaultGetSize_resultCode = new int[]{ (int)param[2] };
+          target.eventSink.FireVaultGetSize(VaultGetSize_vaultHandle, VaultGetSize_size, VaultGetSize_resultCode);
+          Marshal.WriteInt64(param[ 1 ], VaultGetSize_size[0]);
+          param[ 2 ] = (IntPtr)VaultGetSize_resultCode[0];
+          break;
+
+        case 15: //VaultOpen
+          string VaultOpen_vault = isAndroid() ? Marshal.PtrToStringAnsi(param[0]) : Marshal.PtrToStringUni(param[0]);
+          long[] VaultOpen_vaultHandle = new long[]{ Marshal.ReadInt64(param[1]) };
+          int VaultOpen_openMode = (int)param[2];
+          bool[] VaultOpen_readOnly = new bool[]{ param[3] != IntPtr.Zero };
+          int[] VaultOpen_resultCode = new int[]{ (int)param[4] };
+          target.eventSink.FireVaultOpen(VaultOpen_vault, VaultOpen_vaultHandle, VaultOpen_openMode, VaultOpen_readOnly, VaultOpen_resultCode);
+          Marshal.WriteInt64(param[ 1 ], VaultOpen_vaultHandle[0]);
+          param[ 3 ] = (VaultOpen_readOnly[0]) ? (IntPtr)1 : IntPtr.Zero;
+          param[ 4 ] = (IntPtr)VaultOpen_resultCode[0];
+          break;
+
+        case 16: //VaultRead
+          long VaultRead_vaultHandle = Marshal.ReadInt64(param[0]);
+          long VaultRead_offset = Marshal.ReadInt64(param[1]);
+          IntPtr VaultRead_buffer = ((long)param[2] == 0) ? IntPtr.Zero : new IntPtr((long)param[2]);
+          int VaultRead_count = (int)param[3];
+          int[] VaultRead_resultCode = new int[]{ (int)param[4] };
+          target.eventSink.FireVaultRead(VaultRead_vaultHandle, VaultRead_offset, VaultRead_buffer, VaultRead_count, VaultRead_resultCode);
+          param[ 4 ] = (IntPtr)VaultRead_resultCode[0];
+          break;
+
+        case 17: //VaultSetSize
+          long VaultSetSize_vaultHandle = Marshal.ReadInt64(param[0]);
+          long VaultSetSize_newSize = Marshal.ReadInt64(param[1]);
+          int[] VaultSetSize_resultCode = new int[]{ (int)param[2] };
+          target.eventSink.FireVaultSetSize(VaultSetSize_vaultHandle, VaultSetSize_newSize, VaultSetSize_resultCode);
+          param[ 2 ] = (IntPtr)VaultSetSize_resultCode[0];
+          break;
+
+        case 18: //VaultWrite
+          long VaultWrite_vaultHandle = Marshal.ReadInt64(param[0]);
+          long VaultWrite_offset = Marshal.ReadInt64(param[1]);
+          IntPtr VaultWrite_buffer = ((long)param[2] == 0) ? IntPtr.Zero : new IntPtr((long)param[2]);
+          int VaultWrite_count = (int)param[3];
+          int[] VaultWrite_resultCode = new int[]{ (int)param[4] };
+          target.eventSink.FireVaultWrite(VaultWrite_vaultHandle, VaultWrite_offset, VaultWrite_buffer, VaultWrite_count, VaultWrite_resultCode);
+          param[ 4 ] = (IntPtr)VaultWrite_resultCode[0];
+          break;
+
+        case 505:
+          break;
+      } // switch
+      System.Threading.Thread.EndThreadAffinity();
+
+      return target._eventErrorCode(target.Id);
+    }
+
+    internal unsafe String  get_Charset() {
+      if (Id == IntPtr.Zero) return null;
+      try {
+        int cp = CBFSStorage_CBVault_GetInt(Id, 2010, 0, 0, null);
+        if (cp == 0 && isAndroid()) cp = 28591;
+        return System.Text.Encoding.GetEncoding(cp).BodyName;
+      } catch{ return null;}
+    }
+
+    internal unsafe String  get_RuntimeLicense() {
+      if (Id == IntPtr.Zero) return null;
+      return Marshal.PtrToStringAnsi(CBFSStorage_CBVault_GetStr(Id, 2011, 0, 0, null));
+    }
+    internal void  set_RuntimeLicense(String runtimeLicense) {
+      if (Id == IntPtr.Zero) return;
+      int ret_code = CBFSStorage_CBVault_SetStr(Id, 2011, 0, runtimeLicense, 0);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    internal unsafe bool  get_IsBusy() {
+      if (Id == IntPtr.Zero) return false;
+      return CBFSStorage_CBVault_GetBool(Id, 1, 0, 0, null);
+    }
+    internal unsafe int  get_AccessMode() {
+      if (Id == IntPtr.Zero) return 0;
+      return CBFSStorage_CBVault_GetInt(Id, 2, 0, 0, null);
+    }
+    internal void  set_AccessMode(int accessMode) {
+      if (Id == IntPtr.Zero) return;
+      int ret_code = CBFSStorage_CBVault_Set(Id, 2, 0, accessMode, 0);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    internal unsafe bool  get_AllowDuplicateNames() {
+      if (Id == IntPtr.Zero) return false;
+      return CBFSStorage_CBVault_GetBool(Id, 3, 0, 0, null);
+    }
+    internal void  set_AllowDuplicateNames(bool allowDuplicateNames) {
+      if (Id == IntPtr.Zero) return;
+      int ret_code = CBFSStorage_CBVault_Set(Id, 3, 0, allowDuplicateNames, 0);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    internal unsafe bool  get_EncodeFileNames() {
+      if (Id == IntPtr.Zero) return false;
+      return CBFSStorage_CBVault_GetBool(Id, 4, 0, 0, null);
+    }
+    internal void  set_EncodeFileNames(bool encodeFileNames) {
+      if (Id == IntPtr.Zero) return;
+      int ret_code = CBFSStorage_CBVault_Set(Id, 4, 0, encodeFileNames, 0);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    internal unsafe int  get_FileCount() {
+      if (Id == IntPtr.Zero) return 0;
+      return CBFSStorage_CBVault_GetInt(Id, 5, 0, 0, null);
+    }
+    internal void  set_FileCount(int fileCount) {
+      if (Id == IntPtr.Zero) return;
+      int ret_code = CBFSStorage_CBVault_Set(Id, 5, 0, fileCount, 0);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    internal unsafe int  get_AutoFlush() {
+      if (Id == IntPtr.Zero) return 0;
+      return CBFSStorage_CBVault_GetInt(Id, 6, 0, 0, null);
+    }
+    internal void  set_AutoFlush(int autoFlush) {
+      if (Id == IntPtr.Zero) return;
+      int ret_code = CBFSStorage_CBVault_Set(Id, 6, 0, autoFlush, 0);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    internal unsafe String  get_VaultPath() {
+      if (Id == IntPtr.Zero) return "";
+      unsafe
+      {
+        if (!isAndroid()) return Marshal.PtrToStringUni(CBFSStorage_CBVault_GetStrW(Id, 10007, 0, 0, null));
+        else return Marshal.PtrToStringAnsi(CBFSStorage_CBVault_GetStr(Id, 7, 0, 0, null));
+      }
+    }
+    internal void  set_VaultPath(String vaultPath) {
+      if (Id == IntPtr.Zero) return;
+      int ret_code = isAndroid() ? CBFSStorage_CBVault_SetStr(Id, 7, 0, vaultPath, 0) : CBFSStorage_CBVault_SetStrW(Id, 10007, 0, vaultPath, 0);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    internal unsafe bool  get_VaultCreate() {
+      if (Id == IntPtr.Zero) return false;
+      return CBFSStorage_CBVault_GetBool(Id, 8, 0, 0, null);
+    }
+
+    internal unsafe DateTime  get_VaultCreationTime() {
+      if (Id == IntPtr.Zero) return System.DateTime.FromFileTimeUtc(0);
+      long nVaultCreationTime = 0;
+      unsafe { CBFSStorage_CBVault_GetLong(Id, 9, 0, 0, &nVaultCreationTime); }
+      return System.DateTime.FromFileTimeUtc(nVaultCreationTime);
+    }
+
+    internal unsafe String  get_VaultPassword() {
+      if (Id == IntPtr.Zero) return "";
+      unsafe
+      {
+        if (!isAndroid()) return Marshal.PtrToStringUni(CBFSStorage_CBVault_GetStrW(Id, 10010, 0, 0, null));
+        else return Marshal.PtrToStringAnsi(CBFSStorage_CBVault_GetStr(Id, 10, 0, 0, null));
+      }
+    }
+    internal void  set_VaultPassword(String vaultPassword) {
+      if (Id == IntPtr.Zero) return;
+      int ret_code = isAndroid() ? CBFSStorage_CBVault_SetStr(Id, 10, 0, vaultPassword, 0) : CBFSStorage_CBVault_SetStrW(Id, 10010, 0, vaultPassword, 0);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    internal unsafe int  get_VaultPrimaryHash() {
+      if (Id == IntPtr.Zero) return 0;
+      return CBFSStorage_CBVault_GetInt(Id, 11, 0, 0, null);
+    }
+    internal void  set_VaultPrimaryHash(int vaultPrimaryHash) {
+      if (Id == IntPtr.Zero) return;
+      int ret_code = CBFSStorage_CBVault_Set(Id, 11, 0, vaultPrimaryHash, 0);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    internal unsafe int  get_VaultSecondaryHash() {
+      if (Id == IntPtr.Zero) return 0;
+      return CBFSStorage_CBVault_GetInt(Id, 12, 0, 0, null);
+    }
+    internal void  set_VaultSecondaryHash(int vaultSecondaryHash) {
+      if (Id == IntPtr.Zero) return;
+      int ret_code = CBFSStorage_CBVault_Set(Id, 12, 0, vaultSecondaryHash, 0);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    internal unsafe long  get_VaultSize() {
+      if (Id == IntPtr.Zero) return 0;
+      long nVaultSize = 0;
+      unsafe { CBFSStorage_CBVault_GetLong(Id, 13, 0, 0, &nVaultSize); }
+      return nVaultSize;
+    }
+
+    internal unsafe long  get_VaultUsedSpace() {
+      if (Id == IntPtr.Zero) return 0;
+      long nVaultUsedSpace = 0;
+      unsafe { CBFSStorage_CBVault_GetLong(Id, 14, 0, 0, &nVaultUsedSpace); }
+      return nVaultUsedSpace;
+    }
+
+    internal unsafe bool  get_VaultOpen() {
+      if (Id == IntPtr.Zero) return false;
+      return CBFSStorage_CBVault_GetBool(Id, 15, 0, 0, null);
+    }
+    internal void  set_VaultOpen(bool vaultOpen) {
+      if (Id == IntPtr.Zero) return;
+      int ret_code = CBFSStorage_CBVault_Set(Id, 15, 0, vaultOpen, 0);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    internal unsafe long  get_CreationTime() {
+      if (Id == IntPtr.Zero) return 0;
+      long nCreationTime = 0;
+      unsafe { CBFSStorage_CBVault_GetLong(Id, 16, 0, 0, &nCreationTime); }
+      return nCreationTime;
+    }
+    internal void  set_CreationTime(long creationTime) {
+      if (Id == IntPtr.Zero) return;
+      int ret_code = CBFSStorage_CBVault_Set(Id, 16, 0, ref creationTime, 0);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    internal unsafe bool  get_ReadOnly() {
+      if (Id == IntPtr.Zero) return false;
+      return CBFSStorage_CBVault_GetBool(Id, 17, 0, 0, null);
+    }
+    internal void  set_ReadOnly(bool readOnly) {
+      if (Id == IntPtr.Zero) return;
+      int ret_code = CBFSStorage_CBVault_Set(Id, 17, 0, readOnly, 0);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    internal unsafe bool  get_OmitPath() {
+      if (Id == IntPtr.Zero) return false;
+      return CBFSStorage_CBVault_GetBool(Id, 18, 0, 0, null);
+    }
+    internal void  set_OmitPath(bool omitPath) {
+      if (Id == IntPtr.Zero) return;
+      int ret_code = CBFSStorage_CBVault_Set(Id, 18, 0, omitPath, 0);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    internal unsafe bool  get_ThrowERACCES() {
+      if (Id == IntPtr.Zero) return false;
+      return CBFSStorage_CBVault_GetBool(Id, 19, 0, 0, null);
+    }
+    internal void  set_ThrowERACCES(bool throwERACCES) {
+      if (Id == IntPtr.Zero) return;
+      int ret_code = CBFSStorage_CBVault_Set(Id, 19, 0, throwERACCES, 0);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    internal unsafe int  get_TimeoutMs() {
+      if (Id == IntPtr.Zero) return 0;
+      return CBFSStorage_CBVault_GetInt(Id, 20, 0, 0, null);
+    }
+    internal void  set_TimeoutMs(int timeoutMs) {
+      if (Id == IntPtr.Zero) return;
+      int ret_code = CBFSStorage_CBVault_Set(Id, 20, 0, timeoutMs, 0);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    internal unsafe String  get_VaultNameMask() {
+      if (Id == IntPtr.Zero) return "";
+      unsafe
+      {
+        if (!isAndroid()) return Marshal.PtrToStringUni(CBFSStorage_CBVault_GetStrW(Id, 10021, 0, 0, null));
+        else return Marshal.PtrToStringAnsi(CBFSStorage_CBVault_GetStr(Id, 21, 0, 0, null));
+      }
+    }
+    internal void  set_VaultNameMask(String vaultNameMask) {
+      if (Id == IntPtr.Zero) return;
+      int ret_code = isAndroid() ? CBFSStorage_CBVault_SetStr(Id, 21, 0, vaultNameMask, 0) : CBFSStorage_CBVault_SetStrW(Id, 10021, 0, vaultNameMask, 0);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    internal unsafe long  get_ChunkSize() {
+      if (Id == IntPtr.Zero) return 0;
+      long nChunkSize = 0;
+      unsafe { CBFSStorage_CBVault_GetLong(Id, 22, 0, 0, &nChunkSize); }
+      return nChunkSize;
+    }
+
+    internal unsafe String  get_VaultTagData() {
+      if (Id == IntPtr.Zero) return "";
+      unsafe
+      {
+        if (!isAndroid()) return Marshal.PtrToStringUni(CBFSStorage_CBVault_GetStrW(Id, 10023, 0, 0, null));
+        else return Marshal.PtrToStringAnsi(CBFSStorage_CBVault_GetStr(Id, 23, 0, 0, null));
+      }
+    }
+    internal void  set_VaultTagData(String vaultTagData) {
+      if (Id == IntPtr.Zero) return;
+      int ret_code = isAndroid() ? CBFSStorage_CBVault_SetStr(Id, 23, 0, vaultTagData, 0) : CBFSStorage_CBVault_SetStrW(Id, 10023, 0, vaultTagData, 0);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    internal unsafe long  get_WriteOnceOffset() {
+      if (Id == IntPtr.Zero) return 0;
+      long nWriteOnceOffset = 0;
+      unsafe { CBFSStorage_CBVault_GetLong(Id, 24, 0, 0, &nWriteOnceOffset); }
+      return nWriteOnceOffset;
+    }
+    internal void  set_WriteOnceOffset(long writeOnceOffset) {
+      if (Id == IntPtr.Zero) return;
+      int ret_code = CBFSStorage_CBVault_Set(Id, 24, 0, ref writeOnceOffset, 0);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    internal unsafe long  get_WriteOnceThreshold() {
+      if (Id == IntPtr.Zero) return 0;
+      long nWriteOnceThreshold = 0;
+      unsafe { CBFSStorage_CBVault_GetLong(Id, 25, 0, 0, &nWriteOnceThreshold); }
+      return nWriteOnceThreshold;
+    }
+    internal void  set_WriteOnceThreshold(long writeOnceThreshold) {
+      if (Id == IntPtr.Zero) return;
+      int ret_code = CBFSStorage_CBVault_Set(Id, 25, 0, ref writeOnceThreshold, 0);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    internal unsafe long  get_WriteThreshold() {
+      if (Id == IntPtr.Zero) return 0;
+      long nWriteThreshold = 0;
+      unsafe { CBFSStorage_CBVault_GetLong(Id, 26, 0, 0, &nWriteThreshold); }
+      return nWriteThreshold;
+    }
+    internal void  set_WriteThreshold(long writeThreshold) {
+      if (Id == IntPtr.Zero) return;
+      int ret_code = CBFSStorage_CBVault_Set(Id, 26, 0, ref writeThreshold, 0);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    internal unsafe int  get_Items() {
+      if (Id == IntPtr.Zero) return 0;
+      return CBFSStorage_CBVault_GetInt(Id, 27, 0, 0, null);
+    }
+
+    public unsafe void  AddFile(String vaultFile, String hostFile){
+      IntPtr  * ptrs = stackalloc IntPtr  [3];
+      int  * cbs = stackalloc int  [3];
+      for (int i = 0; i <= 2; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(vaultFile + "\0") : Marshal.StringToHGlobalUni(vaultFile + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(hostFile + "\0") : Marshal.StringToHGlobalUni(hostFile + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 2 : 10002, 2, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe void  ChunkingInitialize_ChunkingInfo(int bufferSize){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = (IntPtr)bufferSize;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 3 : 10003, 1, ptrs, cbs, null) : 0;
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe bool  CopyFile_CreateDir(String vaultFile, String hostFile){
+      IntPtr  * ptrs = stackalloc IntPtr  [3];
+      int  * cbs = stackalloc int  [3];
+      for (int i = 0; i <= 2; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(vaultFile + "\0") : Marshal.StringToHGlobalUni(vaultFile + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(hostFile + "\0") : Marshal.StringToHGlobalUni(hostFile + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 4 : 10004, 2, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return ptrs[2] != IntPtr.Zero;
+    }
+
+    public unsafe bool  CreateDir(String vaultDir){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(vaultDir + "\0") : Marshal.StringToHGlobalUni(vaultDir + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 5 : 10005, 1, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return ptrs[1] != IntPtr.Zero;
+    }
+
+    public unsafe void  CryptoDecryptBlock(bool backward){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = (IntPtr)(backward ? 1 : 0);
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 6 : 10006, 1, ptrs, cbs, null) : 0;
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe bool  CryptoEncryptBlock(){
+      IntPtr  * ptrs = stackalloc IntPtr  [1];
+      int  * cbs = stackalloc int  [1];
+      for (int i = 0; i <= 0; i++){
+        cbs[i] = 0;
+      }
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 7 : 10007, 0, ptrs, cbs, null) : 0;
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return ptrs[0] != IntPtr.Zero;
+    }
+
+    public unsafe String  Config(String configurationString){
+      if (configurationString == "LastError")
+        return _lastError(Id);
+      if (configurationString == "LastErrorCode")
+        return _lastErrorCode(Id).ToString() ?? "";
+
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = Marshal.StringToHGlobalAnsi(configurationString + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, 8, 1, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return Marshal.PtrToStringAnsi(ptrs[1]);
+    }
+
+    public unsafe void  CreateEntry(String vaultDir, String fileName, String filePath, int fileType, String fileLinkTarget){
+      IntPtr  * ptrs = stackalloc IntPtr  [6];
+      int  * cbs = stackalloc int  [6];
+      for (int i = 0; i <= 5; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(vaultDir + "\0") : Marshal.StringToHGlobalUni(vaultDir + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
+      ptrs[2] = isAndroid() ? Marshal.StringToHGlobalAnsi(filePath + "\0") : Marshal.StringToHGlobalUni(filePath + "\0");
+      ptrs[3] = (IntPtr)fileType;
+      ptrs[4] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileLinkTarget + "\0") : Marshal.StringToHGlobalUni(fileLinkTarget + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 9 : 10009, 5, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
+      if (ptrs[2] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[2]);
+      if (ptrs[4] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[4]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe void  CreateEntryEx(String vaultDir, String fileName, String filePath, int fileType, int fileFlags, String fileLinkTarget, int fileCompressionMethod, int filePreferredCompression, int fileCreationTimeOffset){
+      IntPtr  * ptrs = stackalloc IntPtr  [10];
+      int  * cbs = stackalloc int  [10];
+      for (int i = 0; i <= 9; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(vaultDir + "\0") : Marshal.StringToHGlobalUni(vaultDir + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
+      ptrs[2] = isAndroid() ? Marshal.StringToHGlobalAnsi(filePath + "\0") : Marshal.StringToHGlobalUni(filePath + "\0");
+      ptrs[3] = (IntPtr)fileType;
+      ptrs[4] = (IntPtr)fileFlags;
+      ptrs[5] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileLinkTarget + "\0") : Marshal.StringToHGlobalUni(fileLinkTarget + "\0");
+      ptrs[6] = (IntPtr)fileCompressionMethod;
+      ptrs[7] = (IntPtr)filePreferredCompression;
+      ptrs[8] = (IntPtr)fileCreationTimeOffset;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 10 : 10010, 9, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
+      if (ptrs[2] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[2]);
+      if (ptrs[5] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[5]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe void  DeleteEntry(String entryPath, bool recursive){
+      IntPtr  * ptrs = stackalloc IntPtr  [3];
+      int  * cbs = stackalloc int  [3];
+      for (int i = 0; i <= 2; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[1] = (IntPtr)(recursive ? 1 : 0);
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 11 : 10011, 2, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe void  MoveEntry(String oldPath, String newPath){
+      IntPtr  * ptrs = stackalloc IntPtr  [3];
+      int  * cbs = stackalloc int  [3];
+      for (int i = 0; i <= 2; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(oldPath + "\0") : Marshal.StringToHGlobalUni(oldPath + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(newPath + "\0") : Marshal.StringToHGlobalUni(newPath + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 12 : 10012, 2, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe void  ClearEntry(String entryPath){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 13 : 10013, 1, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe void  DeleteEntryTag(String entryPath, int tagId, String tagName){
+      IntPtr  * ptrs = stackalloc IntPtr  [4];
+      int  * cbs = stackalloc int  [4];
+      for (int i = 0; i <= 3; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[1] = (IntPtr)tagId;
+      ptrs[2] = isAndroid() ? Marshal.StringToHGlobalAnsi(tagName + "\0") : Marshal.StringToHGlobalUni(tagName + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 14 : 10014, 3, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[2] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[2]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe bool  EntryExists(String entryPath){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 15 : 10015, 1, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return ptrs[1] != IntPtr.Zero;
+    }
+
+    public unsafe bool  EntryMatchesMask(String entryPath, String mask, bool caseSensitive){
+      IntPtr  * ptrs = stackalloc IntPtr  [4];
+      int  * cbs = stackalloc int  [4];
+      for (int i = 0; i <= 3; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(mask + "\0") : Marshal.StringToHGlobalUni(mask + "\0");
+      ptrs[2] = (IntPtr)(caseSensitive ? 1 : 0);
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 16 : 10016, 3, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return ptrs[3] != IntPtr.Zero;
+    }
+
+    public unsafe bool  CheckEntry(String entryPath, int flags, String password){
+      IntPtr  * ptrs = stackalloc IntPtr  [4];
+      int  * cbs = stackalloc int  [4];
+      for (int i = 0; i <= 3; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[1] = (IntPtr)flags;
+      ptrs[2] = isAndroid() ? Marshal.StringToHGlobalAnsi(password + "\0") : Marshal.StringToHGlobalUni(password + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 17 : 10017, 3, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[2] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[2]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return ptrs[3] != IntPtr.Zero;
+    }
+
+    public unsafe void  FindClose(long searchHandle){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
+      Marshal.WriteInt64(ptrs[0], searchHandle);
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 18 : 10018, 1, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe long  FindFirst(String mask, int attributes, int flags){
+      IntPtr  * ptrs = stackalloc IntPtr  [4];
+      int  * cbs = stackalloc int  [4];
+      for (int i = 0; i <= 3; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(mask + "\0") : Marshal.StringToHGlobalUni(mask + "\0");
+      ptrs[1] = (IntPtr)attributes;
+      ptrs[2] = (IntPtr)flags;
+      long nSearchHandle = 0;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 19 : 10019, 3, ptrs, cbs, &nSearchHandle) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return nSearchHandle;
+    }
+
+    public unsafe long  FindFirstByQuery(String directory, String query, int flags){
+      IntPtr  * ptrs = stackalloc IntPtr  [4];
+      int  * cbs = stackalloc int  [4];
+      for (int i = 0; i <= 3; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(directory + "\0") : Marshal.StringToHGlobalUni(directory + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(query + "\0") : Marshal.StringToHGlobalUni(query + "\0");
+      ptrs[2] = (IntPtr)flags;
+      long nSearchHandle = 0;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 20 : 10020, 3, ptrs, cbs, &nSearchHandle) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return nSearchHandle;
+    }
+
+    public unsafe bool  FindNext(long searchHandle){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
+      Marshal.WriteInt64(ptrs[0], searchHandle);
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 21 : 10021, 1, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return ptrs[1] != IntPtr.Zero;
+    }
+
+    public unsafe int  GetEntryAttributes(String entryPath){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 22 : 10022, 1, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return ptrs[1].ToInt32();
+    }
+
+    public unsafe int  GetEntryCompression(String entryPath){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 23 : 10023, 1, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return ptrs[1].ToInt32();
+    }
+
+    public unsafe System.DateTime  GetEntryCreationTime(String entryPath){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      long nCreationTime = 0;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 24 : 10024, 1, ptrs, cbs, &nCreationTime) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return System.DateTime.FromFileTimeUtc(nCreationTime);
+    }
+
+    public unsafe int  GetEntryEncryption(String entryPath){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 25 : 10025, 1, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return ptrs[1].ToInt32();
+    }
+
+    public unsafe System.DateTime  GetEntryLastAccessTime(String entryPath){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      long nLastAccessTime = 0;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 26 : 10026, 1, ptrs, cbs, &nLastAccessTime) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return System.DateTime.FromFileTimeUtc(nLastAccessTime);
+    }
+
+    public unsafe long  GetEntryId(String entryPath){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      long nEntryId = 0;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 27 : 10027, 1, ptrs, cbs, &nEntryId) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return nEntryId;
+    }
+
+    public unsafe System.DateTime  GetEntryModificationTime(String entryPath){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      long nModificationTime = 0;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 28 : 10028, 1, ptrs, cbs, &nModificationTime) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return System.DateTime.FromFileTimeUtc(nModificationTime);
+    }
+
+    public unsafe long  GetEntrySize(String entryPath){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      long nSize = 0;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 29 : 10029, 1, ptrs, cbs, &nSize) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return nSize;
+    }
+
+    public unsafe byte[]  GetEntryTagData(String entryPath, int tagId){
+      IntPtr  * ptrs = stackalloc IntPtr  [3];
+      int  * cbs = stackalloc int  [3];
+      for (int i = 0; i <= 2; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[1] = (IntPtr)tagId;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 30 : 10030, 2, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      byte[] tagData = new byte[cbs[2]];
+      Marshal.Copy(ptrs[2], tagData, 0, cbs[2]);
+      return tagData;
+    }
+
+    public unsafe String  FormatTagEx(String userData, String method){
+      IntPtr  * ptrs = stackalloc IntPtr  [3];
+      int  * cbs = stackalloc int  [3];
+      for (int i = 0; i <= 2; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(userData + "\0") : Marshal.StringToHGlobalUni(userData + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(method + "\0") : Marshal.StringToHGlobalUni(method + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 31 : 10031, 2, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      unsafe
+      {
+         if (!isAndroid()) return Marshal.PtrToStringUni(ptrs[2]);
+         else return Marshal.PtrToStringAnsi(ptrs[2]);
+      }
+    }
+
+    public unsafe bool  ParseIMode(String fileName, String itemMode){
+      IntPtr  * ptrs = stackalloc IntPtr  [3];
+      int  * cbs = stackalloc int  [3];
+      for (int i = 0; i <= 2; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(itemMode + "\0") : Marshal.StringToHGlobalUni(itemMode + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 32 : 10032, 2, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return ptrs[2] != IntPtr.Zero;
+    }
+
+    public unsafe System.DateTime  ParseIText(String fileName, String itemText){
+      IntPtr  * ptrs = stackalloc IntPtr  [3];
+      int  * cbs = stackalloc int  [3];
+      for (int i = 0; i <= 2; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(itemText + "\0") : Marshal.StringToHGlobalUni(itemText + "\0");
+      long nItemTime = 0;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 33 : 10033, 2, ptrs, cbs, &nItemTime) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return System.DateTime.FromFileTimeUtc(nItemTime);
+    }
+
+    public unsafe long  ParseITime(String fileName, String itemTime){
+      IntPtr  * ptrs = stackalloc IntPtr  [3];
+      int  * cbs = stackalloc int  [3];
+      for (int i = 0; i <= 2; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(itemTime + "\0") : Marshal.StringToHGlobalUni(itemTime + "\0");
+      long nItemTimeOffset = 0;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 34 : 10034, 2, ptrs, cbs, &nItemTimeOffset) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return nItemTimeOffset;
+    }
+
+    public unsafe String  ParsePath(String vaultPath, String itemPath){
+      IntPtr  * ptrs = stackalloc IntPtr  [3];
+      int  * cbs = stackalloc int  [3];
+      for (int i = 0; i <= 2; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(vaultPath + "\0") : Marshal.StringToHGlobalUni(vaultPath + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(itemPath + "\0") : Marshal.StringToHGlobalUni(itemPath + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 35 : 10035, 2, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      unsafe
+      {
+         if (!isAndroid()) return Marshal.PtrToStringUni(ptrs[2]);
+         else return Marshal.PtrToStringAnsi(ptrs[2]);
+      }
+    }
+
+    public unsafe int  ParseTag(String vaultPath, String itemTag){
+      IntPtr  * ptrs = stackalloc IntPtr  [3];
+      int  * cbs = stackalloc int  [3];
+      for (int i = 0; i <= 2; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(vaultPath + "\0") : Marshal.StringToHGlobalUni(vaultPath + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(itemTag + "\0") : Marshal.StringToHGlobalUni(itemTag + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 36 : 10036, 2, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return ptrs[2].ToInt32();
+    }
+
+    public unsafe int  ParseTagEx(String itemTag, int tagFlags){
+      IntPtr  * ptrs = stackalloc IntPtr  [3];
+      int  * cbs = stackalloc int  [3];
+      for (int i = 0; i <= 2; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(itemTag + "\0") : Marshal.StringToHGlobalUni(itemTag + "\0");
+      ptrs[1] = (IntPtr)tagFlags;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 37 : 10037, 2, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return ptrs[2].ToInt32();
+    }
+
+    public unsafe int  RDXHashSize(){
+      IntPtr  * ptrs = stackalloc IntPtr  [1];
+      int  * cbs = stackalloc int  [1];
+      for (int i = 0; i <= 0; i++){
+        cbs[i] = 0;
+      }
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 38 : 10038, 0, ptrs, cbs, null) : 0;
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return ptrs[0].ToInt32();
+    }
+
+    public unsafe String  RDXHashValue(){
+      IntPtr  * ptrs = stackalloc IntPtr  [1];
+      int  * cbs = stackalloc int  [1];
+      for (int i = 0; i <= 0; i++){
+        cbs[i] = 0;
+      }
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 39 : 10039, 0, ptrs, cbs, null) : 0;
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      unsafe
+      {
+         if (!isAndroid()) return Marshal.PtrToStringUni(ptrs[0]);
+         else return Marshal.PtrToStringAnsi(ptrs[0]);
+      }
+    }
+
+    public unsafe int  RDXHASHSIZEEX(){
+      IntPtr  * ptrs = stackalloc IntPtr  [1];
+      int  * cbs = stackalloc int  [1];
+      for (int i = 0; i <= 0; i++){
+        cbs[i] = 0;
+      }
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 40 : 10040, 0, ptrs, cbs, null) : 0;
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return ptrs[0].ToInt32();
+    }
+
+    public unsafe long  RDXHASHVALUEEX(){
+      IntPtr  * ptrs = stackalloc IntPtr  [1];
+      int  * cbs = stackalloc int  [1];
+      for (int i = 0; i <= 0; i++){
+        cbs[i] = 0;
+      }
+      long nRDXHashValue = 0;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 41 : 10041, 0, ptrs, cbs, &nRDXHashValue) : 0;
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return nRDXHashValue;
+    }
+
+    public unsafe int  RDXSetHashSize(long rdxHashSizeV){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
+      Marshal.WriteInt64(ptrs[0], rdxHashSizeV);
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 42 : 10042, 1, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return ptrs[1].ToInt32();
+    }
+
+    public unsafe System.DateTime  RDXSetHashValue(long rdxHashValueV){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
+      Marshal.WriteInt64(ptrs[0], rdxHashValueV);
+      long nRDXHashValueTime = 0;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 43 : 10043, 1, ptrs, cbs, &nRDXHashValueTime) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return System.DateTime.FromFileTimeUtc(nRDXHashValueTime);
+    }
+
+    public unsafe String  RDXSetHashValueEx(long rdxHashValueVEx){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
+      Marshal.WriteInt64(ptrs[0], rdxHashValueVEx);
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 44 : 10044, 1, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      unsafe
+      {
+         if (!isAndroid()) return Marshal.PtrToStringUni(ptrs[1]);
+         else return Marshal.PtrToStringAnsi(ptrs[1]);
+      }
+    }
+
+    public unsafe System.DateTime  RDXSetHashValueEx64(long rdxHashValueExV){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
+      Marshal.WriteInt64(ptrs[0], rdxHashValueExV);
+      long nRDXHashValueExTime = 0;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 45 : 10045, 1, ptrs, cbs, &nRDXHashValueExTime) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return System.DateTime.FromFileTimeUtc(nRDXHashValueExTime);
+    }
+
+    public unsafe String  GetSearchResultName(long searchHandle){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
+      Marshal.WriteInt64(ptrs[0], searchHandle);
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 46 : 10046, 1, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      unsafe
+      {
+         if (!isAndroid()) return Marshal.PtrToStringUni(ptrs[1]);
+         else return Marshal.PtrToStringAnsi(ptrs[1]);
+      }
+    }
+
+    public unsafe long  GetSearchResultSize(long searchHandle){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
+      Marshal.WriteInt64(ptrs[0], searchHandle);
+      long nSize = 0;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 47 : 10047, 1, ptrs, cbs, &nSize) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return nSize;
+    }
+
+    public unsafe System.DateTime  GetSearchResultTime(long searchHandle){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
+      Marshal.WriteInt64(ptrs[0], searchHandle);
+      long nTime = 0;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 48 : 10048, 1, ptrs, cbs, &nTime) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return System.DateTime.FromFileTimeUtc(nTime);
+    }
+
+    public unsafe String  GetSearchResultPath(long searchHandle){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
+      Marshal.WriteInt64(ptrs[0], searchHandle);
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 49 : 10049, 1, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      unsafe
+      {
+         if (!isAndroid()) return Marshal.PtrToStringUni(ptrs[1]);
+         else return Marshal.PtrToStringAnsi(ptrs[1]);
+      }
+    }
+
+    public unsafe long  GetSearchResultId(long searchHandle){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
+      Marshal.WriteInt64(ptrs[0], searchHandle);
+      long nEntryId = 0;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 50 : 10050, 1, ptrs, cbs, &nEntryId) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return nEntryId;
+    }
+
+    public unsafe bool  CheckVault(){
+      IntPtr  * ptrs = stackalloc IntPtr  [1];
+      int  * cbs = stackalloc int  [1];
+      for (int i = 0; i <= 0; i++){
+        cbs[i] = 0;
+      }
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 51 : 10051, 0, ptrs, cbs, null) : 0;
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return ptrs[0] != IntPtr.Zero;
+    }
+
+    public unsafe bool  IsDirectoryEmpty(String directory){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(directory + "\0") : Marshal.StringToHGlobalUni(directory + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 52 : 10052, 1, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return ptrs[1] != IntPtr.Zero;
+    }
+
+    public unsafe void  CopyEntry(String sourcePath, String destinationPath, bool overwrite){
+      IntPtr  * ptrs = stackalloc IntPtr  [4];
+      int  * cbs = stackalloc int  [4];
+      for (int i = 0; i <= 3; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(sourcePath + "\0") : Marshal.StringToHGlobalUni(sourcePath + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(destinationPath + "\0") : Marshal.StringToHGlobalUni(destinationPath + "\0");
+      ptrs[2] = (IntPtr)(overwrite ? 1 : 0);
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 53 : 10053, 3, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe cbs200b  SetChunkingMethod(String chunkingMethod, int chunkingSensitivity, bool nameSpecificChunking, bool getMethodList, String methodList){
+      IntPtr  * ptrs = stackalloc IntPtr  [6];
+      int  * cbs = stackalloc int  [6];
+      for (int i = 0; i <= 5; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(chunkingMethod + "\0") : Marshal.StringToHGlobalUni(chunkingMethod + "\0");
+      ptrs[1] = (IntPtr)chunkingSensitivity;
+      ptrs[2] = (IntPtr)(nameSpecificChunking ? 1 : 0);
+      ptrs[3] = (IntPtr)(getMethodList ? 1 : 0);
+      ptrs[4] = isAndroid() ? Marshal.StringToHGlobalAnsi(methodList + "\0") : Marshal.StringToHGlobalUni(methodList + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 54 : 10054, 5, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[4] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[4]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return (ptrs[5] == IntPtr.Zero) ? null : new cbs200b(ptrs[5]);
+    }
+
+    public unsafe cbs200b  SetChunkingParams(String chunkingMethod, int chunkingSensitivity, bool nameSpecificChunking, bool getMethodList, bool fingerprintMethodList, bool getTagList, int fingerprintResourceSize, String tagList, int tagsHashMask, int tagsPerDataChars, int tagsPerNewlineChars){
+      IntPtr  * ptrs = stackalloc IntPtr  [12];
+      int  * cbs = stackalloc int  [12];
+      for (int i = 0; i <= 11; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(chunkingMethod + "\0") : Marshal.StringToHGlobalUni(chunkingMethod + "\0");
+      ptrs[1] = (IntPtr)chunkingSensitivity;
+      ptrs[2] = (IntPtr)(nameSpecificChunking ? 1 : 0);
+      ptrs[3] = (IntPtr)(getMethodList ? 1 : 0);
+      ptrs[4] = (IntPtr)(fingerprintMethodList ? 1 : 0);
+      ptrs[5] = (IntPtr)(getTagList ? 1 : 0);
+      ptrs[6] = (IntPtr)fingerprintResourceSize;
+      ptrs[7] = isAndroid() ? Marshal.StringToHGlobalAnsi(tagList + "\0") : Marshal.StringToHGlobalUni(tagList + "\0");
+      ptrs[8] = (IntPtr)tagsHashMask;
+      ptrs[9] = (IntPtr)tagsPerDataChars;
+      ptrs[10] = (IntPtr)tagsPerNewlineChars;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 55 : 10055, 11, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[7] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[7]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return (ptrs[11] == IntPtr.Zero) ? null : new cbs200b(ptrs[11]);
+    }
+
+    public unsafe cbs200b  SetIdentityParams(){
+      IntPtr  * ptrs = stackalloc IntPtr  [1];
+      int  * cbs = stackalloc int  [1];
+      for (int i = 0; i <= 0; i++){
+        cbs[i] = 0;
+      }
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 56 : 10056, 0, ptrs, cbs, null) : 0;
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      return (ptrs[0] == IntPtr.Zero) ? null : new cbs200b(ptrs[0]);
+    }
+
+    public unsafe void  UpdateSensitivity(int backSteps){
+      IntPtr  * ptrs = stackalloc IntPtr  [2];
+      int  * cbs = stackalloc int  [2];
+      for (int i = 0; i <= 1; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = (IntPtr)backSteps;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 57 : 10057, 1, ptrs, cbs, null) : 0;
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe String  GetEntryTag(String entryPath, bool isDirectory){
+      IntPtr  * ptrs = stackalloc IntPtr  [3];
+      int  * cbs = stackalloc int  [3];
+      for (int i = 0; i <= 2; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[1] = (IntPtr)(isDirectory ? 1 : 0);
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 58 : 10058, 2, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+      unsafe
+      {
+         if (!isAndroid()) return Marshal.PtrToStringUni(ptrs[2]);
+         else return Marshal.PtrToStringAnsi(ptrs[2]);
+      }
+    }
+
+    public unsafe void  SetEntryAttributes(String entryPath, int attributes){
+      IntPtr  * ptrs = stackalloc IntPtr  [3];
+      int  * cbs = stackalloc int  [3];
+      for (int i = 0; i <= 2; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[1] = (IntPtr)attributes;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 59 : 10059, 2, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe void  SetEntryCompression(String entryPath, int compression, int level, int pagesPerBlock, String password){
+      IntPtr  * ptrs = stackalloc IntPtr  [6];
+      int  * cbs = stackalloc int  [6];
+      for (int i = 0; i <= 5; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[1] = (IntPtr)compression;
+      ptrs[2] = (IntPtr)level;
+      ptrs[3] = (IntPtr)pagesPerBlock;
+      ptrs[4] = isAndroid() ? Marshal.StringToHGlobalAnsi(password + "\0") : Marshal.StringToHGlobalUni(password + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 60 : 10060, 5, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[4] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[4]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe void  SetEntryCreationTime(String entryPath, System.DateTime t){
+      IntPtr  * ptrs = stackalloc IntPtr  [3];
+      int  * cbs = stackalloc int  [3];
+      for (int i = 0; i <= 2; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[1] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
+      Marshal.WriteInt64(ptrs[1], cbs200g.toLong(t));
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 61 : 10061, 2, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe void  SetOMode(String fileName, int itemMode, String userData, String method){
+      IntPtr  * ptrs = stackalloc IntPtr  [5];
+      int  * cbs = stackalloc int  [5];
+      for (int i = 0; i <= 4; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
+      ptrs[1] = (IntPtr)itemMode;
+      ptrs[2] = isAndroid() ? Marshal.StringToHGlobalAnsi(userData + "\0") : Marshal.StringToHGlobalUni(userData + "\0");
+      ptrs[3] = isAndroid() ? Marshal.StringToHGlobalAnsi(method + "\0") : Marshal.StringToHGlobalUni(method + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 62 : 10062, 4, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[2] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[2]);
+      if (ptrs[3] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[3]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe void  SetEntryLastAccessTime(String entryPath, System.DateTime t){
+      IntPtr  * ptrs = stackalloc IntPtr  [3];
+      int  * cbs = stackalloc int  [3];
+      for (int i = 0; i <= 2; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[1] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
+      Marshal.WriteInt64(ptrs[1], cbs200g.toLong(t));
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 63 : 10063, 2, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe void  SetEntryModificationTime(String entryPath, System.DateTime t){
+      IntPtr  * ptrs = stackalloc IntPtr  [3];
+      int  * cbs = stackalloc int  [3];
+      for (int i = 0; i <= 2; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[1] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
+      Marshal.WriteInt64(ptrs[1], cbs200g.toLong(t));
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 64 : 10064, 2, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe void  SetEntrySize(String entryPath, long size, String password){
+      IntPtr  * ptrs = stackalloc IntPtr  [4];
+      int  * cbs = stackalloc int  [4];
+      for (int i = 0; i <= 3; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[1] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
+      Marshal.WriteInt64(ptrs[1], size);
+      ptrs[2] = isAndroid() ? Marshal.StringToHGlobalAnsi(password + "\0") : Marshal.StringToHGlobalUni(password + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 65 : 10065, 3, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
+      if (ptrs[2] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[2]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe void  SetEntryTagData(String entryPath, int tagId, byte[] data){
+      IntPtr  * ptrs = stackalloc IntPtr  [4];
+      int  * cbs = stackalloc int  [4];
+      for (int i = 0; i <= 3; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[1] = (IntPtr)tagId;
+      if (data == null) {
+        ptrs[2] = IntPtr.Zero;
+      } else {
+        ptrs[2] = Marshal.AllocHGlobal(data.Length);
+        Marshal.Copy(data, 0, ptrs[2], data.Length);
+        cbs[2] = data.Length;
+      }
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 66 : 10066, 3, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[2] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[2]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe void  SetEntryTagString(String entryPath, String tagName, String value){
+      IntPtr  * ptrs = stackalloc IntPtr  [4];
+      int  * cbs = stackalloc int  [4];
+      for (int i = 0; i <= 3; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(tagName + "\0") : Marshal.StringToHGlobalUni(tagName + "\0");
+      ptrs[2] = isAndroid() ? Marshal.StringToHGlobalAnsi(value + "\0") : Marshal.StringToHGlobalUni(value + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 67 : 10067, 3, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
+      if (ptrs[2] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[2]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe void  SetEntryTagBoolean(String entryPath, String tagName, bool value){
+      IntPtr  * ptrs = stackalloc IntPtr  [4];
+      int  * cbs = stackalloc int  [4];
+      for (int i = 0; i <= 3; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(tagName + "\0") : Marshal.StringToHGlobalUni(tagName + "\0");
+      ptrs[2] = (IntPtr)(value ? 1 : 0);
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 68 : 10068, 3, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe void  SetEntryTagDateTime(String entryPath, String tagName, System.DateTime value){
+      IntPtr  * ptrs = stackalloc IntPtr  [4];
+      int  * cbs = stackalloc int  [4];
+      for (int i = 0; i <= 3; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(tagName + "\0") : Marshal.StringToHGlobalUni(tagName + "\0");
+      ptrs[2] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
+      Marshal.WriteInt64(ptrs[2], cbs200g.toLong(value));
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 69 : 10069, 3, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
+      if (ptrs[2] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[2]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe void  SetEntryTagNumber(String entryPath, String tagName, long value){
+      IntPtr  * ptrs = stackalloc IntPtr  [4];
+      int  * cbs = stackalloc int  [4];
+      for (int i = 0; i <= 3; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(tagName + "\0") : Marshal.StringToHGlobalUni(tagName + "\0");
+      ptrs[2] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
+      Marshal.WriteInt64(ptrs[2], value);
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 70 : 10070, 3, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
+      if (ptrs[2] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[2]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe void  SetEntryTagText(String entryPath, String tagName, String value){
+      IntPtr  * ptrs = stackalloc IntPtr  [4];
+      int  * cbs = stackalloc int  [4];
+      for (int i = 0; i <= 3; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(tagName + "\0") : Marshal.StringToHGlobalUni(tagName + "\0");
+      ptrs[2] = isAndroid() ? Marshal.StringToHGlobalAnsi(value + "\0") : Marshal.StringToHGlobalUni(value + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 71 : 10071, 3, ptrs, cbs, null) : 0;
+      if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
+      if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
+      if (ptrs[2] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[2]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    public unsafe void  SetItemTag(int itemType, String setFile, String clearFile){
+      IntPtr  * ptrs = stackalloc IntPtr  [4];
+      int  * cbs = stackalloc int  [4];
+      for (int i = 0; i <= 3; i++){
+        cbs[i] = 0;
+      }
+      ptrs[0] = (IntPtr)itemType;
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(setFile + "\0") : Marshal.StringToHGlobalUni(setFile + "\0");
+      ptrs[2] = isAndroid() ? Marshal.StringToHGlobalAnsi(clearFile + "\0") : Marshal.StringToHGlobalUni(clearFile + "\0");
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 72 : 10072, 3, ptrs, cbs, null) : 0;
+      if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
+      if (ptrs[2] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[2]);
+      if (ret_code != 0)
+        throw new cbs200c(ret_code, _lastError(Id));
+    }
+
+    }
+    }

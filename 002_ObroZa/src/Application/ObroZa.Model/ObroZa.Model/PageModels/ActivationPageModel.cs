@@ -1,0 +1,12 @@
+using FreshMvvm;
+
+namespace ObroZa.PageModels
+{
+    public class ActivationPageModel : FreshBasePageModel
+    {
+        public ActivationPageModel()
+        {
+
+        }
+    }
+}

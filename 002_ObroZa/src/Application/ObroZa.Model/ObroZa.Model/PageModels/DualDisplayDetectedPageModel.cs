@@ -1,0 +1,12 @@
+using FreshMvvm;
+
+namespace ObroZa.PageModels
+{
+    public class DualDisplayDetectedPageModel : FreshBasePageModel
+    {
+        public DualDisplayDetectedPageModel()
+        {
+
+        }
+    }
+}

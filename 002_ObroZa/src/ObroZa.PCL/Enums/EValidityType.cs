@@ -1,0 +1,8 @@
+namespace ObroZa.Enums
+{
+    public enum EValidityTypes : short
+    {
+        ValidityInDays = 0,
+        FixedDate = 1,
+    }
+}

@@ -1,0 +1,65 @@
+using EmbedIO;
+using FreshMvvm;
+using ObroZa.Providers;
+using System;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+
+namespace ObroZa.PageModels
+{
+    public class IndexPageModel : FreshBasePageModel
+    {
+        private string _sourceUrl;
+
+        public string SourceUrl
+        {
+            get { return _sourceUrl; }
+            set { _sourceUrl = value; }
+        }
+
+        public override void Init(object initData)
+        {
+            base.Init(initData);
+
+            if(initData is null)
+            {
+                return;
+            }
+         
+
+            var strUrl = Convert.ToString(initData);
+
+
+            if(Device.RuntimePlatform == Xamarin.Forms.Device.UWP)
+            {
+                var serverPort = DependencyService.Get<Contracts.IDeviceService>().FreeTcpPort();
+
+                Task.Factory.StartNew(async () =>
+                {
+                    using (var server = new WebServer(HttpListenerMode.EmbedIO, $"http://localhost:{serverPort}"))
+                    {
+                        server.WithModule(new WelsatroIndexModule("/", strUrl));
+
+                        await server.RunAsync();
+                    }
+                });
+
+                SourceUrl = $"http://localhost:{serverPort}";
+            }
+            else
+            {
+                Task.Factory.StartNew(async () =>
+                {
+                    using (var server = new WebServer(HttpListenerMode.EmbedIO, $"http://localhost:2341"))
+                    {
+                        server.WithModule(new WelsatroIndexModule("/", strUrl));
+
+                        await server.RunAsync();
+                    }
+                });
+
+                SourceUrl = string.Format("http://localhost:2340");
+            }
+        }
+    }
+}

@@ -1,0 +1,73 @@
+using System;
+using FreshMvvm;
+
+using LibVLCSharp.Shared;
+using System.ComponentModel;
+using ObroZa.Contracts;
+using Xamarin.Forms;
+
+namespace ObroZa.PageModels
+{
+    public class VlcMediaElementPlayRioxPageModel : FreshBasePageModel, INotifyPropertyChanged
+    {
+
+        private LibVLC libVlc;
+        private readonly IContainerService _containnerService;
+        public event PropertyChangedEventHandler PropertyChanged;
+        public LibVLC LibVLC
+        {
+            get => libVlc;
+            private set => SetProperty(nameof(LibVLC), ref libVlc, value);
+        }
+
+        MediaPlayer mediaPlayer;
+        public MediaPlayer MediaPlayer
+        {
+            get => mediaPlayer;
+            private set => SetProperty(nameof(MediaPlayer), ref mediaPlayer, value);
+        }
+
+        public VlcMediaElementPlayRioxPageModel()
+        {
+            _containnerService = DependencyService.Get<IContainerService>();
+            _containnerService.Open(AppSettings.RioxFilePath, "", false);
+        }
+
+        protected override void ViewIsAppearing(object sender, EventArgs e)
+        {
+            base.ViewIsAppearing(sender, e);
+
+            Core.Initialize();
+
+            LibVLC = new LibVLC(true);
+
+            StreamMediaInput streamMediaInput = new StreamMediaInput(_containnerService.OpenFile(_containnerService.filename, "video.avi",""));
+            Media media = new Media(LibVLC, streamMediaInput, new string[] { });
+
+            MediaPlayer = new MediaPlayer(media)
+            {
+                EnableHardwareDecoding = true
+            };
+
+            media.Dispose();
+
+            MediaPlayer.Play();
+        }
+
+        protected override void ViewIsDisappearing(object sender, EventArgs e)
+        {
+            MediaPlayer.Stop();
+            _containnerService.Close(false);
+            base.ViewIsDisappearing(sender, e);
+        }
+
+        void SetProperty<T>(string name, ref T property, T value)
+        {
+            if (property is null ? value != null : !property.Equals(value))
+            {
+                property = value;
+                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+            }
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ObroZa.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class VlcPlayRioxPage : ContentPage
+	{
+		public VlcPlayRioxPage ()
+		{
+			InitializeComponent();
+		}
+
+        void VideoView_MediaPlayerChanged(object sender, global::LibVLCSharp.Shared.MediaPlayerChangedEventArgs e)
+        {
+            (this.BindingContext as PageModels.VlcPlayRioxPageModel).OnVideoViewInitialized();
+        }
+    }
+}

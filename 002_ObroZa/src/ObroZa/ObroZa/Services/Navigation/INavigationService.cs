@@ -1,0 +1,10 @@
+using FreshMvvm;
+using ObroZa.Enums;
+
+namespace ObroZa.Services.Navigation
+{
+    public interface INavigationService
+    {
+        void SwitchNavigation(ENavigationStacks eNavigationStacks, FreshBasePageModel page);
+    }
+}

@@ -1,0 +1,11 @@
+using FreshMvvm;
+
+namespace ObroZa.PageModels
+{
+    public class PlatformPlayRioxPageModel : FreshBasePageModel
+    {
+        public PlatformPlayRioxPageModel()
+        {
+        }
+    }
+}

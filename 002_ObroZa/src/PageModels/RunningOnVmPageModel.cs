@@ -1,0 +1,11 @@
+using FreshMvvm;
+
+namespace ObroZa.PageModels
+{
+    public class RunningOnVmPageModel : FreshBasePageModel
+    {
+        public RunningOnVmPageModel()
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using Xamarin.Forms.Xaml;
+
+namespace ObroZa.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class VlcMediaElementPlayRioxPage
+    {
+        public VlcMediaElementPlayRioxPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
