@@ -96,7 +96,7 @@
       return CBFSStorage_CBVault_GetEventErrorCode(id);
     }
 
-    public void SetEventError(cbs200c error) {
+    public void a(cbs200c error) {
       if (error == null) {
         CBFSStorage_CBVault_SetEventErrorAndCode(Id, 0, null);
         return;
@@ -417,7 +417,7 @@
       return target._eventErrorCode(target.Id);
     }
 
-    internal unsafe String  get_Charset() {
+    internal unsafe String  c() {
       if (Id == IntPtr.Zero) return null;
       try {
         int cp = CBFSStorage_CBVault_GetInt(Id, 2010, 0, 0, null);
@@ -426,77 +426,77 @@
       } catch{ return null;}
     }
 
-    internal unsafe String  get_RuntimeLicense() {
+    internal unsafe String  d() {
       if (Id == IntPtr.Zero) return null;
       return Marshal.PtrToStringAnsi(CBFSStorage_CBVault_GetStr(Id, 2011, 0, 0, null));
     }
-    internal void  set_RuntimeLicense(String runtimeLicense) {
+    internal void  a(String runtimeLicense) {
       if (Id == IntPtr.Zero) return;
       int ret_code = CBFSStorage_CBVault_SetStr(Id, 2011, 0, runtimeLicense, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe bool  get_IsBusy() {
+    internal unsafe bool  e() {
       if (Id == IntPtr.Zero) return false;
       return CBFSStorage_CBVault_GetBool(Id, 1, 0, 0, null);
     }
-    internal unsafe int  get_AccessMode() {
+    internal unsafe int  f() {
       if (Id == IntPtr.Zero) return 0;
       return CBFSStorage_CBVault_GetInt(Id, 2, 0, 0, null);
     }
-    internal void  set_AccessMode(int accessMode) {
+    internal void  b(int accessMode) {
       if (Id == IntPtr.Zero) return;
       int ret_code = CBFSStorage_CBVault_Set(Id, 2, 0, accessMode, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe bool  get_AllowDuplicateNames() {
+    internal unsafe bool  g() {
       if (Id == IntPtr.Zero) return false;
       return CBFSStorage_CBVault_GetBool(Id, 3, 0, 0, null);
     }
-    internal void  set_AllowDuplicateNames(bool allowDuplicateNames) {
+    internal void  b(bool allowDuplicateNames) {
       if (Id == IntPtr.Zero) return;
       int ret_code = CBFSStorage_CBVault_Set(Id, 3, 0, allowDuplicateNames, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe bool  get_EncodeFileNames() {
+    internal unsafe bool  h() {
       if (Id == IntPtr.Zero) return false;
       return CBFSStorage_CBVault_GetBool(Id, 4, 0, 0, null);
     }
-    internal void  set_EncodeFileNames(bool encodeFileNames) {
+    internal void  c(bool encodeFileNames) {
       if (Id == IntPtr.Zero) return;
       int ret_code = CBFSStorage_CBVault_Set(Id, 4, 0, encodeFileNames, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe int  get_FileCount() {
+    internal unsafe int  i() {
       if (Id == IntPtr.Zero) return 0;
       return CBFSStorage_CBVault_GetInt(Id, 5, 0, 0, null);
     }
-    internal void  set_FileCount(int fileCount) {
+    internal void  c(int fileCount) {
       if (Id == IntPtr.Zero) return;
       int ret_code = CBFSStorage_CBVault_Set(Id, 5, 0, fileCount, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe int  get_AutoFlush() {
+    internal unsafe int  j() {
       if (Id == IntPtr.Zero) return 0;
       return CBFSStorage_CBVault_GetInt(Id, 6, 0, 0, null);
     }
-    internal void  set_AutoFlush(int autoFlush) {
+    internal void  d(int autoFlush) {
       if (Id == IntPtr.Zero) return;
       int ret_code = CBFSStorage_CBVault_Set(Id, 6, 0, autoFlush, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe String  get_VaultPath() {
+    internal unsafe String  k() {
       if (Id == IntPtr.Zero) return "";
       unsafe
       {
@@ -504,26 +504,26 @@
         else return Marshal.PtrToStringAnsi(CBFSStorage_CBVault_GetStr(Id, 7, 0, 0, null));
       }
     }
-    internal void  set_VaultPath(String vaultPath) {
+    internal void  b(String vaultPath) {
       if (Id == IntPtr.Zero) return;
       int ret_code = isAndroid() ? CBFSStorage_CBVault_SetStr(Id, 7, 0, vaultPath, 0) : CBFSStorage_CBVault_SetStrW(Id, 10007, 0, vaultPath, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe bool  get_VaultCreate() {
+    internal unsafe bool  l() {
       if (Id == IntPtr.Zero) return false;
       return CBFSStorage_CBVault_GetBool(Id, 8, 0, 0, null);
     }
 
-    internal unsafe DateTime  get_VaultCreationTime() {
+    internal unsafe DateTime  m() {
       if (Id == IntPtr.Zero) return System.DateTime.FromFileTimeUtc(0);
       long nVaultCreationTime = 0;
       unsafe { CBFSStorage_CBVault_GetLong(Id, 9, 0, 0, &nVaultCreationTime); }
       return System.DateTime.FromFileTimeUtc(nVaultCreationTime);
     }
 
-    internal unsafe String  get_VaultPassword() {
+    internal unsafe String  n() {
       if (Id == IntPtr.Zero) return "";
       unsafe
       {
@@ -531,118 +531,118 @@
         else return Marshal.PtrToStringAnsi(CBFSStorage_CBVault_GetStr(Id, 10, 0, 0, null));
       }
     }
-    internal void  set_VaultPassword(String vaultPassword) {
+    internal void  c(String vaultPassword) {
       if (Id == IntPtr.Zero) return;
       int ret_code = isAndroid() ? CBFSStorage_CBVault_SetStr(Id, 10, 0, vaultPassword, 0) : CBFSStorage_CBVault_SetStrW(Id, 10010, 0, vaultPassword, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe int  get_VaultPrimaryHash() {
+    internal unsafe int  o() {
       if (Id == IntPtr.Zero) return 0;
       return CBFSStorage_CBVault_GetInt(Id, 11, 0, 0, null);
     }
-    internal void  set_VaultPrimaryHash(int vaultPrimaryHash) {
+    internal void  e(int vaultPrimaryHash) {
       if (Id == IntPtr.Zero) return;
       int ret_code = CBFSStorage_CBVault_Set(Id, 11, 0, vaultPrimaryHash, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe int  get_VaultSecondaryHash() {
+    internal unsafe int  p() {
       if (Id == IntPtr.Zero) return 0;
       return CBFSStorage_CBVault_GetInt(Id, 12, 0, 0, null);
     }
-    internal void  set_VaultSecondaryHash(int vaultSecondaryHash) {
+    internal void  f(int vaultSecondaryHash) {
       if (Id == IntPtr.Zero) return;
       int ret_code = CBFSStorage_CBVault_Set(Id, 12, 0, vaultSecondaryHash, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe long  get_VaultSize() {
+    internal unsafe long  q() {
       if (Id == IntPtr.Zero) return 0;
       long nVaultSize = 0;
       unsafe { CBFSStorage_CBVault_GetLong(Id, 13, 0, 0, &nVaultSize); }
       return nVaultSize;
     }
 
-    internal unsafe long  get_VaultUsedSpace() {
+    internal unsafe long  r() {
       if (Id == IntPtr.Zero) return 0;
       long nVaultUsedSpace = 0;
       unsafe { CBFSStorage_CBVault_GetLong(Id, 14, 0, 0, &nVaultUsedSpace); }
       return nVaultUsedSpace;
     }
 
-    internal unsafe bool  get_VaultOpen() {
+    internal unsafe bool  s() {
       if (Id == IntPtr.Zero) return false;
       return CBFSStorage_CBVault_GetBool(Id, 15, 0, 0, null);
     }
-    internal void  set_VaultOpen(bool vaultOpen) {
+    internal void  d(bool vaultOpen) {
       if (Id == IntPtr.Zero) return;
       int ret_code = CBFSStorage_CBVault_Set(Id, 15, 0, vaultOpen, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe long  get_CreationTime() {
+    internal unsafe long  t() {
       if (Id == IntPtr.Zero) return 0;
       long nCreationTime = 0;
       unsafe { CBFSStorage_CBVault_GetLong(Id, 16, 0, 0, &nCreationTime); }
       return nCreationTime;
     }
-    internal void  set_CreationTime(long creationTime) {
+    internal void  a(long creationTime) {
       if (Id == IntPtr.Zero) return;
       int ret_code = CBFSStorage_CBVault_Set(Id, 16, 0, ref creationTime, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe bool  get_ReadOnly() {
+    internal unsafe bool  u() {
       if (Id == IntPtr.Zero) return false;
       return CBFSStorage_CBVault_GetBool(Id, 17, 0, 0, null);
     }
-    internal void  set_ReadOnly(bool readOnly) {
+    internal void  e(bool readOnly) {
       if (Id == IntPtr.Zero) return;
       int ret_code = CBFSStorage_CBVault_Set(Id, 17, 0, readOnly, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe bool  get_OmitPath() {
+    internal unsafe bool  v() {
       if (Id == IntPtr.Zero) return false;
       return CBFSStorage_CBVault_GetBool(Id, 18, 0, 0, null);
     }
-    internal void  set_OmitPath(bool omitPath) {
+    internal void  f(bool omitPath) {
       if (Id == IntPtr.Zero) return;
       int ret_code = CBFSStorage_CBVault_Set(Id, 18, 0, omitPath, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe bool  get_ThrowERACCES() {
+    internal unsafe bool  w() {
       if (Id == IntPtr.Zero) return false;
       return CBFSStorage_CBVault_GetBool(Id, 19, 0, 0, null);
     }
-    internal void  set_ThrowERACCES(bool throwERACCES) {
+    internal void  g(bool throwERACCES) {
       if (Id == IntPtr.Zero) return;
       int ret_code = CBFSStorage_CBVault_Set(Id, 19, 0, throwERACCES, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe int  get_TimeoutMs() {
+    internal unsafe int  x() {
       if (Id == IntPtr.Zero) return 0;
       return CBFSStorage_CBVault_GetInt(Id, 20, 0, 0, null);
     }
-    internal void  set_TimeoutMs(int timeoutMs) {
+    internal void  g(int timeoutMs) {
       if (Id == IntPtr.Zero) return;
       int ret_code = CBFSStorage_CBVault_Set(Id, 20, 0, timeoutMs, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe String  get_VaultNameMask() {
+    internal unsafe String  y() {
       if (Id == IntPtr.Zero) return "";
       unsafe
       {
@@ -650,21 +650,21 @@
         else return Marshal.PtrToStringAnsi(CBFSStorage_CBVault_GetStr(Id, 21, 0, 0, null));
       }
     }
-    internal void  set_VaultNameMask(String vaultNameMask) {
+    internal void  d(String vaultNameMask) {
       if (Id == IntPtr.Zero) return;
       int ret_code = isAndroid() ? CBFSStorage_CBVault_SetStr(Id, 21, 0, vaultNameMask, 0) : CBFSStorage_CBVault_SetStrW(Id, 10021, 0, vaultNameMask, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe long  get_ChunkSize() {
+    internal unsafe long  z() {
       if (Id == IntPtr.Zero) return 0;
       long nChunkSize = 0;
       unsafe { CBFSStorage_CBVault_GetLong(Id, 22, 0, 0, &nChunkSize); }
       return nChunkSize;
     }
 
-    internal unsafe String  get_VaultTagData() {
+    internal unsafe String  aa() {
       if (Id == IntPtr.Zero) return "";
       unsafe
       {
@@ -672,58 +672,58 @@
         else return Marshal.PtrToStringAnsi(CBFSStorage_CBVault_GetStr(Id, 23, 0, 0, null));
       }
     }
-    internal void  set_VaultTagData(String vaultTagData) {
+    internal void  e(String vaultTagData) {
       if (Id == IntPtr.Zero) return;
       int ret_code = isAndroid() ? CBFSStorage_CBVault_SetStr(Id, 23, 0, vaultTagData, 0) : CBFSStorage_CBVault_SetStrW(Id, 10023, 0, vaultTagData, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe long  get_WriteOnceOffset() {
+    internal unsafe long  ab() {
       if (Id == IntPtr.Zero) return 0;
       long nWriteOnceOffset = 0;
       unsafe { CBFSStorage_CBVault_GetLong(Id, 24, 0, 0, &nWriteOnceOffset); }
       return nWriteOnceOffset;
     }
-    internal void  set_WriteOnceOffset(long writeOnceOffset) {
+    internal void  b(long writeOnceOffset) {
       if (Id == IntPtr.Zero) return;
       int ret_code = CBFSStorage_CBVault_Set(Id, 24, 0, ref writeOnceOffset, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe long  get_WriteOnceThreshold() {
+    internal unsafe long  ac() {
       if (Id == IntPtr.Zero) return 0;
       long nWriteOnceThreshold = 0;
       unsafe { CBFSStorage_CBVault_GetLong(Id, 25, 0, 0, &nWriteOnceThreshold); }
       return nWriteOnceThreshold;
     }
-    internal void  set_WriteOnceThreshold(long writeOnceThreshold) {
+    internal void  c(long writeOnceThreshold) {
       if (Id == IntPtr.Zero) return;
       int ret_code = CBFSStorage_CBVault_Set(Id, 25, 0, ref writeOnceThreshold, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe long  get_WriteThreshold() {
+    internal unsafe long  ad() {
       if (Id == IntPtr.Zero) return 0;
       long nWriteThreshold = 0;
       unsafe { CBFSStorage_CBVault_GetLong(Id, 26, 0, 0, &nWriteThreshold); }
       return nWriteThreshold;
     }
-    internal void  set_WriteThreshold(long writeThreshold) {
+    internal void  d(long writeThreshold) {
       if (Id == IntPtr.Zero) return;
       int ret_code = CBFSStorage_CBVault_Set(Id, 26, 0, ref writeThreshold, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe int  get_Items() {
+    internal unsafe int  ae() {
       if (Id == IntPtr.Zero) return 0;
       return CBFSStorage_CBVault_GetInt(Id, 27, 0, 0, null);
     }
 
-    public unsafe void  AddFile(String vaultFile, String hostFile){
+    public unsafe void  a(String vaultFile, String hostFile){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
@@ -738,7 +738,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  ChunkingInitialize_ChunkingInfo(int bufferSize){
+    public unsafe void  h(int bufferSize){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -750,7 +750,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe bool  CopyFile_CreateDir(String vaultFile, String hostFile){
+    public unsafe bool  b(String vaultFile, String hostFile){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
@@ -766,7 +766,7 @@
       return ptrs[2] != IntPtr.Zero;
     }
 
-    public unsafe bool  CreateDir(String vaultDir){
+    public unsafe bool  f(String vaultDir){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -780,7 +780,7 @@
       return ptrs[1] != IntPtr.Zero;
     }
 
-    public unsafe void  CryptoDecryptBlock(bool backward){
+    public unsafe void  h(bool backward){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -792,7 +792,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe bool  CryptoEncryptBlock(){
+    public unsafe bool  af(){
       IntPtr  * ptrs = stackalloc IntPtr  [1];
       int  * cbs = stackalloc int  [1];
       for (int i = 0; i <= 0; i++){
@@ -804,7 +804,7 @@
       return ptrs[0] != IntPtr.Zero;
     }
 
-    public unsafe String  Config(String configurationString){
+    public unsafe String  g(String configurationString){
       if (configurationString == "LastError")
         return _lastError(Id);
       if (configurationString == "LastErrorCode")
@@ -823,7 +823,7 @@
       return Marshal.PtrToStringAnsi(ptrs[1]);
     }
 
-    public unsafe void  CreateEntry(String vaultDir, String fileName, String filePath, int fileType, String fileLinkTarget){
+    public unsafe void  a(String vaultDir, String fileName, String filePath, int fileType, String fileLinkTarget){
       IntPtr  * ptrs = stackalloc IntPtr  [6];
       int  * cbs = stackalloc int  [6];
       for (int i = 0; i <= 5; i++){
@@ -843,7 +843,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  CreateEntryEx(String vaultDir, String fileName, String filePath, int fileType, int fileFlags, String fileLinkTarget, int fileCompressionMethod, int filePreferredCompression, int fileCreationTimeOffset){
+    public unsafe void  a(String vaultDir, String fileName, String filePath, int fileType, int fileFlags, String fileLinkTarget, int fileCompressionMethod, int filePreferredCompression, int fileCreationTimeOffset){
       IntPtr  * ptrs = stackalloc IntPtr  [10];
       int  * cbs = stackalloc int  [10];
       for (int i = 0; i <= 9; i++){
@@ -867,7 +867,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  DeleteEntry(String entryPath, bool recursive){
+    public unsafe void  a(String entryPath, bool recursive){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
@@ -881,7 +881,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  MoveEntry(String oldPath, String newPath){
+    public unsafe void  c(String oldPath, String newPath){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
@@ -896,7 +896,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  ClearEntry(String entryPath){
+    public unsafe void  h(String entryPath){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -909,7 +909,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  DeleteEntryTag(String entryPath, int tagId, String tagName){
+    public unsafe void  a(String entryPath, int tagId, String tagName){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
@@ -925,7 +925,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe bool  EntryExists(String entryPath){
+    public unsafe bool  i(String entryPath){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -939,7 +939,7 @@
       return ptrs[1] != IntPtr.Zero;
     }
 
-    public unsafe bool  EntryMatchesMask(String entryPath, String mask, bool caseSensitive){
+    public unsafe bool  a(String entryPath, String mask, bool caseSensitive){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
@@ -956,7 +956,7 @@
       return ptrs[3] != IntPtr.Zero;
     }
 
-    public unsafe bool  CheckEntry(String entryPath, int flags, String password){
+    public unsafe bool  b(String entryPath, int flags, String password){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
@@ -973,7 +973,7 @@
       return ptrs[3] != IntPtr.Zero;
     }
 
-    public unsafe void  FindClose(long searchHandle){
+    public unsafe void  e(long searchHandle){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -987,7 +987,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe long  FindFirst(String mask, int attributes, int flags){
+    public unsafe long  a(String mask, int attributes, int flags){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
@@ -1004,7 +1004,7 @@
       return nSearchHandle;
     }
 
-    public unsafe long  FindFirstByQuery(String directory, String query, int flags){
+    public unsafe long  a(String directory, String query, int flags){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
@@ -1022,7 +1022,7 @@
       return nSearchHandle;
     }
 
-    public unsafe bool  FindNext(long searchHandle){
+    public unsafe bool  f(long searchHandle){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1037,7 +1037,7 @@
       return ptrs[1] != IntPtr.Zero;
     }
 
-    public unsafe int  GetEntryAttributes(String entryPath){
+    public unsafe int  j(String entryPath){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1051,7 +1051,7 @@
       return ptrs[1].ToInt32();
     }
 
-    public unsafe int  GetEntryCompression(String entryPath){
+    public unsafe int  k(String entryPath){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1065,7 +1065,7 @@
       return ptrs[1].ToInt32();
     }
 
-    public unsafe System.DateTime  GetEntryCreationTime(String entryPath){
+    public unsafe System.DateTime  l(String entryPath){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1080,7 +1080,7 @@
       return System.DateTime.FromFileTimeUtc(nCreationTime);
     }
 
-    public unsafe int  GetEntryEncryption(String entryPath){
+    public unsafe int  m(String entryPath){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1094,7 +1094,7 @@
       return ptrs[1].ToInt32();
     }
 
-    public unsafe System.DateTime  GetEntryLastAccessTime(String entryPath){
+    public unsafe System.DateTime  n(String entryPath){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1109,7 +1109,7 @@
       return System.DateTime.FromFileTimeUtc(nLastAccessTime);
     }
 
-    public unsafe long  GetEntryId(String entryPath){
+    public unsafe long  o(String entryPath){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1124,7 +1124,7 @@
       return nEntryId;
     }
 
-    public unsafe System.DateTime  GetEntryModificationTime(String entryPath){
+    public unsafe System.DateTime  p(String entryPath){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1139,7 +1139,7 @@
       return System.DateTime.FromFileTimeUtc(nModificationTime);
     }
 
-    public unsafe long  GetEntrySize(String entryPath){
+    public unsafe long  q(String entryPath){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1154,7 +1154,7 @@
       return nSize;
     }
 
-    public unsafe byte[]  GetEntryTagData(String entryPath, int tagId){
+    public unsafe byte[]  a(String entryPath, int tagId){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
@@ -1171,7 +1171,7 @@
       return tagData;
     }
 
-    public unsafe String  FormatTagEx(String userData, String method){
+    public unsafe String  d(String userData, String method){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
@@ -1191,7 +1191,7 @@
       }
     }
 
-    public unsafe bool  ParseIMode(String fileName, String itemMode){
+    public unsafe bool  e(String fileName, String itemMode){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
@@ -1207,7 +1207,7 @@
       return ptrs[2] != IntPtr.Zero;
     }
 
-    public unsafe System.DateTime  ParseIText(String fileName, String itemText){
+    public unsafe System.DateTime  f(String fileName, String itemText){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
@@ -1224,7 +1224,7 @@
       return System.DateTime.FromFileTimeUtc(nItemTime);
     }
 
-    public unsafe long  ParseITime(String fileName, String itemTime){
+    public unsafe long  g(String fileName, String itemTime){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
@@ -1241,7 +1241,7 @@
       return nItemTimeOffset;
     }
 
-    public unsafe String  ParsePath(String vaultPath, String itemPath){
+    public unsafe String  h(String vaultPath, String itemPath){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
@@ -1261,7 +1261,7 @@
       }
     }
 
-    public unsafe int  ParseTag(String vaultPath, String itemTag){
+    public unsafe int  i(String vaultPath, String itemTag){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
@@ -1277,7 +1277,7 @@
       return ptrs[2].ToInt32();
     }
 
-    public unsafe int  ParseTagEx(String itemTag, int tagFlags){
+    public unsafe int  b(String itemTag, int tagFlags){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
@@ -1292,7 +1292,7 @@
       return ptrs[2].ToInt32();
     }
 
-    public unsafe int  RDXHashSize(){
+    public unsafe int  ag(){
       IntPtr  * ptrs = stackalloc IntPtr  [1];
       int  * cbs = stackalloc int  [1];
       for (int i = 0; i <= 0; i++){
@@ -1304,7 +1304,7 @@
       return ptrs[0].ToInt32();
     }
 
-    public unsafe String  RDXHashValue(){
+    public unsafe String  ah(){
       IntPtr  * ptrs = stackalloc IntPtr  [1];
       int  * cbs = stackalloc int  [1];
       for (int i = 0; i <= 0; i++){
@@ -1320,7 +1320,7 @@
       }
     }
 
-    public unsafe int  RDXHASHSIZEEX(){
+    public unsafe int  ai(){
       IntPtr  * ptrs = stackalloc IntPtr  [1];
       int  * cbs = stackalloc int  [1];
       for (int i = 0; i <= 0; i++){
@@ -1332,7 +1332,7 @@
       return ptrs[0].ToInt32();
     }
 
-    public unsafe long  RDXHASHVALUEEX(){
+    public unsafe long  aj(){
       IntPtr  * ptrs = stackalloc IntPtr  [1];
       int  * cbs = stackalloc int  [1];
       for (int i = 0; i <= 0; i++){
@@ -1345,7 +1345,7 @@
       return nRDXHashValue;
     }
 
-    public unsafe int  RDXSetHashSize(long rdxHashSizeV){
+    public unsafe int  g(long rdxHashSizeV){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1360,7 +1360,7 @@
       return ptrs[1].ToInt32();
     }
 
-    public unsafe System.DateTime  RDXSetHashValue(long rdxHashValueV){
+    public unsafe System.DateTime  h(long rdxHashValueV){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1376,7 +1376,7 @@
       return System.DateTime.FromFileTimeUtc(nRDXHashValueTime);
     }
 
-    public unsafe String  RDXSetHashValueEx(long rdxHashValueVEx){
+    public unsafe String  i(long rdxHashValueVEx){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1395,7 +1395,7 @@
       }
     }
 
-    public unsafe System.DateTime  RDXSetHashValueEx64(long rdxHashValueExV){
+    public unsafe System.DateTime  j(long rdxHashValueExV){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1411,7 +1411,7 @@
       return System.DateTime.FromFileTimeUtc(nRDXHashValueExTime);
     }
 
-    public unsafe String  GetSearchResultName(long searchHandle){
+    public unsafe String  k(long searchHandle){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1430,7 +1430,7 @@
       }
     }
 
-    public unsafe long  GetSearchResultSize(long searchHandle){
+    public unsafe long  l(long searchHandle){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1446,7 +1446,7 @@
       return nSize;
     }
 
-    public unsafe System.DateTime  GetSearchResultTime(long searchHandle){
+    public unsafe System.DateTime  m(long searchHandle){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1462,7 +1462,7 @@
       return System.DateTime.FromFileTimeUtc(nTime);
     }
 
-    public unsafe String  GetSearchResultPath(long searchHandle){
+    public unsafe String  n(long searchHandle){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1481,7 +1481,7 @@
       }
     }
 
-    public unsafe long  GetSearchResultId(long searchHandle){
+    public unsafe long  o(long searchHandle){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1497,7 +1497,7 @@
       return nEntryId;
     }
 
-    public unsafe bool  CheckVault(){
+    public unsafe bool  ak(){
       IntPtr  * ptrs = stackalloc IntPtr  [1];
       int  * cbs = stackalloc int  [1];
       for (int i = 0; i <= 0; i++){
@@ -1509,7 +1509,7 @@
       return ptrs[0] != IntPtr.Zero;
     }
 
-    public unsafe bool  IsDirectoryEmpty(String directory){
+    public unsafe bool  r(String directory){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1523,7 +1523,7 @@
       return ptrs[1] != IntPtr.Zero;
     }
 
-    public unsafe void  CopyEntry(String sourcePath, String destinationPath, bool overwrite){
+    public unsafe void  b(String sourcePath, String destinationPath, bool overwrite){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
@@ -1539,7 +1539,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe cbs200b  SetChunkingMethod(String chunkingMethod, int chunkingSensitivity, bool nameSpecificChunking, bool getMethodList, String methodList){
+    public unsafe cbs200b  a(String chunkingMethod, int chunkingSensitivity, bool nameSpecificChunking, bool getMethodList, String methodList){
       IntPtr  * ptrs = stackalloc IntPtr  [6];
       int  * cbs = stackalloc int  [6];
       for (int i = 0; i <= 5; i++){
@@ -1558,7 +1558,7 @@
       return (ptrs[5] == IntPtr.Zero) ? null : new cbs200b(ptrs[5]);
     }
 
-    public unsafe cbs200b  SetChunkingParams(String chunkingMethod, int chunkingSensitivity, bool nameSpecificChunking, bool getMethodList, bool fingerprintMethodList, bool getTagList, int fingerprintResourceSize, String tagList, int tagsHashMask, int tagsPerDataChars, int tagsPerNewlineChars){
+    public unsafe cbs200b  a(String chunkingMethod, int chunkingSensitivity, bool nameSpecificChunking, bool getMethodList, bool fingerprintMethodList, bool getTagList, int fingerprintResourceSize, String tagList, int tagsHashMask, int tagsPerDataChars, int tagsPerNewlineChars){
       IntPtr  * ptrs = stackalloc IntPtr  [12];
       int  * cbs = stackalloc int  [12];
       for (int i = 0; i <= 11; i++){
@@ -1583,7 +1583,7 @@
       return (ptrs[11] == IntPtr.Zero) ? null : new cbs200b(ptrs[11]);
     }
 
-    public unsafe cbs200b  SetIdentityParams(){
+    public unsafe cbs200b  al(){
       IntPtr  * ptrs = stackalloc IntPtr  [1];
       int  * cbs = stackalloc int  [1];
       for (int i = 0; i <= 0; i++){
@@ -1595,7 +1595,7 @@
       return (ptrs[0] == IntPtr.Zero) ? null : new cbs200b(ptrs[0]);
     }
 
-    public unsafe void  UpdateSensitivity(int backSteps){
+    public unsafe void  i(int backSteps){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1607,7 +1607,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe String  GetEntryTag(String entryPath, bool isDirectory){
+    public unsafe String  b(String entryPath, bool isDirectory){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
@@ -1626,7 +1626,7 @@
       }
     }
 
-    public unsafe void  SetEntryAttributes(String entryPath, int attributes){
+    public unsafe void  c(String entryPath, int attributes){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
@@ -1640,7 +1640,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  SetEntryCompression(String entryPath, int compression, int level, int pagesPerBlock, String password){
+    public unsafe void  a(String entryPath, int compression, int level, int pagesPerBlock, String password){
       IntPtr  * ptrs = stackalloc IntPtr  [6];
       int  * cbs = stackalloc int  [6];
       for (int i = 0; i <= 5; i++){
@@ -1658,7 +1658,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  SetEntryCreationTime(String entryPath, System.DateTime t){
+    public unsafe void  a(String entryPath, System.DateTime t){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
@@ -1674,7 +1674,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  SetOMode(String fileName, int itemMode, String userData, String method){
+    public unsafe void  a(String fileName, int itemMode, String userData, String method){
       IntPtr  * ptrs = stackalloc IntPtr  [5];
       int  * cbs = stackalloc int  [5];
       for (int i = 0; i <= 4; i++){
@@ -1692,7 +1692,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  SetEntryLastAccessTime(String entryPath, System.DateTime t){
+    public unsafe void  b(String entryPath, System.DateTime t){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
@@ -1708,7 +1708,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  SetEntryModificationTime(String entryPath, System.DateTime t){
+    public unsafe void  c(String entryPath, System.DateTime t){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
@@ -1724,7 +1724,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  SetEntrySize(String entryPath, long size, String password){
+    public unsafe void  a(String entryPath, long size, String password){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
@@ -1742,7 +1742,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  SetEntryTagData(String entryPath, int tagId, byte[] data){
+    public unsafe void  a(String entryPath, int tagId, byte[] data){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
@@ -1764,7 +1764,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  SetEntryTagString(String entryPath, String tagName, String value){
+    public unsafe void  a(String entryPath, String tagName, String value){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
@@ -1781,7 +1781,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  SetEntryTagBoolean(String entryPath, String tagName, bool value){
+    public unsafe void  c(String entryPath, String tagName, bool value){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
@@ -1797,7 +1797,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  SetEntryTagDateTime(String entryPath, String tagName, System.DateTime value){
+    public unsafe void  a(String entryPath, String tagName, System.DateTime value){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
@@ -1815,7 +1815,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  SetEntryTagNumber(String entryPath, String tagName, long value){
+    public unsafe void  a(String entryPath, String tagName, long value){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
@@ -1833,7 +1833,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  SetEntryTagText(String entryPath, String tagName, String value){
+    public unsafe void  b(String entryPath, String tagName, String value){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
@@ -1850,7 +1850,7 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  SetItemTag(int itemType, String setFile, String clearFile){
+    public unsafe void  a(int itemType, String setFile, String clearFile){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){

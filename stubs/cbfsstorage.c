@@ -1,0 +1,1 @@
+/* Stand-in for the native CBFS Storage library (cbfsstorage): being written. */
