@@ -31,7 +31,7 @@ namespace ObroZa.PageModels
 
             _iContainerService = DependencyService.Get<IContainerService>();
 
-            _iContainerService.Open(source, "<container-secret>", useKeys: false);
+            _iContainerService.Open(source, "<container-secret>", false);
 
             DocumentStream = _iContainerService.OpenFile(_iContainerService.filename,
                 "<container-secret>", "");
@@ -44,7 +44,7 @@ namespace ObroZa.PageModels
             base.ViewIsDisappearing(sender, e);
             AppSettings.DocumentStream.Close();
             DocumentStream.Close();
-            _iContainerService.Close(save: false);
+            _iContainerService.Close(false);
         }
     }
 }

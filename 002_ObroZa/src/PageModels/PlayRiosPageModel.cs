@@ -21,7 +21,7 @@ namespace ObroZa.PageModels
 
         public PlayRiosPageModel()
         {
-            SourceUrl = "https://media.example/video/upload/q_10/v1553360761/AAA/bbb.mp4";
+            SourceUrl = AppSettings.WelsatroServer;
         }
     }
 }

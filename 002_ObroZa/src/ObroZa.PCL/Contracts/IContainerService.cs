@@ -47,6 +47,7 @@ namespace ObroZa.Contracts
         Int64 validitytype { get; }
         DateTime activationenddate { get; }
         string defaultquality { get; }
+        string PasswordEntryID { get; }
     
         void Init(string key);
 

@@ -4,5 +4,6 @@ namespace ObroZa.Enums
     {
         ValidityInDays = 0,
         FixedDate = 1,
+        AccessForLife = 2,
     }
 }

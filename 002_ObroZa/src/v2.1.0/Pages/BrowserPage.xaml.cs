@@ -11,6 +11,8 @@ namespace ObroZa.Pages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BrowserPage : ContentPage
     {
+        HybridWebView hybridWebView;
+
         public BrowserPage()
         {
             InitializeComponent();

@@ -37,8 +37,8 @@ namespace ObroZa.CustomRenderers
                     action.Invoke(data);
                     break;
                 case Device.Android:
-                case "PLATFORM_THREE":
-                case "PLATFORM_FOUR":
+                case Device.UWP:
+                case Device.WPF:
                     if (MainThread.IsMainThread)
                     {
                         action.Invoke(data);

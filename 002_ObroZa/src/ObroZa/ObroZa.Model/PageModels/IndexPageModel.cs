@@ -58,7 +58,7 @@ namespace ObroZa.PageModels
                     }
                 });
 
-                SourceUrl = string.Format("http://localhost:2340");
+                SourceUrl = string.Format("http://localhost:2341");
             }
         }
     }

@@ -82,7 +82,7 @@ namespace ObroZa.Providers
             var fileName = context.Request.Url.AbsolutePath;
             fileName = WebUtility.UrlDecode(fileName.Substring(1));
 
-            if (fileName == AppSettings.Rios.M3u8ClientID && AppSettings.Rios.M3u8ClientSecret == "")
+            if (fileName == AppSettings.Rios.M3u8ClientId && AppSettings.Rios.M3u8ClientSecret == "")
             {
                 fileName = string.Format("hd-{0}/index.m3u8", _container.defaultquality);
                 AppSettings.Rios.M3u8ClientSecret = "";

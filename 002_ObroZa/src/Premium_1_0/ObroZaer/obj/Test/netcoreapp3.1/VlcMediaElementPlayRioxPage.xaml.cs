@@ -3,7 +3,7 @@ using Xamarin.Forms.Xaml;
 namespace ObroZa.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class VlcMediaElementPlayRioxPage
+    public partial class VlcMediaElementPlayRioxPage : Xamarin.Forms.ContentPage
     {
         public VlcMediaElementPlayRioxPage()
         {

@@ -1,0 +1,7 @@
+namespace ObroZa
+{
+    public static class DbSettings
+    {
+        public const string Passcode = "<container-secret>";
+    }
+}

@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ObroZa.Pages
+{
+  [XamlCompilation(XamlCompilationOptions.Compile)] 
+	public partial class IndexPage : ContentPage
+	{
+		public IndexPage()
+		{
+			InitializeComponent ();
+			NavigationPage.SetHasNavigationBar(this, false);
+		}
+	}
+}
