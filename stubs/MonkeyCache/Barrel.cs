@@ -46,7 +46,7 @@ namespace MonkeyCache.LiteDB
                     if (string.IsNullOrEmpty(ApplicationId))
                         throw new InvalidOperationException("Barrel.ApplicationId must be set before the barrel is used.");
                     return current ??= new Barrel(Path.Combine(
-                        Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), ApplicationId));
+                        Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), ApplicationId));
                 }
             }
         }

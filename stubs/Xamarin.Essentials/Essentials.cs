@@ -39,7 +39,7 @@ namespace Xamarin.Essentials
             get
             {
                 var app = Assembly.GetEntryAssembly()?.GetName().Name ?? "app";
-                var path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), app, "cache");
+                var path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), app, "cache");
                 Directory.CreateDirectory(path);
                 return path;
             }

@@ -66,7 +66,7 @@ namespace Xamarin.Forms
 
         public IDictionary<string, object> Properties => properties ??= LoadProperties();
 
-        string PropertiesFile => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
+        string PropertiesFile => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create),
             GetType().Assembly.GetName().Name, "Properties.json");
 
         public Task SavePropertiesAsync()

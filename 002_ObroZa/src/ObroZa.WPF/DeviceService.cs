@@ -47,7 +47,7 @@ namespace ObroZa.WPF
 
         public string AppDirectory() => AppContext.BaseDirectory;
 
-        public string AppDbPath() => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ObroZa", "ObroZa.db");
+        public string AppDbPath() => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "ObroZa", "ObroZa.db");
 
         public bool HasInternetAccess() => NetworkInterface.GetIsNetworkAvailable();
 
