@@ -1,6 +1,7 @@
 // Stand-in for EmbedIO (web server): a WebServer over System.Net.HttpListener that hands each
 // request to the first module whose base route holds its path; web api modules call the
-// controller method whose [Route] matches; an HttpException answers with its status.
+// controller method whose [Route] matches; an HttpException answers with its status. Each request
+// is logged to standard output with its status, as EmbedIO's console logger does.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -103,6 +104,7 @@ namespace EmbedIO
             {
                 TrySetStatus(context, 500);
             }
+            Console.WriteLine($"[server] {context.Request.HttpMethod} {path} {context.Response.StatusCode}");
             try { context.Response.Close(); } catch (Exception) { }
         }
 

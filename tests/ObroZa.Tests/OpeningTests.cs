@@ -1,0 +1,92 @@
+using System;
+using System.IO;
+using FreshMvvm;
+using ObroZa.Contracts;
+using ObroZa.Enums;
+using ObroZa.PageModels;
+using ObroZa.Pages;
+using ObroZa.WPF;
+using Xamarin.Forms;
+using Xunit;
+
+namespace ObroZa.Tests
+{
+    public class OpeningTests
+    {
+        private const string OtherDevice = "volume-of-another-machine";
+
+        private static App Open(string filePath)
+        {
+            var app = Program.Start();
+            Screen.Clear();
+            Program.OpenFile(app, filePath).Wait();
+            return app;
+        }
+
+        private static string Video(object licence) =>
+            Containers.Make(Guid.NewGuid() + AppSettings.MediaExtension, licence, ("/video.mp4", Containers.Data("video.mp4")));
+
+        [Fact]
+        public void TheMachineIsCheckedFirst()
+        {
+            var device = new DeviceService();
+            var path = Video(new { serialkey = "S-1", devicekey = OtherDevice, validitytype = (long)EValidityTypes.AccessForLife, extension = ".mp4", filename = "/video.mp4" });
+            Assert.Contains(device.DriveId(path), device.DrivesId());
+            Assert.Equal(device.DriveId(path), device.DriveId(Path.GetDirectoryName(path)));
+
+            var app = Open(path);
+            var page = ((NavigationPage)app.MainPage).CurrentPage;
+            if (device.IsDeviceRunningOnVm())
+                Assert.IsType<RunningOnVmPage>(page);
+            else if (device.ActiveScreens() > 1)
+                Assert.IsType<DualDisplayDetectedPage>(page);
+            else
+                Assert.True(Screen.Shows(AppSettings.LicenseIntegrityFailureMessage));
+        }
+
+        [Fact]
+        public void LicenceAndValidityRefusalsAreShown()
+        {
+            var now = DateTime.UtcNow;
+            Open(Video(new { devicekey = OtherDevice, validitytype = (long)EValidityTypes.AccessForLife }));
+            Assert.True(Screen.Shows($"alert: {AppSettings.UnableToOpenFileMessage} | {AppSettings.ValidityIntegrityFailureMessage}"));
+
+            Open(Video(new { serialkey = "S-1", devicekey = OtherDevice, validitytype = (long)EValidityTypes.FixedDate, activationstartdate = now.AddDays(-9), activationenddate = now.AddDays(-1) }));
+            Assert.True(Screen.Shows($"alert: {AppSettings.ActivationDateErrorTitle} | {AppSettings.ActivationDateErrorMessage}"));
+
+            Open(Video(new { serialkey = "S-1", devicekey = OtherDevice, validitytype = (long)EValidityTypes.ValidityInDays, activationstartdate = now.AddDays(-9), validityindays = 8 }));
+            Assert.True(Screen.Shows($"alert: {AppSettings.ActivationDateErrorTitle} | {AppSettings.ActivationDateErrorMessage}"));
+
+            Open(Video(new { serialkey = "S-1", devicekey = OtherDevice, validitytype = (long)EValidityTypes.AccessForLife, activationstartdate = now.AddDays(-9), activationenddate = now.AddDays(-1) }));
+            Assert.True(Screen.Shows($"alert: {AppSettings.LicenseIntegrityFailureTitle} | {AppSettings.LicenseIntegrityFailureMessage}"));
+
+            Open(Video(new { serialkey = "S-1", devicekey = OtherDevice, validitytype = (long)EValidityTypes.ValidityInDays, activationstartdate = now.AddDays(-1), validityindays = 8 }));
+            Assert.True(Screen.Shows($"alert: {AppSettings.LicenseIntegrityFailureTitle} | {AppSettings.LicenseIntegrityFailureMessage}"));
+            Assert.Equal("S-1", AppSettings.SerialKey);
+
+            Open(Containers.MakeFile(Guid.NewGuid() + AppSettings.MediaExtension, "not a container"));
+            Assert.True(Screen.Shows("alert: ObroZa | Something went wrong"));
+        }
+
+        [Fact]
+        public void ThePdfPageModelHandsOnTheDocumentStream()
+        {
+            var document = Containers.Data("index.m3u8");
+            var path = Containers.Make("document" + AppSettings.MediaExtension, new { extension = ".pdf", filename = "/document.pdf" }, ("/document.pdf", document));
+            Forms.Init(Device.iOS);
+            var app = new App();
+            Forms.LoadApplication(app);
+            var main = (FreshBasePageModel)((NavigationPage)app.MainPage).CurrentPage.BindingContext;
+
+            main.CoreMethods.PushPageModel<PlatformPlayPdfPageModel>(path, true, false).Wait();
+            var model = (PlatformPlayPdfPageModel)((NavigationPage)app.MainPage).CurrentPage.BindingContext;
+            var read = new MemoryStream();
+            model.DocumentStream.CopyTo(read);
+            Assert.Equal(document, read.ToArray());
+            Assert.Same(model.DocumentStream, AppSettings.DocumentStream);
+
+            main.CoreMethods.PopPageModel().Wait();
+            Assert.False(DependencyService.Get<IContainerService>().Active);
+        }
+    }
+}
