@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Text;
 using FreshMvvm;
 using LibVLCSharp.Shared;
 using MediaManager;
@@ -60,7 +61,7 @@ namespace ObroZa.Tests
         {
             var playlist = Containers.Data("index.m3u8");
             var path = Containers.Make("stream" + AppSettings.StreamExtension, new { defaultquality = "720" },
-                ("/hd-720/index.m3u8", playlist), ("/audio/stream.m3u8", playlist),
+                ("/hd-720/index.m3u8", playlist), ("/audio/stream.m3u8", playlist.Concat(Encoding.ASCII.GetBytes("# by path\n")).ToArray()),
                 ("/audio/seg0.ts", Containers.Data("seg0.ts")), ("/audio/stream.key", Containers.Data("stream.key")));
             AppSettings.RiosFilePath = path;
             AppSettings.Rios = new RiosInit { FilePath = path, M3u8ClientId = AppSettings.ClientIdM3u8, M3u8ClientSecret = AppSettings.ClientSecretM3u8, KeyClientId = AppSettings.ClientIdKey, KeyClientSecret = AppSettings.ClientSecretKey };
