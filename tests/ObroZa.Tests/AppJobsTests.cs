@@ -11,13 +11,12 @@ using ObroZa.Services.Settings;
 using ObroZa.WPF;
 using Xamarin.Forms;
 using Xunit;
+using static ObroZa.Tests.Host;
 
 namespace ObroZa.Tests
 {
     public class AppJobsTests
     {
-        private static NavigationPage Navigation(App app) => (NavigationPage)app.MainPage;
-
         [Fact]
         public void MainPageButtonsOpenLoadingAndSettings()
         {

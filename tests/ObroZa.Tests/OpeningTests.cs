@@ -17,8 +17,7 @@ namespace ObroZa.Tests
 
         private static App Open(string filePath)
         {
-            var app = Program.Start();
-            Screen.Clear();
+            var app = Host.Start();
             Program.OpenFile(app, filePath).Wait();
             return app;
         }
@@ -41,7 +40,7 @@ namespace ObroZa.Tests
             else if (device.ActiveScreens() > 1)
                 Assert.IsType<DualDisplayDetectedPage>(page);
             else
-                Assert.True(Screen.Shows(AppSettings.LicenseIntegrityFailureMessage));
+                Assert.True(Screen.Shows(AppSettings.LicenseIntegrityFailureMessage), Screen.Text);
         }
 
         [Fact]
@@ -73,19 +72,14 @@ namespace ObroZa.Tests
         {
             var document = Containers.Data("index.m3u8");
             var path = Containers.Make("document" + AppSettings.MediaExtension, new { extension = ".pdf", filename = "/document.pdf" }, ("/document.pdf", document));
-            Forms.Init(Device.iOS);
-            var app = new App();
-            Forms.LoadApplication(app);
-            var main = (FreshBasePageModel)((NavigationPage)app.MainPage).CurrentPage.BindingContext;
-
-            main.CoreMethods.PushPageModel<PlatformPlayPdfPageModel>(path, true, false).Wait();
-            var model = (PlatformPlayPdfPageModel)((NavigationPage)app.MainPage).CurrentPage.BindingContext;
+            var app = Host.Start(Device.iOS);
+            var model = Host.Push<PlatformPlayPdfPageModel>(app, path);
             var read = new MemoryStream();
             model.DocumentStream.CopyTo(read);
             Assert.Equal(document, read.ToArray());
             Assert.Same(model.DocumentStream, AppSettings.DocumentStream);
 
-            main.CoreMethods.PopPageModel().Wait();
+            Host.Pop(app);
             Assert.False(DependencyService.Get<IContainerService>().Active);
         }
     }

@@ -14,6 +14,7 @@ using ObroZa.Pages;
 using ObroZa.WPF;
 using Xamarin.Forms;
 using Xunit;
+using static ObroZa.Tests.Host;
 
 namespace ObroZa.Tests
 {
@@ -22,36 +23,11 @@ namespace ObroZa.Tests
     /// </summary>
     public class PlayersTests
     {
-        private static readonly HttpClient Http = new HttpClient();
-
-        private static App Start(string platform)
-        {
-            var app = Program.Start();
-            if (platform != Device.WPF)
-            {
-                Forms.Init(platform);
-                app = new App();
-                Forms.LoadApplication(app);
-            }
-            Screen.Clear();
-            return app;
-        }
-
-        private static NavigationPage Navigation(App app) => (NavigationPage)app.MainPage;
-
-        private static TModel Push<TModel>(App app, object data = null) where TModel : FreshBasePageModel
-        {
-            ((FreshBasePageModel)Navigation(app).CurrentPage.BindingContext).CoreMethods.PushPageModel<TModel>(data).Wait();
-            return (TModel)Navigation(app).CurrentPage.BindingContext;
-        }
-
         private static T Content<T>(App app) => (T)(object)((ContentPage)Navigation(app).CurrentPage).Content;
-
-        private static void Pop(App app) => Navigation(app).PopAsync().Wait();
 
         private static bool Plays(Func<MediaPlayer> player) => Screen.Until(() => player()?.State == VLCState.Playing, 20000);
 
-        private static HttpResponseMessage Get(string url) => Http.GetAsync(url).Result;
+        private static HttpResponseMessage Get(string url) => Host.Http.GetAsync(url).Result;
 
         private static string Video() =>
             AppSettings.RioxFilePath = Containers.Make("video" + AppSettings.MediaExtension, new { extension = ".mp4", filename = "/video.mp4" }, ("/video.mp4", Containers.Data("video.mp4")));
@@ -121,7 +97,7 @@ namespace ObroZa.Tests
         {
             Start(Device.Android);
             Stream();
-            Assert.True(Screen.Until(() => { try { return Get("http://localhost:8080/audio/stream.m3u8").IsSuccessStatusCode; } catch (AggregateException) { return false; } }));
+            Assert.True(Get("http://localhost:8080/audio/stream.m3u8").IsSuccessStatusCode);
             Assert.Equal(Containers.Data("seg0.ts"), Get("http://localhost:8080/audio/seg0.ts").Content.ReadAsByteArrayAsync().Result);
             Assert.Equal(HttpStatusCode.NotFound, Get("http://localhost:8080/hd-720/seg9.ts").StatusCode);
         }
@@ -193,7 +169,7 @@ namespace ObroZa.Tests
             var model = Push<IndexPageModel>(app, path);
             Assert.Equal(model.SourceUrl, Content<WebView>(app).Source);
 
-            Assert.True(Screen.Until(() => { try { return Get(model.SourceUrl).IsSuccessStatusCode; } catch (AggregateException) { return false; } }));
+            Assert.True(Screen.Until(() => Host.Answers(model.SourceUrl)));
             var index = Get(model.SourceUrl);
             Assert.Equal("text/html", index.Content.Headers.ContentType.MediaType);
             Assert.Equal(Containers.Data("index.m3u8"), index.Content.ReadAsByteArrayAsync().Result);
