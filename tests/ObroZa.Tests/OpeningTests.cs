@@ -44,6 +44,28 @@ namespace ObroZa.Tests
         }
 
         [Fact]
+        public void WithoutAPathTheFileIsPicked()
+        {
+            var licence = new { serialkey = "S-1", devicekey = OtherDevice, validitytype = (long)EValidityTypes.AccessForLife };
+            var picked = Video(licence);
+            var app = Host.Start();
+            Console.SetIn(new StringReader(picked));
+            Host.Push<LoadingPageModel>(app).OpenContentCommand.Execute(null);
+            Assert.True(Screen.Shows(AppSettings.LicenseIntegrityFailureMessage));
+            Assert.Equal(File.ReadAllBytes(picked), File.ReadAllBytes(Path.Combine(Xamarin.Essentials.FileSystem.CacheDirectory, "ObroZa", Path.GetFileName(picked))));
+
+            app = Host.Start(Device.iOS);
+            Console.SetIn(new StringReader(Video(licence)));
+            Host.Push<LoadingPageModel>(app).OpenContentCommand.Execute(null);
+            Assert.True(Screen.Shows(AppSettings.LicenseIntegrityFailureMessage));
+            Screen.Clear();
+            Console.SetIn(new StringReader(""));
+            Host.Push<LoadingPageModel>(app).OpenContentCommand.Execute(null);
+            Assert.True(Screen.Shows("file picker"));
+            Assert.False(Screen.Shows("alert:", 500));
+        }
+
+        [Fact]
         public void LicenceAndValidityRefusalsAreShown()
         {
             var now = DateTime.UtcNow;
