@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Net.Http;
 using FreshMvvm;
 using ObroZa.WPF;
@@ -30,7 +31,7 @@ namespace ObroZa.Tests
 
         public static bool Answers(string url)
         {
-            try { return Http.GetAsync(url).Result.IsSuccessStatusCode; }
+            try { return Http.GetAsync(url).Result.StatusCode == HttpStatusCode.OK; }
             catch (AggregateException) { return false; }
         }
 

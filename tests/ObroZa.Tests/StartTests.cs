@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Net;
-using System.Net.Http;
 using ObroZa.Pages;
 using ObroZa.WPF;
 using Xamarin.Forms;
@@ -21,12 +19,7 @@ namespace ObroZa.Tests
             Assert.IsType<MainPage>(((NavigationPage)app.MainPage).CurrentPage);
             Assert.True(Screen.Shows("page: ObroZa.Pages.MainPage"));
 
-            using (var http = new HttpClient())
-                Assert.True(Screen.Until(() =>
-                {
-                    try { return http.GetAsync("http://localhost:8081/api/key").Result.StatusCode == HttpStatusCode.OK; }
-                    catch (AggregateException) { return false; }
-                }));
+            Assert.True(Screen.Until(() => Host.Answers("http://localhost:8081/api/key")));
 
             var assembly = typeof(App).Assembly;
             var xamlFiles = assembly.GetManifestResourceNames().Where(name => name.EndsWith(".xaml")).ToList();
