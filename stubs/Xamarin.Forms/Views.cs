@@ -107,6 +107,15 @@ namespace Xamarin.Forms
             get => GetValue(SelectedItemProperty);
             set => SetValue(SelectedItemProperty, value);
         }
+
+        /// <summary>The item's member shown for it; without one, the item itself.</summary>
+        public Binding ItemDisplayBinding { get; set; }
+
+        internal string DisplayOf(object item)
+        {
+            var member = string.IsNullOrEmpty(ItemDisplayBinding?.Path) ? null : BindableProperty.FindProperty(item.GetType(), ItemDisplayBinding.Path);
+            return Convert.ToString(member == null ? item : member.GetValue(item));
+        }
     }
 
     /// <summary>Shows nothing; Source is the address it would show.</summary>

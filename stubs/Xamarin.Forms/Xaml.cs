@@ -1,9 +1,11 @@
 // Stand-in for Xamarin.Forms.Xaml: the XamlCompilation attribute, and a small XAML loader behind
 // InitializeComponent that builds an object from the embedded .xaml whose x:Class names its type
-// (elements, property elements, content children, attribute values, {Binding}, event handlers, x:Name fields).
-// What no job needs (resources, styles, OnPlatform, MultiBinding, attached properties) is skipped quietly.
+// (elements, property elements, content children, attribute values, {Binding}, event handlers, x:Name fields,
+// a MultiBinding's StringFormat over Bindings with a Source).
+// What no job needs (resources, styles, OnPlatform, other MultiBindings, attached properties) is skipped quietly.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Linq;
@@ -101,9 +103,19 @@ namespace Xamarin.Forms.Xaml
             var property = BindableProperty.FindProperty(target.GetType(), name);
             if (property?.SetMethod?.IsPublic != true)
                 return;
-            var value = xaml.Elements().Select(e => Build(e, root)).FirstOrDefault(v => v != null);
+            var value = xaml.Elements().Select(e => e.Name.LocalName == "MultiBinding" ? Format(e) : Build(e, root)).FirstOrDefault(v => v != null);
             if (value != null && property.PropertyType.IsInstanceOfType(value))
                 property.SetValue(target, value);
+        }
+
+        /// <summary>A MultiBinding whose Bindings all have a plain Source: its StringFormat over the sources; else null.</summary>
+        static string Format(XElement multiBinding)
+        {
+            var format = (string)multiBinding.Attribute("StringFormat");
+            var sources = multiBinding.Elements().Select(binding => (string)binding.Attribute("Source")).ToArray();
+            if (format == null || sources.Any(source => source == null || source.StartsWith("{")))
+                return null;
+            return string.Format(CultureInfo.InvariantCulture, format.StartsWith("{}") ? format.Substring(2) : format, sources);
         }
 
         static void SetAttribute(object target, XAttribute attribute, object root)
@@ -138,7 +150,7 @@ namespace Xamarin.Forms.Xaml
                 property.SetValue(target, converted);
         }
 
-        /// <summary>{Binding X} and {Binding Path=X} bind the XProperty; other markup extensions are skipped.</summary>
+        /// <summary>{Binding X} and {Binding Path=X} bind the XProperty, or set X where X is itself a Binding; other markup extensions are skipped.</summary>
         static void SetMarkup(object target, string name, string value)
         {
             var words = value.Trim('{', '}', ' ').Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
@@ -156,6 +168,8 @@ namespace Xamarin.Forms.Xaml
             var field = target.GetType().GetField(name + "Property", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy);
             if (field?.GetValue(null) is BindableProperty property)
                 bindable.SetBinding(property, new Binding(path));
+            else if (BindableProperty.FindProperty(target.GetType(), name) is { PropertyType: var type } member && type == typeof(Binding))
+                member.SetValue(target, new Binding(path));
         }
 
         static void AddHandler(object target, EventInfo targetEvent, string methodName, object root)

@@ -1,3 +1,4 @@
+using System;
 using System.Threading;
 using System.Threading.Tasks;
 using FreshMvvm;
@@ -17,6 +18,7 @@ namespace ObroZa.WPF
             var app = Start();
             if (args.Length > 0)
                 OpenFile(app, args[0]).Wait();
+            Forms.Run(Console.In);
             Thread.Sleep(Timeout.Infinite);
         }
 
