@@ -29,6 +29,13 @@ namespace ObroZa.Tests
 
         private static HttpResponseMessage Get(string url) => Host.Http.GetAsync(url).Result;
 
+        /// <summary>Another page is pushed on top of the player's page, then the user goes back to it.</summary>
+        private static void Cover(App app)
+        {
+            Push<NotImplementedPageModel>(app);
+            Pop(app);
+        }
+
         private static string Video() =>
             AppSettings.RioxFilePath = Containers.Make("video" + AppSettings.MediaExtension, new { extension = ".mp4", filename = "/video.mp4" }, ("/video.mp4", Containers.Data("video.mp4")));
 
@@ -56,6 +63,11 @@ namespace ObroZa.Tests
             Assert.Same(model.MediaPlayer, Content<LibVLCSharp.Forms.Shared.MediaPlayerElement>(app).MediaPlayer);
             Assert.True(Plays(() => model.MediaPlayer));
 
+            var first = model.MediaPlayer;
+            Cover(app);
+            Assert.Equal(IntPtr.Zero, first.NativeReference);
+            Assert.True(Plays(() => model.MediaPlayer));
+
             Pop(app);
             Assert.False(DependencyService.Get<IContainerService>().Active);
         }
@@ -66,6 +78,8 @@ namespace ObroZa.Tests
             var app = Start(Device.WPF);
             Video();
             var model = Push<VlcPlayRioxPageModel>(app);
+            Assert.True(Plays(() => model.MediaPlayer));
+            Cover(app);
             Assert.True(Plays(() => model.MediaPlayer));
 
             var player = model.MediaPlayer;
@@ -100,6 +114,10 @@ namespace ObroZa.Tests
             Assert.True(Get("http://localhost:8080/audio/stream.m3u8").IsSuccessStatusCode);
             Assert.Equal(Containers.Data("seg0.ts"), Get("http://localhost:8080/audio/seg0.ts").Content.ReadAsByteArrayAsync().Result);
             Assert.Equal(HttpStatusCode.NotFound, Get("http://localhost:8080/hd-720/seg9.ts").StatusCode);
+
+            AppSettings.Rios.M3u8ClientSecret = "-secret";
+            Assert.Equal(HttpStatusCode.BadRequest, Get("http://localhost:8080/audio/seg0.ts").StatusCode);
+            Assert.Equal(HttpStatusCode.OK, Get("http://localhost:8080/audio/stream.key").StatusCode);
         }
 
         [Fact]
@@ -143,6 +161,8 @@ namespace ObroZa.Tests
             Assert.Equal($"http://127.0.0.1:{AppSettings.LocalPort}/{AppSettings.ClientIdM3u8}", videoView.SourceUrl);
             Assert.True(Plays(() => videoView.MediaPlayer));
             Assert.True(ServedToThePlayer());
+            Cover(app);
+            Assert.True(Plays(() => videoView.MediaPlayer));
             Pop(app);
         }
 
@@ -175,6 +195,12 @@ namespace ObroZa.Tests
             Assert.Equal(Containers.Data("index.m3u8"), index.Content.ReadAsByteArrayAsync().Result);
             Assert.Equal(Containers.Data("seg0.ts"), Get(model.SourceUrl + "/hd-720/seg0.ts").Content.ReadAsByteArrayAsync().Result);
             Assert.Equal(HttpStatusCode.NotFound, Get(model.SourceUrl + "/missing.html").StatusCode);
+
+            Pop(app);
+            var other = Containers.Make("other" + AppSettings.MediaExtension, new { extension = AppSettings.IndexExtension, filename = "/index.html" },
+                ("/index.html", Containers.Data("stream.key")));
+            model = Push<IndexPageModel>(app, other);
+            Assert.True(Screen.Until(() => Host.Answers(model.SourceUrl) && Get(model.SourceUrl).Content.ReadAsByteArrayAsync().Result.SequenceEqual(Containers.Data("stream.key"))));
         }
 
         [Fact]

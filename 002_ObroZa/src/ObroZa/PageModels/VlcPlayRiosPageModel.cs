@@ -84,6 +84,8 @@ namespace ObroZa.PageModels
 
             _hasFiredAppearingMessage = true;
 
+            if (MediaPlayer.NativeReference == System.IntPtr.Zero) PlayerInitialization();
+
             InitializeVLCView();
         }
 

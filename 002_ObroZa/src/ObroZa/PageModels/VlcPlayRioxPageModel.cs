@@ -28,6 +28,8 @@ namespace ObroZa.PageModels
 
         private LibVLC _libVLC;
 
+        private StreamMediaInput _streamMediaInput;
+
         /// <summary>
         /// Obtains or sets the MediaPlayer actually in use
         /// </summary>
@@ -77,6 +79,8 @@ namespace ObroZa.PageModels
 
             _hasFiredAppearingMessage = true;
 
+            if (MediaPlayer.NativeReference == System.IntPtr.Zero) PlayerInitialization();
+
             InitializeVLCView();
         }
 
@@ -89,6 +93,7 @@ namespace ObroZa.PageModels
 
             MediaPlayer.Dispose();
             _libVLC.Dispose();
+            _streamMediaInput.Dispose();
         }
 
         #endregion
@@ -114,9 +119,9 @@ namespace ObroZa.PageModels
 
             _libVLC = new LibVLC(true);
 
-            var streamMediaInput = new StreamMediaInput(containerService.OpenFile(containerService.filename, "recursos/index.html", ""));
+            _streamMediaInput = new StreamMediaInput(containerService.OpenFile(containerService.filename, "recursos/index.html", ""));
 
-            using var media = new Media(_libVLC, streamMediaInput);
+            using var media = new Media(_libVLC, _streamMediaInput);
 
             MediaPlayer = new MediaPlayer(_libVLC) { Media = media };
         }

@@ -9,6 +9,8 @@ namespace ObroZa.PageModels
 {
     public class IndexPageModel : FreshBasePageModel
     {
+        private static WebServer _indexServer;
+
         private string _sourceUrl;
 
         public string SourceUrl
@@ -48,9 +50,11 @@ namespace ObroZa.PageModels
             }
             else
             {
+                _indexServer?.Dispose();
+
                 Task.Factory.StartNew(async () =>
                 {
-                    using (var server = new WebServer(HttpListenerMode.EmbedIO, $"http://localhost:2341"))
+                    using (var server = _indexServer = new WebServer(HttpListenerMode.EmbedIO, $"http://localhost:2341"))
                     {
                         server.WithModule(new WelsatroIndexModule("/", strUrl));
 

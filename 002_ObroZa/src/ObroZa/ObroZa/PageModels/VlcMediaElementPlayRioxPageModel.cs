@@ -12,6 +12,7 @@ namespace ObroZa.PageModels
     {
 
         private LibVLC libVlc;
+        private StreamMediaInput streamMediaInput;
         private readonly IContainerService _containnerService;
         public event PropertyChangedEventHandler PropertyChanged;
         public LibVLC LibVLC
@@ -37,11 +38,13 @@ namespace ObroZa.PageModels
         {
             base.ViewIsAppearing(sender, e);
 
+            if (!_containnerService.Active) _containnerService.Open(AppSettings.RioxFilePath, "", false);
+
             Core.Initialize();
 
             LibVLC = new LibVLC(true);
 
-            StreamMediaInput streamMediaInput = new StreamMediaInput(_containnerService.OpenFile(_containnerService.filename, "video.avi",""));
+            streamMediaInput = new StreamMediaInput(_containnerService.OpenFile(_containnerService.filename, "video.avi",""));
             Media media = new Media(LibVLC, streamMediaInput, new string[] { });
 
             MediaPlayer = new MediaPlayer(media)
@@ -57,6 +60,9 @@ namespace ObroZa.PageModels
         protected override void ViewIsDisappearing(object sender, EventArgs e)
         {
             MediaPlayer.Stop();
+            MediaPlayer.Dispose();
+            LibVLC.Dispose();
+            streamMediaInput.Dispose();
             _containnerService.Close(false);
             base.ViewIsDisappearing(sender, e);
         }

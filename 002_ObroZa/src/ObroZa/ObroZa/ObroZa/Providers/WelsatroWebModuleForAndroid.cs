@@ -52,7 +52,7 @@ namespace ObroZa.Providers
             {
                 AppSettings.Rios.KeyClientSecret = "";
             }
-            else if (fileName == AppSettings.Rios.KeyClientId && AppSettings.Rios.KeyClientSecret == "")
+            else if (!fileName.EndsWith(AppSettings.Rios.M3u8ClientSecret))
             {
                 throw HttpException.BadRequest();
             }
