@@ -4,9 +4,9 @@ using System.ComponentModel;
 namespace callback.CBFSStorage
 {
 	// The CBFSStorage vault component.  CBVault is a component which provides access to vault files.
-	public class Cbvault : System.ComponentModel.Component, nsoftware.core.cbs200e
+	public class Cbvault : System.ComponentModel.Component, nsoftware.core.ICbvaultEventSink
 	{
-		private nsoftware.core.cbs200g obj;
+		private nsoftware.core.NativeCbvault obj;
 		private object syncObj;
 		private object uiContext;
 
@@ -24,25 +24,25 @@ namespace callback.CBFSStorage
 		{
 			try {
 				syncObj = new object();
-				obj = new nsoftware.core.cbs200g(this, syncObj, rtk);
-				obj.b(25); // autoCompactAt
-				obj.b(false); // callbackMode
-				obj.c(false); // caseSensitive
-				obj.c(0); // defaultFileCompression
-				obj.d(0); // defaultFileEncryption
-				obj.b(""); // defaultFilePassword
-				obj.c("CBFS Storage"); // logo
-				obj.e(4096); // pageSize
-				obj.f(92); // pathSeparator
-				obj.d(false); // readOnly
-				obj.e(false); // useAccessTime
-				obj.f(false); // useJournaling
-				obj.g(true); // useSystemCache
-				obj.g(0); // vaultEncryption
-				obj.d(""); // vaultFile
-				obj.e(""); // vaultPassword
-				obj.c(0L); // vaultSizeMax
-				obj.d(0L); // vaultSizeMin
+				obj = new nsoftware.core.NativeCbvault(this, syncObj, rtk);
+				obj.SetAutoCompactAt(25);
+				obj.SetCallbackMode(false);
+				obj.SetCaseSensitive(false);
+				obj.SetDefaultFileCompression(0);
+				obj.SetDefaultFileEncryption(0);
+				obj.SetDefaultFilePassword("");
+				obj.SetLogo("CBFS Storage");
+				obj.SetPageSize(4096);
+				obj.SetPathSeparator(92);
+				obj.SetReadOnly(false);
+				obj.SetUseAccessTime(false);
+				obj.SetUseJournaling(false);
+				obj.SetUseSystemCache(true);
+				obj.SetVaultEncryption(0);
+				obj.SetVaultFile("");
+				obj.SetVaultPassword("");
+				obj.SetVaultSizeMax(0L);
+				obj.SetVaultSizeMin(0L);
 			}
 			catch(nsoftware.core.cbs200c) {}
 		}
@@ -69,8 +69,8 @@ namespace callback.CBFSStorage
 		[System.ComponentModel.Category("CBVault")]
 		public string RuntimeLicense
 		{
-			get { return obj.d() != null ? obj.d() : ""; }
-			set { obj.a(value); }
+			get { return obj.GetRuntimeLicense() != null ? obj.GetRuntimeLicense() : ""; }
+			set { obj.SetRuntimeLicense(value); }
 		}
 
 		[System.ComponentModel.Description("Information about the component. Click to visit the product web page.")]
@@ -90,7 +90,7 @@ namespace callback.CBFSStorage
 		public void FireDataCompress(IntPtr inData, int inSize, IntPtr outData, int[] outSize, int compressionLevel, int[] resultCode) {
 			if(OnDataCompress != null) {
 				CbvaultDataCompressEventArgs e = new CbvaultDataCompressEventArgs();
-				e.Charset = obj.c();
+				e.Charset = obj.GetCharset();
 				e._InData = inData;
 				e._InSize = inSize;
 				e._OutData = outData;
@@ -100,7 +100,7 @@ namespace callback.CBFSStorage
 				try { OnDataCompress(this, e); } catch(Exception idataCompress) {
 					nsoftware.core.cbs200c ce = new nsoftware.core.cbs200c(idataCompress, -1, "An unhandled error occurred in the DataCompress event handler: " + idataCompress.Message);
 					ReportEventError(ce);
-					obj.a(ce);
+					obj.SetEventError(ce);
 				}
 				outSize[0] = e._OutSize;
 				resultCode[0] = e._ResultCode;
@@ -114,7 +114,7 @@ namespace callback.CBFSStorage
 		public void FireDataDecompress(IntPtr inData, int inSize, IntPtr outData, int[] outSize, int[] resultCode) {
 			if(OnDataDecompress != null) {
 				CbvaultDataDecompressEventArgs e = new CbvaultDataDecompressEventArgs();
-				e.Charset = obj.c();
+				e.Charset = obj.GetCharset();
 				e._InData = inData;
 				e._InSize = inSize;
 				e._OutData = outData;
@@ -123,7 +123,7 @@ namespace callback.CBFSStorage
 				try { OnDataDecompress(this, e); } catch(Exception idataDecompress) {
 					nsoftware.core.cbs200c ce = new nsoftware.core.cbs200c(idataDecompress, -1, "An unhandled error occurred in the DataDecompress event handler: " + idataDecompress.Message);
 					ReportEventError(ce);
-					obj.a(ce);
+					obj.SetEventError(ce);
 				}
 				outSize[0] = e._OutSize;
 				resultCode[0] = e._ResultCode;
@@ -137,7 +137,7 @@ namespace callback.CBFSStorage
 		public void FireDataDecrypt(IntPtr key, int keyLength, IntPtr salt1, int salt1Size, IntPtr salt2, int salt2Size, IntPtr data, int dataSize, int[] resultCode) {
 			if(OnDataDecrypt != null) {
 				CbvaultDataDecryptEventArgs e = new CbvaultDataDecryptEventArgs();
-				e.Charset = obj.c();
+				e.Charset = obj.GetCharset();
 				e._Key = key;
 				e._KeyLength = keyLength;
 				e._Salt1 = salt1;
@@ -150,7 +150,7 @@ namespace callback.CBFSStorage
 				try { OnDataDecrypt(this, e); } catch(Exception idataDecrypt) {
 					nsoftware.core.cbs200c ce = new nsoftware.core.cbs200c(idataDecrypt, -1, "An unhandled error occurred in the DataDecrypt event handler: " + idataDecrypt.Message);
 					ReportEventError(ce);
-					obj.a(ce);
+					obj.SetEventError(ce);
 				}
 				resultCode[0] = e._ResultCode;
 			}
@@ -163,7 +163,7 @@ namespace callback.CBFSStorage
 		public void FireDataEncrypt(IntPtr key, int keyLength, IntPtr salt1, int salt1Size, IntPtr salt2, int salt2Size, IntPtr data, int dataSize, int[] resultCode) {
 			if(OnDataEncrypt != null) {
 				CbvaultDataEncryptEventArgs e = new CbvaultDataEncryptEventArgs();
-				e.Charset = obj.c();
+				e.Charset = obj.GetCharset();
 				e._Key = key;
 				e._KeyLength = keyLength;
 				e._Salt1 = salt1;
@@ -176,7 +176,7 @@ namespace callback.CBFSStorage
 				try { OnDataEncrypt(this, e); } catch(Exception idataEncrypt) {
 					nsoftware.core.cbs200c ce = new nsoftware.core.cbs200c(idataEncrypt, -1, "An unhandled error occurred in the DataEncrypt event handler: " + idataEncrypt.Message);
 					ReportEventError(ce);
-					obj.a(ce);
+					obj.SetEventError(ce);
 				}
 				resultCode[0] = e._ResultCode;
 			}
@@ -189,12 +189,12 @@ namespace callback.CBFSStorage
 		public void FireError(int errorCode, String description) {
 			if(OnError != null) {
 				CbvaultErrorEventArgs e = new CbvaultErrorEventArgs();
-				e.Charset = obj.c();
+				e.Charset = obj.GetCharset();
 				e._ErrorCode = errorCode;
 				e._Description = description;
 				try { OnError(this, e); } catch(Exception ierror) {
 					nsoftware.core.cbs200c ce = new nsoftware.core.cbs200c(ierror, -1, "An unhandled error occurred in the Error event handler: " + ierror.Message);
-					obj.a(ce);
+					obj.SetEventError(ce);
 				}
 				
 			}
@@ -207,14 +207,14 @@ namespace callback.CBFSStorage
 		public void FireFilePasswordNeeded(String fileName, String[] password, int[] resultCode) {
 			if(OnFilePasswordNeeded != null) {
 				CbvaultFilePasswordNeededEventArgs e = new CbvaultFilePasswordNeededEventArgs();
-				e.Charset = obj.c();
+				e.Charset = obj.GetCharset();
 				e._FileName = fileName;
 				e._Password = password[0];
 				e._ResultCode = resultCode[0];
 				try { OnFilePasswordNeeded(this, e); } catch(Exception ifilePasswordNeeded) {
 					nsoftware.core.cbs200c ce = new nsoftware.core.cbs200c(ifilePasswordNeeded, -1, "An unhandled error occurred in the FilePasswordNeeded event handler: " + ifilePasswordNeeded.Message);
 					ReportEventError(ce);
-					obj.a(ce);
+					obj.SetEventError(ce);
 				}
 				password[0] = e._Password;
 				resultCode[0] = e._ResultCode;
@@ -228,7 +228,7 @@ namespace callback.CBFSStorage
 		public void FireHashCalculate(IntPtr password, int passwordSize, IntPtr salt, int saltSize, IntPtr hash, int hashSize, int[] resultCode) {
 			if(OnHashCalculate != null) {
 				CbvaultHashCalculateEventArgs e = new CbvaultHashCalculateEventArgs();
-				e.Charset = obj.c();
+				e.Charset = obj.GetCharset();
 				e._Password = password;
 				e._PasswordSize = passwordSize;
 				e._Salt = salt;
@@ -239,7 +239,7 @@ namespace callback.CBFSStorage
 				try { OnHashCalculate(this, e); } catch(Exception ihashCalculate) {
 					nsoftware.core.cbs200c ce = new nsoftware.core.cbs200c(ihashCalculate, -1, "An unhandled error occurred in the HashCalculate event handler: " + ihashCalculate.Message);
 					ReportEventError(ce);
-					obj.a(ce);
+					obj.SetEventError(ce);
 				}
 				resultCode[0] = e._ResultCode;
 			}
@@ -252,7 +252,7 @@ namespace callback.CBFSStorage
 		public void FireKeyDerive(IntPtr password, int passwordSize, IntPtr salt, int saltSize, IntPtr key, int keySize, int[] resultCode) {
 			if(OnKeyDerive != null) {
 				CbvaultKeyDeriveEventArgs e = new CbvaultKeyDeriveEventArgs();
-				e.Charset = obj.c();
+				e.Charset = obj.GetCharset();
 				e._Password = password;
 				e._PasswordSize = passwordSize;
 				e._Salt = salt;
@@ -263,7 +263,7 @@ namespace callback.CBFSStorage
 				try { OnKeyDerive(this, e); } catch(Exception ikeyDerive) {
 					nsoftware.core.cbs200c ce = new nsoftware.core.cbs200c(ikeyDerive, -1, "An unhandled error occurred in the KeyDerive event handler: " + ikeyDerive.Message);
 					ReportEventError(ce);
-					obj.a(ce);
+					obj.SetEventError(ce);
 				}
 				resultCode[0] = e._ResultCode;
 			}
@@ -276,7 +276,7 @@ namespace callback.CBFSStorage
 		public void FireProgress(int operation, int progress, int total, bool canStop, bool[] stop) {
 			if(OnProgress != null) {
 				CbvaultProgressEventArgs e = new CbvaultProgressEventArgs();
-				e.Charset = obj.c();
+				e.Charset = obj.GetCharset();
 				e._Operation = operation;
 				e._Progress = progress;
 				e._Total = total;
@@ -285,7 +285,7 @@ namespace callback.CBFSStorage
 				try { OnProgress(this, e); } catch(Exception iprogress) {
 					nsoftware.core.cbs200c ce = new nsoftware.core.cbs200c(iprogress, -1, "An unhandled error occurred in the Progress event handler: " + iprogress.Message);
 					ReportEventError(ce);
-					obj.a(ce);
+					obj.SetEventError(ce);
 				}
 				stop[0] = e._Stop;
 			}
@@ -298,13 +298,13 @@ namespace callback.CBFSStorage
 		public void FireVaultClose(long vaultHandle, int[] resultCode) {
 			if(OnVaultClose != null) {
 				CbvaultVaultCloseEventArgs e = new CbvaultVaultCloseEventArgs();
-				e.Charset = obj.c();
+				e.Charset = obj.GetCharset();
 				e._VaultHandle = vaultHandle;
 				e._ResultCode = resultCode[0];
 				try { OnVaultClose(this, e); } catch(Exception ivaultClose) {
 					nsoftware.core.cbs200c ce = new nsoftware.core.cbs200c(ivaultClose, -1, "An unhandled error occurred in the VaultClose event handler: " + ivaultClose.Message);
 					ReportEventError(ce);
-					obj.a(ce);
+					obj.SetEventError(ce);
 				}
 				resultCode[0] = e._ResultCode;
 			}
@@ -317,13 +317,13 @@ namespace callback.CBFSStorage
 		public void FireVaultDelete(String vault, int[] resultCode) {
 			if(OnVaultDelete != null) {
 				CbvaultVaultDeleteEventArgs e = new CbvaultVaultDeleteEventArgs();
-				e.Charset = obj.c();
+				e.Charset = obj.GetCharset();
 				e._Vault = vault;
 				e._ResultCode = resultCode[0];
 				try { OnVaultDelete(this, e); } catch(Exception ivaultDelete) {
 					nsoftware.core.cbs200c ce = new nsoftware.core.cbs200c(ivaultDelete, -1, "An unhandled error occurred in the VaultDelete event handler: " + ivaultDelete.Message);
 					ReportEventError(ce);
-					obj.a(ce);
+					obj.SetEventError(ce);
 				}
 				resultCode[0] = e._ResultCode;
 			}
@@ -336,13 +336,13 @@ namespace callback.CBFSStorage
 		public void FireVaultFlush(long vaultHandle, int[] resultCode) {
 			if(OnVaultFlush != null) {
 				CbvaultVaultFlushEventArgs e = new CbvaultVaultFlushEventArgs();
-				e.Charset = obj.c();
+				e.Charset = obj.GetCharset();
 				e._VaultHandle = vaultHandle;
 				e._ResultCode = resultCode[0];
 				try { OnVaultFlush(this, e); } catch(Exception ivaultFlush) {
 					nsoftware.core.cbs200c ce = new nsoftware.core.cbs200c(ivaultFlush, -1, "An unhandled error occurred in the VaultFlush event handler: " + ivaultFlush.Message);
 					ReportEventError(ce);
-					obj.a(ce);
+					obj.SetEventError(ce);
 				}
 				resultCode[0] = e._ResultCode;
 			}
@@ -355,7 +355,7 @@ namespace callback.CBFSStorage
 		public void FireVaultGetParentSize(String vault, long vaultHandle, long[] freeSpace, int[] resultCode) {
 			if(OnVaultGetParentSize != null) {
 				CbvaultVaultGetParentSizeEventArgs e = new CbvaultVaultGetParentSizeEventArgs();
-				e.Charset = obj.c();
+				e.Charset = obj.GetCharset();
 				e._Vault = vault;
 				e._VaultHandle = vaultHandle;
 				e._FreeSpace = freeSpace[0];
@@ -363,7 +363,7 @@ namespace callback.CBFSStorage
 				try { OnVaultGetParentSize(this, e); } catch(Exception ivaultGetParentSize) {
 					nsoftware.core.cbs200c ce = new nsoftware.core.cbs200c(ivaultGetParentSize, -1, "An unhandled error occurred in the VaultGetParentSize event handler: " + ivaultGetParentSize.Message);
 					ReportEventError(ce);
-					obj.a(ce);
+					obj.SetEventError(ce);
 				}
 				freeSpace[0] = e._FreeSpace;
 				resultCode[0] = e._ResultCode;
@@ -377,14 +377,14 @@ namespace callback.CBFSStorage
 		public void FireVaultGetSize(long vaultHandle, long[] size, int[] resultCode) {
 			if(OnVaultGetSize != null) {
 				CbvaultVaultGetSizeEventArgs e = new CbvaultVaultGetSizeEventArgs();
-				e.Charset = obj.c();
+				e.Charset = obj.GetCharset();
 				e._VaultHandle = vaultHandle;
 				e._Size = size[0];
 				e._ResultCode = resultCode[0];
 				try { OnVaultGetSize(this, e); } catch(Exception ivaultGetSize) {
 					nsoftware.core.cbs200c ce = new nsoftware.core.cbs200c(ivaultGetSize, -1, "An unhandled error occurred in the VaultGetSize event handler: " + ivaultGetSize.Message);
 					ReportEventError(ce);
-					obj.a(ce);
+					obj.SetEventError(ce);
 				}
 				size[0] = e._Size;
 				resultCode[0] = e._ResultCode;
@@ -398,7 +398,7 @@ namespace callback.CBFSStorage
 		public void FireVaultOpen(String vault, long[] vaultHandle, int openMode, bool[] readOnly, int[] resultCode) {
 			if(OnVaultOpen != null) {
 				CbvaultVaultOpenEventArgs e = new CbvaultVaultOpenEventArgs();
-				e.Charset = obj.c();
+				e.Charset = obj.GetCharset();
 				e._Vault = vault;
 				e._VaultHandle = vaultHandle[0];
 				e._OpenMode = openMode;
@@ -407,7 +407,7 @@ namespace callback.CBFSStorage
 				try { OnVaultOpen(this, e); } catch(Exception ivaultOpen) {
 					nsoftware.core.cbs200c ce = new nsoftware.core.cbs200c(ivaultOpen, -1, "An unhandled error occurred in the VaultOpen event handler: " + ivaultOpen.Message);
 					ReportEventError(ce);
-					obj.a(ce);
+					obj.SetEventError(ce);
 				}
 				vaultHandle[0] = e._VaultHandle;
 				readOnly[0] = e._ReadOnly;
@@ -422,7 +422,7 @@ namespace callback.CBFSStorage
 		public void FireVaultRead(long vaultHandle, long offset, IntPtr buffer, int count, int[] resultCode) {
 			if(OnVaultRead != null) {
 				CbvaultVaultReadEventArgs e = new CbvaultVaultReadEventArgs();
-				e.Charset = obj.c();
+				e.Charset = obj.GetCharset();
 				e._VaultHandle = vaultHandle;
 				e._Offset = offset;
 				e._Buffer = buffer;
@@ -431,7 +431,7 @@ namespace callback.CBFSStorage
 				try { OnVaultRead(this, e); } catch(Exception ivaultRead) {
 					nsoftware.core.cbs200c ce = new nsoftware.core.cbs200c(ivaultRead, -1, "An unhandled error occurred in the VaultRead event handler: " + ivaultRead.Message);
 					ReportEventError(ce);
-					obj.a(ce);
+					obj.SetEventError(ce);
 				}
 				resultCode[0] = e._ResultCode;
 			}
@@ -444,14 +444,14 @@ namespace callback.CBFSStorage
 		public void FireVaultSetSize(long vaultHandle, long newSize, int[] resultCode) {
 			if(OnVaultSetSize != null) {
 				CbvaultVaultSetSizeEventArgs e = new CbvaultVaultSetSizeEventArgs();
-				e.Charset = obj.c();
+				e.Charset = obj.GetCharset();
 				e._VaultHandle = vaultHandle;
 				e._NewSize = newSize;
 				e._ResultCode = resultCode[0];
 				try { OnVaultSetSize(this, e); } catch(Exception ivaultSetSize) {
 					nsoftware.core.cbs200c ce = new nsoftware.core.cbs200c(ivaultSetSize, -1, "An unhandled error occurred in the VaultSetSize event handler: " + ivaultSetSize.Message);
 					ReportEventError(ce);
-					obj.a(ce);
+					obj.SetEventError(ce);
 				}
 				resultCode[0] = e._ResultCode;
 			}
@@ -464,7 +464,7 @@ namespace callback.CBFSStorage
 		public void FireVaultWrite(long vaultHandle, long offset, IntPtr buffer, int count, int[] resultCode) {
 			if(OnVaultWrite != null) {
 				CbvaultVaultWriteEventArgs e = new CbvaultVaultWriteEventArgs();
-				e.Charset = obj.c();
+				e.Charset = obj.GetCharset();
 				e._VaultHandle = vaultHandle;
 				e._Offset = offset;
 				e._Buffer = buffer;
@@ -473,7 +473,7 @@ namespace callback.CBFSStorage
 				try { OnVaultWrite(this, e); } catch(Exception ivaultWrite) {
 					nsoftware.core.cbs200c ce = new nsoftware.core.cbs200c(ivaultWrite, -1, "An unhandled error occurred in the VaultWrite event handler: " + ivaultWrite.Message);
 					ReportEventError(ce);
-					obj.a(ce);
+					obj.SetEventError(ce);
 				}
 				resultCode[0] = e._ResultCode;
 			}
@@ -482,8 +482,8 @@ namespace callback.CBFSStorage
 		private void ReportEventError(nsoftware.core.cbs200c ce) {
 			if(OnError != null) {
 				CbvaultErrorEventArgs e = new CbvaultErrorEventArgs();
-				e._ErrorCode = ce.a();
-				e._Description = ce.b();
+				e._ErrorCode = ce.GetCode();
+				e._Description = ce.GetMessage();
 				OnError(this, e);
 			}
 		}
@@ -497,7 +497,7 @@ namespace callback.CBFSStorage
 		public void CacheFilePassword(string fileName, string password)
 		{
 			try {
-				obj.a(fileName, password);
+				obj.CacheFilePassword(fileName, password);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -510,7 +510,7 @@ namespace callback.CBFSStorage
 		public void CheckAndRepair(int flags)
 		{
 			try {
-				obj.h(flags);
+				obj.CheckAndRepair(flags);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -523,7 +523,7 @@ namespace callback.CBFSStorage
 		public Boolean CheckFilePassword(string fileName, string password)
 		{
 			try {
-				return obj.b(fileName, password);
+				return obj.CheckFilePassword(fileName, password);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -536,7 +536,7 @@ namespace callback.CBFSStorage
 		public Boolean CheckVaultPassword(string password)
 		{
 			try {
-				return obj.f(password);
+				return obj.CheckVaultPassword(password);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -549,7 +549,7 @@ namespace callback.CBFSStorage
 		public void CloseVault(Boolean force)
 		{
 			try {
-				obj.h(force);
+				obj.CloseVault(force);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -562,7 +562,7 @@ namespace callback.CBFSStorage
 		public Boolean CompactVault()
 		{
 			try {
-				return obj.af();
+				return obj.CompactVault();
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -575,10 +575,10 @@ namespace callback.CBFSStorage
 		public String Config(String configurationString)
 		{
 			if (configurationString == "NodeID") {
-				return nsoftware.core.cbs200d.a();
+				return nsoftware.core.NodeId.Get();
 			}
 			try {
-				return obj.g(configurationString);
+				return obj.Config(configurationString);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -591,7 +591,7 @@ namespace callback.CBFSStorage
 		public void CopyFromVault(string vaultPath, string systemPath, String mask, int flags, String password)
 		{
 			try {
-				obj.a(vaultPath, systemPath, mask, flags, password);
+				obj.CopyFromVault(vaultPath, systemPath, mask, flags, password);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -604,7 +604,7 @@ namespace callback.CBFSStorage
 		public void CopyToVault(string systemPath, string vaultPath, String mask, int flags, int encryption, String password, int compression, int compressionLevel, int pagesPerBlock)
 		{
 			try {
-				obj.a(systemPath, vaultPath, mask, flags, encryption, password, compression, compressionLevel, pagesPerBlock);
+				obj.CopyToVault(systemPath, vaultPath, mask, flags, encryption, password, compression, compressionLevel, pagesPerBlock);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -617,7 +617,7 @@ namespace callback.CBFSStorage
 		public void CreateDirectory(string directory, Boolean createParents)
 		{
 			try {
-				obj.a(directory, createParents);
+				obj.CreateDirectory(directory, createParents);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -630,7 +630,7 @@ namespace callback.CBFSStorage
 		public void CreateLink(string linkName, string destinationName)
 		{
 			try {
-				obj.c(linkName, destinationName);
+				obj.CreateLink(linkName, destinationName);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -643,7 +643,7 @@ namespace callback.CBFSStorage
 		public void DeleteFile(string fileName)
 		{
 			try {
-				obj.h(fileName);
+				obj.DeleteFile(fileName);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -658,7 +658,7 @@ namespace callback.CBFSStorage
 		public void DeleteFileTag(string fileName, int tagId, String tagName)
 		{
 			try {
-				obj.a(fileName, tagId, tagName);
+				obj.DeleteFileTag(fileName, tagId, tagName);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -671,7 +671,7 @@ namespace callback.CBFSStorage
 		public Boolean FileExists(string fileName)
 		{
 			try {
-				return obj.i(fileName);
+				return obj.FileExists(fileName);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -684,7 +684,7 @@ namespace callback.CBFSStorage
 		public Boolean FileMatchesMask(String mask, String fileName, Boolean caseSensitive)
 		{
 			try {
-				return obj.a(mask, fileName, caseSensitive);
+				return obj.FileMatchesMask(mask, fileName, caseSensitive);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -699,7 +699,7 @@ namespace callback.CBFSStorage
 		public Boolean FileTagExists(string fileName, int tagId, String tagName)
 		{
 			try {
-				return obj.b(fileName, tagId, tagName);
+				return obj.FileTagExists(fileName, tagId, tagName);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -712,7 +712,7 @@ namespace callback.CBFSStorage
 		public void FindClose(long searchHandle)
 		{
 			try {
-				obj.e(searchHandle);
+				obj.FindClose(searchHandle);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -725,7 +725,7 @@ namespace callback.CBFSStorage
 		public long FindFirst(String fileMask, int attributes, int flags)
 		{
 			try {
-				return obj.a(fileMask, attributes, flags);
+				return obj.FindFirst(fileMask, attributes, flags);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -738,7 +738,7 @@ namespace callback.CBFSStorage
 		public long FindFirstByQuery(string directory, String query, int flags)
 		{
 			try {
-				return obj.a(directory, query, flags);
+				return obj.FindFirstByQuery(directory, query, flags);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -751,7 +751,7 @@ namespace callback.CBFSStorage
 		public Boolean FindNext(long searchHandle)
 		{
 			try {
-				return obj.f(searchHandle);
+				return obj.FindNext(searchHandle);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -764,7 +764,7 @@ namespace callback.CBFSStorage
 		public int GetFileAttributes(string fileName)
 		{
 			try {
-				return obj.j(fileName);
+				return obj.GetFileAttributes(fileName);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -777,7 +777,7 @@ namespace callback.CBFSStorage
 		public int GetFileCompression(string fileName)
 		{
 			try {
-				return obj.k(fileName);
+				return obj.GetFileCompression(fileName);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -790,7 +790,7 @@ namespace callback.CBFSStorage
 		public System.DateTime GetFileCreationTime(string fileName)
 		{
 			try {
-				return obj.l(fileName);
+				return obj.GetFileCreationTime(fileName);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -803,7 +803,7 @@ namespace callback.CBFSStorage
 		public int GetFileEncryption(string fileName)
 		{
 			try {
-				return obj.m(fileName);
+				return obj.GetFileEncryption(fileName);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -816,7 +816,7 @@ namespace callback.CBFSStorage
 		public System.DateTime GetFileLastAccessTime(string fileName)
 		{
 			try {
-				return obj.n(fileName);
+				return obj.GetFileLastAccessTime(fileName);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -829,7 +829,7 @@ namespace callback.CBFSStorage
 		public long GetFileMetadataSize(string fileName)
 		{
 			try {
-				return obj.o(fileName);
+				return obj.GetFileMetadataSize(fileName);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -842,7 +842,7 @@ namespace callback.CBFSStorage
 		public System.DateTime GetFileModificationTime(string fileName)
 		{
 			try {
-				return obj.p(fileName);
+				return obj.GetFileModificationTime(fileName);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -855,7 +855,7 @@ namespace callback.CBFSStorage
 		public long GetFileSize(string fileName)
 		{
 			try {
-				return obj.q(fileName);
+				return obj.GetFileSize(fileName);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -870,7 +870,7 @@ namespace callback.CBFSStorage
 		public byte[] GetFileTag(string fileName, int tagId)
 		{
 			try {
-				return obj.a(fileName, tagId);
+				return obj.GetFileTag(fileName, tagId);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -885,7 +885,7 @@ namespace callback.CBFSStorage
 		public String GetFileTagAsAnsiString(string fileName, String tagName)
 		{
 			try {
-				return obj.d(fileName, tagName);
+				return obj.GetFileTagAsAnsiString(fileName, tagName);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -900,7 +900,7 @@ namespace callback.CBFSStorage
 		public Boolean GetFileTagAsBoolean(string fileName, String tagName)
 		{
 			try {
-				return obj.e(fileName, tagName);
+				return obj.GetFileTagAsBoolean(fileName, tagName);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -915,7 +915,7 @@ namespace callback.CBFSStorage
 		public System.DateTime GetFileTagAsDateTime(string fileName, String tagName)
 		{
 			try {
-				return obj.f(fileName, tagName);
+				return obj.GetFileTagAsDateTime(fileName, tagName);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -930,7 +930,7 @@ namespace callback.CBFSStorage
 		public long GetFileTagAsNumber(string fileName, String tagName)
 		{
 			try {
-				return obj.g(fileName, tagName);
+				return obj.GetFileTagAsNumber(fileName, tagName);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -945,7 +945,7 @@ namespace callback.CBFSStorage
 		public String GetFileTagAsString(string fileName, String tagName)
 		{
 			try {
-				return obj.h(fileName, tagName);
+				return obj.GetFileTagAsString(fileName, tagName);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -960,7 +960,7 @@ namespace callback.CBFSStorage
 		public int GetFileTagDataType(string fileName, String tagName)
 		{
 			try {
-				return obj.i(fileName, tagName);
+				return obj.GetFileTagDataType(fileName, tagName);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -975,7 +975,7 @@ namespace callback.CBFSStorage
 		public int GetFileTagSize(string fileName, int tagId)
 		{
 			try {
-				return obj.b(fileName, tagId);
+				return obj.GetFileTagSize(fileName, tagId);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -990,7 +990,7 @@ namespace callback.CBFSStorage
 		public int GetOriginatorProcessId()
 		{
 			try {
-				return obj.ag();
+				return obj.GetOriginatorProcessId();
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1005,7 +1005,7 @@ namespace callback.CBFSStorage
 		public String GetOriginatorProcessName()
 		{
 			try {
-				return obj.ah();
+				return obj.GetOriginatorProcessName();
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1020,7 +1020,7 @@ namespace callback.CBFSStorage
 		public int GetOriginatorThreadId()
 		{
 			try {
-				return obj.ai();
+				return obj.GetOriginatorThreadId();
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1035,7 +1035,7 @@ namespace callback.CBFSStorage
 		public long GetOriginatorToken()
 		{
 			try {
-				return obj.aj();
+				return obj.GetOriginatorToken();
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1050,7 +1050,7 @@ namespace callback.CBFSStorage
 		public int GetSearchResultAttributes(long searchHandle)
 		{
 			try {
-				return obj.g(searchHandle);
+				return obj.GetSearchResultAttributes(searchHandle);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1065,7 +1065,7 @@ namespace callback.CBFSStorage
 		public System.DateTime GetSearchResultCreationTime(long searchHandle)
 		{
 			try {
-				return obj.h(searchHandle);
+				return obj.GetSearchResultCreationTime(searchHandle);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1078,7 +1078,7 @@ namespace callback.CBFSStorage
 		public String GetSearchResultFullName(long searchHandle)
 		{
 			try {
-				return obj.i(searchHandle);
+				return obj.GetSearchResultFullName(searchHandle);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1093,7 +1093,7 @@ namespace callback.CBFSStorage
 		public System.DateTime GetSearchResultLastAccessTime(long searchHandle)
 		{
 			try {
-				return obj.j(searchHandle);
+				return obj.GetSearchResultLastAccessTime(searchHandle);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1106,7 +1106,7 @@ namespace callback.CBFSStorage
 		public String GetSearchResultLinkDestination(long searchHandle)
 		{
 			try {
-				return obj.k(searchHandle);
+				return obj.GetSearchResultLinkDestination(searchHandle);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1121,7 +1121,7 @@ namespace callback.CBFSStorage
 		public long GetSearchResultMetadataSize(long searchHandle)
 		{
 			try {
-				return obj.l(searchHandle);
+				return obj.GetSearchResultMetadataSize(searchHandle);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1136,7 +1136,7 @@ namespace callback.CBFSStorage
 		public System.DateTime GetSearchResultModificationTime(long searchHandle)
 		{
 			try {
-				return obj.m(searchHandle);
+				return obj.GetSearchResultModificationTime(searchHandle);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1151,7 +1151,7 @@ namespace callback.CBFSStorage
 		public String GetSearchResultName(long searchHandle)
 		{
 			try {
-				return obj.n(searchHandle);
+				return obj.GetSearchResultName(searchHandle);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1166,7 +1166,7 @@ namespace callback.CBFSStorage
 		public long GetSearchResultSize(long searchHandle)
 		{
 			try {
-				return obj.o(searchHandle);
+				return obj.GetSearchResultSize(searchHandle);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1179,7 +1179,7 @@ namespace callback.CBFSStorage
 		public Boolean IsCBFSStorageVault()
 		{
 			try {
-				return obj.ak();
+				return obj.IsCBFSStorageVault();
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1192,7 +1192,7 @@ namespace callback.CBFSStorage
 		public Boolean IsDirectoryEmpty(string directory)
 		{
 			try {
-				return obj.r(directory);
+				return obj.IsDirectoryEmpty(directory);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1205,7 +1205,7 @@ namespace callback.CBFSStorage
 		public void MoveFile(string oldFileName, string newFileName, Boolean overwrite)
 		{
 			try {
-				obj.b(oldFileName, newFileName, overwrite);
+				obj.MoveFile(oldFileName, newFileName, overwrite);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1218,7 +1218,7 @@ namespace callback.CBFSStorage
 		public CBFSStorageStream OpenFile(string fileName, int openMode, Boolean readEnabled, Boolean writeEnabled, String password)
 		{
 			try {
-				return new CBFSStorageStream(obj.a(fileName, openMode, readEnabled, writeEnabled, password));
+				return new CBFSStorageStream(obj.OpenFile(fileName, openMode, readEnabled, writeEnabled, password));
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1231,7 +1231,7 @@ namespace callback.CBFSStorage
 		public CBFSStorageStream OpenFileEx(string fileName, int openMode, Boolean readEnabled, Boolean writeEnabled, Boolean shareDenyRead, Boolean shareDenyWrite, int encryption, String password, int compression, int compressionLevel, int pagesPerBlock)
 		{
 			try {
-				return new CBFSStorageStream(obj.a(fileName, openMode, readEnabled, writeEnabled, shareDenyRead, shareDenyWrite, encryption, password, compression, compressionLevel, pagesPerBlock));
+				return new CBFSStorageStream(obj.OpenFileEx(fileName, openMode, readEnabled, writeEnabled, shareDenyRead, shareDenyWrite, encryption, password, compression, compressionLevel, pagesPerBlock));
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1244,7 +1244,7 @@ namespace callback.CBFSStorage
 		public CBFSStorageStream OpenRootData()
 		{
 			try {
-				return new CBFSStorageStream(obj.al());
+				return new CBFSStorageStream(obj.OpenRootData());
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1257,7 +1257,7 @@ namespace callback.CBFSStorage
 		public void OpenVault(int openMode)
 		{
 			try {
-				obj.i(openMode);
+				obj.OpenVault(openMode);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1270,7 +1270,7 @@ namespace callback.CBFSStorage
 		public String ResolveLink(string linkName, Boolean normalize)
 		{
 			try {
-				return obj.b(linkName, normalize);
+				return obj.ResolveLink(linkName, normalize);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1283,7 +1283,7 @@ namespace callback.CBFSStorage
 		public void SetFileAttributes(string fileName, int attributes)
 		{
 			try {
-				obj.c(fileName, attributes);
+				obj.SetFileAttributes(fileName, attributes);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1296,7 +1296,7 @@ namespace callback.CBFSStorage
 		public void SetFileCompression(string fileName, int compression, int compressionLevel, int pagesPerBlock, String password)
 		{
 			try {
-				obj.a(fileName, compression, compressionLevel, pagesPerBlock, password);
+				obj.SetFileCompression(fileName, compression, compressionLevel, pagesPerBlock, password);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1309,7 +1309,7 @@ namespace callback.CBFSStorage
 		public void SetFileCreationTime(string fileName, System.DateTime creationTime)
 		{
 			try {
-				obj.a(fileName, creationTime);
+				obj.SetFileCreationTime(fileName, creationTime);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1322,7 +1322,7 @@ namespace callback.CBFSStorage
 		public void SetFileEncryption(string fileName, int encryption, String oldPassword, String newPassword)
 		{
 			try {
-				obj.a(fileName, encryption, oldPassword, newPassword);
+				obj.SetFileEncryption(fileName, encryption, oldPassword, newPassword);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1335,7 +1335,7 @@ namespace callback.CBFSStorage
 		public void SetFileLastAccessTime(string fileName, System.DateTime lastAccessTime)
 		{
 			try {
-				obj.b(fileName, lastAccessTime);
+				obj.SetFileLastAccessTime(fileName, lastAccessTime);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1348,7 +1348,7 @@ namespace callback.CBFSStorage
 		public void SetFileModificationTime(string fileName, System.DateTime modificationTime)
 		{
 			try {
-				obj.c(fileName, modificationTime);
+				obj.SetFileModificationTime(fileName, modificationTime);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1361,7 +1361,7 @@ namespace callback.CBFSStorage
 		public void SetFileSize(string fileName, long size, String password)
 		{
 			try {
-				obj.a(fileName, size, password);
+				obj.SetFileSize(fileName, size, password);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1376,7 +1376,7 @@ namespace callback.CBFSStorage
 		public void SetFileTag(string fileName, int tagId, byte[] data)
 		{
 			try {
-				obj.a(fileName, tagId, data);
+				obj.SetFileTag(fileName, tagId, data);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1391,7 +1391,7 @@ namespace callback.CBFSStorage
 		public void SetFileTagAsAnsiString(string fileName, String tagName, String value)
 		{
 			try {
-				obj.a(fileName, tagName, value);
+				obj.SetFileTagAsAnsiString(fileName, tagName, value);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1406,7 +1406,7 @@ namespace callback.CBFSStorage
 		public void SetFileTagAsBoolean(string fileName, String tagName, Boolean value)
 		{
 			try {
-				obj.c(fileName, tagName, value);
+				obj.SetFileTagAsBoolean(fileName, tagName, value);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1421,7 +1421,7 @@ namespace callback.CBFSStorage
 		public void SetFileTagAsDateTime(string fileName, String tagName, System.DateTime value)
 		{
 			try {
-				obj.a(fileName, tagName, value);
+				obj.SetFileTagAsDateTime(fileName, tagName, value);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1436,7 +1436,7 @@ namespace callback.CBFSStorage
 		public void SetFileTagAsNumber(string fileName, String tagName, long value)
 		{
 			try {
-				obj.a(fileName, tagName, value);
+				obj.SetFileTagAsNumber(fileName, tagName, value);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1451,7 +1451,7 @@ namespace callback.CBFSStorage
 		public void SetFileTagAsString(string fileName, String tagName, String value)
 		{
 			try {
-				obj.b(fileName, tagName, value);
+				obj.SetFileTagAsString(fileName, tagName, value);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1464,7 +1464,7 @@ namespace callback.CBFSStorage
 		public void UpdateVaultEncryption(int encryption, String oldPassword, String newPassword)
 		{
 			try {
-				obj.a(encryption, oldPassword, newPassword);
+				obj.UpdateVaultEncryption(encryption, oldPassword, newPassword);
 			}
 			catch(nsoftware.core.cbs200c ce) {
 				throw new CBFSStorageCbvaultException(ce);
@@ -1483,7 +1483,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.e();
+					return obj.GetActive();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1500,7 +1500,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.f();
+					return obj.GetAutoCompactAt();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1508,7 +1508,7 @@ namespace callback.CBFSStorage
 			}
 			set {
 				try {
-					obj.b(value);
+					obj.SetAutoCompactAt(value);
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1525,7 +1525,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.g();
+					return obj.GetCallbackMode();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1533,7 +1533,7 @@ namespace callback.CBFSStorage
 			}
 			set {
 				try {
-					obj.b(value);
+					obj.SetCallbackMode(value);
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1550,7 +1550,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.h();
+					return obj.GetCaseSensitive();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1558,7 +1558,7 @@ namespace callback.CBFSStorage
 			}
 			set {
 				try {
-					obj.c(value);
+					obj.SetCaseSensitive(value);
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1575,7 +1575,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.i();
+					return obj.GetDefaultFileCompression();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1583,7 +1583,7 @@ namespace callback.CBFSStorage
 			}
 			set {
 				try {
-					obj.c(value);
+					obj.SetDefaultFileCompression(value);
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1600,7 +1600,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.j();
+					return obj.GetDefaultFileEncryption();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1608,7 +1608,7 @@ namespace callback.CBFSStorage
 			}
 			set {
 				try {
-					obj.d(value);
+					obj.SetDefaultFileEncryption(value);
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1625,7 +1625,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.k();
+					return obj.GetDefaultFilePassword();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1633,7 +1633,7 @@ namespace callback.CBFSStorage
 			}
 			set {
 				try {
-					obj.b(value);
+					obj.SetDefaultFilePassword(value);
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1650,7 +1650,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.l();
+					return obj.GetIsCorrupted();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1666,7 +1666,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.m();
+					return obj.GetLastWriteTime();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1683,7 +1683,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.n();
+					return obj.GetLogo();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1691,7 +1691,7 @@ namespace callback.CBFSStorage
 			}
 			set {
 				try {
-					obj.c(value);
+					obj.SetLogo(value);
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1708,7 +1708,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.o();
+					return obj.GetPageSize();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1716,7 +1716,7 @@ namespace callback.CBFSStorage
 			}
 			set {
 				try {
-					obj.e(value);
+					obj.SetPageSize(value);
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1733,7 +1733,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.p();
+					return obj.GetPathSeparator();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1741,7 +1741,7 @@ namespace callback.CBFSStorage
 			}
 			set {
 				try {
-					obj.f(value);
+					obj.SetPathSeparator(value);
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1758,7 +1758,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.q();
+					return obj.GetPossibleFreeSpace();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1775,7 +1775,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.r();
+					return obj.GetPossibleSize();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1792,7 +1792,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.s();
+					return obj.GetReadOnly();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1800,7 +1800,7 @@ namespace callback.CBFSStorage
 			}
 			set {
 				try {
-					obj.d(value);
+					obj.SetReadOnly(value);
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1817,7 +1817,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.t();
+					return obj.GetTag();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1825,7 +1825,7 @@ namespace callback.CBFSStorage
 			}
 			set {
 				try {
-					obj.a(value);
+					obj.SetTag(value);
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1842,7 +1842,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.u();
+					return obj.GetUseAccessTime();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1850,7 +1850,7 @@ namespace callback.CBFSStorage
 			}
 			set {
 				try {
-					obj.e(value);
+					obj.SetUseAccessTime(value);
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1867,7 +1867,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.v();
+					return obj.GetUseJournaling();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1875,7 +1875,7 @@ namespace callback.CBFSStorage
 			}
 			set {
 				try {
-					obj.f(value);
+					obj.SetUseJournaling(value);
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1892,7 +1892,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.w();
+					return obj.GetUseSystemCache();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1900,7 +1900,7 @@ namespace callback.CBFSStorage
 			}
 			set {
 				try {
-					obj.g(value);
+					obj.SetUseSystemCache(value);
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1917,7 +1917,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.x();
+					return obj.GetVaultEncryption();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1925,7 +1925,7 @@ namespace callback.CBFSStorage
 			}
 			set {
 				try {
-					obj.g(value);
+					obj.SetVaultEncryption(value);
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1942,7 +1942,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.y();
+					return obj.GetVaultFile();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1950,7 +1950,7 @@ namespace callback.CBFSStorage
 			}
 			set {
 				try {
-					obj.d(value);
+					obj.SetVaultFile(value);
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1967,7 +1967,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.z();
+					return obj.GetVaultFreeSpace();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1984,7 +1984,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.aa();
+					return obj.GetVaultPassword();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -1992,7 +1992,7 @@ namespace callback.CBFSStorage
 			}
 			set {
 				try {
-					obj.e(value);
+					obj.SetVaultPassword(value);
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -2009,7 +2009,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.ab();
+					return obj.GetVaultSize();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -2017,7 +2017,7 @@ namespace callback.CBFSStorage
 			}
 			set {
 				try {
-					obj.b(value);
+					obj.SetVaultSize(value);
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -2034,7 +2034,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.ac();
+					return obj.GetVaultSizeMax();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -2042,7 +2042,7 @@ namespace callback.CBFSStorage
 			}
 			set {
 				try {
-					obj.c(value);
+					obj.SetVaultSizeMax(value);
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -2059,7 +2059,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.ad();
+					return obj.GetVaultSizeMin();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -2067,7 +2067,7 @@ namespace callback.CBFSStorage
 			}
 			set {
 				try {
-					obj.d(value);
+					obj.SetVaultSizeMin(value);
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);
@@ -2084,7 +2084,7 @@ namespace callback.CBFSStorage
 		{
 			get {
 				try {
-					return obj.ae();
+					return obj.GetVaultState();
 				}
 				catch(nsoftware.core.cbs200c ce) {
 					throw new CBFSStorageCbvaultException(ce);

@@ -17,13 +17,13 @@ public class CBFSStorageException : System.Exception {
   public CBFSStorageException(string msg) : this(msg, null) {
   }
 
-  internal CBFSStorageException(nsoftware.core.cbs200c e) : this(e.b(), e) { }
+  internal CBFSStorageException(nsoftware.core.cbs200c e) : this(e.GetMessage(), e) { }
 
 
   public CBFSStorageException(string msg, System.Exception e) : base(msg, GetOriginalException(e)) {
     // if cbs200cEx wrap the exception to provide the error code
     if (e != null && e is nsoftware.core.cbs200c)
-      code = ((nsoftware.core.cbs200c)e).a();
+      code = ((nsoftware.core.cbs200c)e).GetCode();
   }
   
   public int Code { get { return code; } }

@@ -4,9 +4,9 @@ using System.IO;
 namespace callback.CBFSStorage {
 // A stream over a file or alternate stream opened in a vault.
 public class CBFSStorageStream : Stream {
-  private nsoftware.core.cbs200b stream;
+  private nsoftware.core.NativeStream stream;
 
-  internal CBFSStorageStream(nsoftware.core.cbs200b stream) {
+  internal CBFSStorageStream(nsoftware.core.NativeStream stream) {
     this.stream = stream;
   }
 

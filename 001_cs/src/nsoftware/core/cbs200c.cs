@@ -16,11 +16,11 @@
       this.code = code;
     }
 
-    public int a() {
+    public int GetCode() {
       return code;
     }
 
-    public String b() {
+    public String GetMessage() {
       return Message;
     }
     }

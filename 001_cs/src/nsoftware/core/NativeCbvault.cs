@@ -5,17 +5,17 @@
     namespace nsoftware.core
     {
 
-    internal class cbs200g : IDisposable{
+    internal class NativeCbvault : IDisposable{
     
         private GCHandle objectHandle;
-        private cbs200e eventSink;
+        private ICbvaultEventSink eventSink;
         private bool disposed = false;
 
         // imports
 
 
     [DllImport("cbfsstorage", EntryPoint = "CBFSStorage_CBVault_Create", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
-    static extern IntPtr CBFSStorage_CBVault_Create(cbs200f hEventsProc, IntPtr lpContext, String lpcKeyB, int opts);
+    static extern IntPtr CBFSStorage_CBVault_Create(CbvaultEventCallback hEventsProc, IntPtr lpContext, String lpcKeyB, int opts);
     [DllImport("cbfsstorage", EntryPoint = "CBFSStorage_CBVault_Destroy", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
     static extern int CBFSStorage_CBVault_Destroy(IntPtr lpObj);
 
@@ -96,20 +96,20 @@
       return CBFSStorage_CBVault_GetEventErrorCode(id);
     }
 
-    public void a(cbs200c error) {
+    public void SetEventError(cbs200c error) {
       if (error == null) {
         CBFSStorage_CBVault_SetEventErrorAndCode(Id, 0, null);
         return;
       }
-      CBFSStorage_CBVault_SetEventErrorAndCode(Id, error.a(), error.b());
+      CBFSStorage_CBVault_SetEventErrorAndCode(Id, error.GetCode(), error.GetMessage());
     }
 
     private IntPtr Id = IntPtr.Zero;
-    private unsafe cbs200f eventsProc = new cbs200f(cbs200g._eventCallback);
+    private unsafe CbvaultEventCallback eventsProc = new CbvaultEventCallback(NativeCbvault._eventCallback);
     private Dictionary<int, System.IO.Stream> streams = new Dictionary<int, System.IO.Stream>();
     
-    public cbs200g(Object sink, Object assembly, String key){
-      eventSink = (cbs200e)sink;
+    public NativeCbvault(Object sink, Object assembly, String key){
+      eventSink = (ICbvaultEventSink)sink;
       objectHandle = GCHandle.Alloc(this);
 
       unsafe
@@ -122,11 +122,11 @@
       CBFSStorage_CBVault_SetStr(Id, 249, 0, key, 0);
     }
 
-    ~cbs200g(){
+    ~NativeCbvault(){
         dispose(false);
     }
 
-    static cbs200g(){
+    static NativeCbvault(){
         try  {
           Init();
         }
@@ -185,7 +185,7 @@
 
     internal static unsafe int _eventCallback(IntPtr pObj, int eventId, int cparam, IntPtr * param, int* cbParam)
     {
-      cbs200g target = (cbs200g)((GCHandle)pObj).Target;
+      NativeCbvault target = (NativeCbvault)((GCHandle)pObj).Target;
       if ((target == null) || (target.eventSink == null))
         return 0; // cannot do much without target
 
@@ -417,7 +417,7 @@
       return target._eventErrorCode(target.Id);
     }
 
-    internal unsafe String  c() {
+    internal unsafe String  GetCharset() {
       if (Id == IntPtr.Zero) return null;
       try {
         int cp = CBFSStorage_CBVault_GetInt(Id, 2010, 0, 0, null);
@@ -426,77 +426,77 @@
       } catch{ return null;}
     }
 
-    internal unsafe String  d() {
+    internal unsafe String  GetRuntimeLicense() {
       if (Id == IntPtr.Zero) return null;
       return Marshal.PtrToStringAnsi(CBFSStorage_CBVault_GetStr(Id, 2011, 0, 0, null));
     }
-    internal void  a(String runtimeLicense) {
+    internal void  SetRuntimeLicense(String runtimeLicense) {
       if (Id == IntPtr.Zero) return;
       int ret_code = CBFSStorage_CBVault_SetStr(Id, 2011, 0, runtimeLicense, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe bool  e() {
+    internal unsafe bool  GetActive() {
       if (Id == IntPtr.Zero) return false;
       return CBFSStorage_CBVault_GetBool(Id, 1, 0, 0, null);
     }
-    internal unsafe int  f() {
+    internal unsafe int  GetAutoCompactAt() {
       if (Id == IntPtr.Zero) return 0;
       return CBFSStorage_CBVault_GetInt(Id, 2, 0, 0, null);
     }
-    internal void  b(int accessMode) {
+    internal void  SetAutoCompactAt(int autoCompactAt) {
       if (Id == IntPtr.Zero) return;
-      int ret_code = CBFSStorage_CBVault_Set(Id, 2, 0, accessMode, 0);
+      int ret_code = CBFSStorage_CBVault_Set(Id, 2, 0, autoCompactAt, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe bool  g() {
+    internal unsafe bool  GetCallbackMode() {
       if (Id == IntPtr.Zero) return false;
       return CBFSStorage_CBVault_GetBool(Id, 3, 0, 0, null);
     }
-    internal void  b(bool allowDuplicateNames) {
+    internal void  SetCallbackMode(bool callbackMode) {
       if (Id == IntPtr.Zero) return;
-      int ret_code = CBFSStorage_CBVault_Set(Id, 3, 0, allowDuplicateNames, 0);
+      int ret_code = CBFSStorage_CBVault_Set(Id, 3, 0, callbackMode, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe bool  h() {
+    internal unsafe bool  GetCaseSensitive() {
       if (Id == IntPtr.Zero) return false;
       return CBFSStorage_CBVault_GetBool(Id, 4, 0, 0, null);
     }
-    internal void  c(bool encodeFileNames) {
+    internal void  SetCaseSensitive(bool caseSensitive) {
       if (Id == IntPtr.Zero) return;
-      int ret_code = CBFSStorage_CBVault_Set(Id, 4, 0, encodeFileNames, 0);
+      int ret_code = CBFSStorage_CBVault_Set(Id, 4, 0, caseSensitive, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe int  i() {
+    internal unsafe int  GetDefaultFileCompression() {
       if (Id == IntPtr.Zero) return 0;
       return CBFSStorage_CBVault_GetInt(Id, 5, 0, 0, null);
     }
-    internal void  c(int fileCount) {
+    internal void  SetDefaultFileCompression(int defaultFileCompression) {
       if (Id == IntPtr.Zero) return;
-      int ret_code = CBFSStorage_CBVault_Set(Id, 5, 0, fileCount, 0);
+      int ret_code = CBFSStorage_CBVault_Set(Id, 5, 0, defaultFileCompression, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe int  j() {
+    internal unsafe int  GetDefaultFileEncryption() {
       if (Id == IntPtr.Zero) return 0;
       return CBFSStorage_CBVault_GetInt(Id, 6, 0, 0, null);
     }
-    internal void  d(int autoFlush) {
+    internal void  SetDefaultFileEncryption(int defaultFileEncryption) {
       if (Id == IntPtr.Zero) return;
-      int ret_code = CBFSStorage_CBVault_Set(Id, 6, 0, autoFlush, 0);
+      int ret_code = CBFSStorage_CBVault_Set(Id, 6, 0, defaultFileEncryption, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe String  k() {
+    internal unsafe String  GetDefaultFilePassword() {
       if (Id == IntPtr.Zero) return "";
       unsafe
       {
@@ -504,26 +504,26 @@
         else return Marshal.PtrToStringAnsi(CBFSStorage_CBVault_GetStr(Id, 7, 0, 0, null));
       }
     }
-    internal void  b(String vaultPath) {
+    internal void  SetDefaultFilePassword(String defaultFilePassword) {
       if (Id == IntPtr.Zero) return;
-      int ret_code = isAndroid() ? CBFSStorage_CBVault_SetStr(Id, 7, 0, vaultPath, 0) : CBFSStorage_CBVault_SetStrW(Id, 10007, 0, vaultPath, 0);
+      int ret_code = isAndroid() ? CBFSStorage_CBVault_SetStr(Id, 7, 0, defaultFilePassword, 0) : CBFSStorage_CBVault_SetStrW(Id, 10007, 0, defaultFilePassword, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe bool  l() {
+    internal unsafe bool  GetIsCorrupted() {
       if (Id == IntPtr.Zero) return false;
       return CBFSStorage_CBVault_GetBool(Id, 8, 0, 0, null);
     }
 
-    internal unsafe DateTime  m() {
+    internal unsafe DateTime  GetLastWriteTime() {
       if (Id == IntPtr.Zero) return System.DateTime.FromFileTimeUtc(0);
-      long nVaultCreationTime = 0;
-      unsafe { CBFSStorage_CBVault_GetLong(Id, 9, 0, 0, &nVaultCreationTime); }
-      return System.DateTime.FromFileTimeUtc(nVaultCreationTime);
+      long nLastWriteTime = 0;
+      unsafe { CBFSStorage_CBVault_GetLong(Id, 9, 0, 0, &nLastWriteTime); }
+      return System.DateTime.FromFileTimeUtc(nLastWriteTime);
     }
 
-    internal unsafe String  n() {
+    internal unsafe String  GetLogo() {
       if (Id == IntPtr.Zero) return "";
       unsafe
       {
@@ -531,118 +531,118 @@
         else return Marshal.PtrToStringAnsi(CBFSStorage_CBVault_GetStr(Id, 10, 0, 0, null));
       }
     }
-    internal void  c(String vaultPassword) {
+    internal void  SetLogo(String logo) {
       if (Id == IntPtr.Zero) return;
-      int ret_code = isAndroid() ? CBFSStorage_CBVault_SetStr(Id, 10, 0, vaultPassword, 0) : CBFSStorage_CBVault_SetStrW(Id, 10010, 0, vaultPassword, 0);
+      int ret_code = isAndroid() ? CBFSStorage_CBVault_SetStr(Id, 10, 0, logo, 0) : CBFSStorage_CBVault_SetStrW(Id, 10010, 0, logo, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe int  o() {
+    internal unsafe int  GetPageSize() {
       if (Id == IntPtr.Zero) return 0;
       return CBFSStorage_CBVault_GetInt(Id, 11, 0, 0, null);
     }
-    internal void  e(int vaultPrimaryHash) {
+    internal void  SetPageSize(int pageSize) {
       if (Id == IntPtr.Zero) return;
-      int ret_code = CBFSStorage_CBVault_Set(Id, 11, 0, vaultPrimaryHash, 0);
+      int ret_code = CBFSStorage_CBVault_Set(Id, 11, 0, pageSize, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe int  p() {
+    internal unsafe int  GetPathSeparator() {
       if (Id == IntPtr.Zero) return 0;
       return CBFSStorage_CBVault_GetInt(Id, 12, 0, 0, null);
     }
-    internal void  f(int vaultSecondaryHash) {
+    internal void  SetPathSeparator(int pathSeparator) {
       if (Id == IntPtr.Zero) return;
-      int ret_code = CBFSStorage_CBVault_Set(Id, 12, 0, vaultSecondaryHash, 0);
+      int ret_code = CBFSStorage_CBVault_Set(Id, 12, 0, pathSeparator, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe long  q() {
+    internal unsafe long  GetPossibleFreeSpace() {
       if (Id == IntPtr.Zero) return 0;
-      long nVaultSize = 0;
-      unsafe { CBFSStorage_CBVault_GetLong(Id, 13, 0, 0, &nVaultSize); }
-      return nVaultSize;
+      long nPossibleFreeSpace = 0;
+      unsafe { CBFSStorage_CBVault_GetLong(Id, 13, 0, 0, &nPossibleFreeSpace); }
+      return nPossibleFreeSpace;
     }
 
-    internal unsafe long  r() {
+    internal unsafe long  GetPossibleSize() {
       if (Id == IntPtr.Zero) return 0;
-      long nVaultUsedSpace = 0;
-      unsafe { CBFSStorage_CBVault_GetLong(Id, 14, 0, 0, &nVaultUsedSpace); }
-      return nVaultUsedSpace;
+      long nPossibleSize = 0;
+      unsafe { CBFSStorage_CBVault_GetLong(Id, 14, 0, 0, &nPossibleSize); }
+      return nPossibleSize;
     }
 
-    internal unsafe bool  s() {
+    internal unsafe bool  GetReadOnly() {
       if (Id == IntPtr.Zero) return false;
       return CBFSStorage_CBVault_GetBool(Id, 15, 0, 0, null);
     }
-    internal void  d(bool vaultOpen) {
+    internal void  SetReadOnly(bool readOnly) {
       if (Id == IntPtr.Zero) return;
-      int ret_code = CBFSStorage_CBVault_Set(Id, 15, 0, vaultOpen, 0);
+      int ret_code = CBFSStorage_CBVault_Set(Id, 15, 0, readOnly, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe long  t() {
+    internal unsafe long  GetTag() {
       if (Id == IntPtr.Zero) return 0;
-      long nCreationTime = 0;
-      unsafe { CBFSStorage_CBVault_GetLong(Id, 16, 0, 0, &nCreationTime); }
-      return nCreationTime;
+      long nTag = 0;
+      unsafe { CBFSStorage_CBVault_GetLong(Id, 16, 0, 0, &nTag); }
+      return nTag;
     }
-    internal void  a(long creationTime) {
+    internal void  SetTag(long tag) {
       if (Id == IntPtr.Zero) return;
-      int ret_code = CBFSStorage_CBVault_Set(Id, 16, 0, ref creationTime, 0);
+      int ret_code = CBFSStorage_CBVault_Set(Id, 16, 0, ref tag, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe bool  u() {
+    internal unsafe bool  GetUseAccessTime() {
       if (Id == IntPtr.Zero) return false;
       return CBFSStorage_CBVault_GetBool(Id, 17, 0, 0, null);
     }
-    internal void  e(bool readOnly) {
+    internal void  SetUseAccessTime(bool useAccessTime) {
       if (Id == IntPtr.Zero) return;
-      int ret_code = CBFSStorage_CBVault_Set(Id, 17, 0, readOnly, 0);
+      int ret_code = CBFSStorage_CBVault_Set(Id, 17, 0, useAccessTime, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe bool  v() {
+    internal unsafe bool  GetUseJournaling() {
       if (Id == IntPtr.Zero) return false;
       return CBFSStorage_CBVault_GetBool(Id, 18, 0, 0, null);
     }
-    internal void  f(bool omitPath) {
+    internal void  SetUseJournaling(bool useJournaling) {
       if (Id == IntPtr.Zero) return;
-      int ret_code = CBFSStorage_CBVault_Set(Id, 18, 0, omitPath, 0);
+      int ret_code = CBFSStorage_CBVault_Set(Id, 18, 0, useJournaling, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe bool  w() {
+    internal unsafe bool  GetUseSystemCache() {
       if (Id == IntPtr.Zero) return false;
       return CBFSStorage_CBVault_GetBool(Id, 19, 0, 0, null);
     }
-    internal void  g(bool throwERACCES) {
+    internal void  SetUseSystemCache(bool useSystemCache) {
       if (Id == IntPtr.Zero) return;
-      int ret_code = CBFSStorage_CBVault_Set(Id, 19, 0, throwERACCES, 0);
+      int ret_code = CBFSStorage_CBVault_Set(Id, 19, 0, useSystemCache, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe int  x() {
+    internal unsafe int  GetVaultEncryption() {
       if (Id == IntPtr.Zero) return 0;
       return CBFSStorage_CBVault_GetInt(Id, 20, 0, 0, null);
     }
-    internal void  g(int timeoutMs) {
+    internal void  SetVaultEncryption(int vaultEncryption) {
       if (Id == IntPtr.Zero) return;
-      int ret_code = CBFSStorage_CBVault_Set(Id, 20, 0, timeoutMs, 0);
+      int ret_code = CBFSStorage_CBVault_Set(Id, 20, 0, vaultEncryption, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe String  y() {
+    internal unsafe String  GetVaultFile() {
       if (Id == IntPtr.Zero) return "";
       unsafe
       {
@@ -650,21 +650,21 @@
         else return Marshal.PtrToStringAnsi(CBFSStorage_CBVault_GetStr(Id, 21, 0, 0, null));
       }
     }
-    internal void  d(String vaultNameMask) {
+    internal void  SetVaultFile(String vaultFile) {
       if (Id == IntPtr.Zero) return;
-      int ret_code = isAndroid() ? CBFSStorage_CBVault_SetStr(Id, 21, 0, vaultNameMask, 0) : CBFSStorage_CBVault_SetStrW(Id, 10021, 0, vaultNameMask, 0);
+      int ret_code = isAndroid() ? CBFSStorage_CBVault_SetStr(Id, 21, 0, vaultFile, 0) : CBFSStorage_CBVault_SetStrW(Id, 10021, 0, vaultFile, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe long  z() {
+    internal unsafe long  GetVaultFreeSpace() {
       if (Id == IntPtr.Zero) return 0;
-      long nChunkSize = 0;
-      unsafe { CBFSStorage_CBVault_GetLong(Id, 22, 0, 0, &nChunkSize); }
-      return nChunkSize;
+      long nVaultFreeSpace = 0;
+      unsafe { CBFSStorage_CBVault_GetLong(Id, 22, 0, 0, &nVaultFreeSpace); }
+      return nVaultFreeSpace;
     }
 
-    internal unsafe String  aa() {
+    internal unsafe String  GetVaultPassword() {
       if (Id == IntPtr.Zero) return "";
       unsafe
       {
@@ -672,65 +672,65 @@
         else return Marshal.PtrToStringAnsi(CBFSStorage_CBVault_GetStr(Id, 23, 0, 0, null));
       }
     }
-    internal void  e(String vaultTagData) {
+    internal void  SetVaultPassword(String vaultPassword) {
       if (Id == IntPtr.Zero) return;
-      int ret_code = isAndroid() ? CBFSStorage_CBVault_SetStr(Id, 23, 0, vaultTagData, 0) : CBFSStorage_CBVault_SetStrW(Id, 10023, 0, vaultTagData, 0);
+      int ret_code = isAndroid() ? CBFSStorage_CBVault_SetStr(Id, 23, 0, vaultPassword, 0) : CBFSStorage_CBVault_SetStrW(Id, 10023, 0, vaultPassword, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe long  ab() {
+    internal unsafe long  GetVaultSize() {
       if (Id == IntPtr.Zero) return 0;
-      long nWriteOnceOffset = 0;
-      unsafe { CBFSStorage_CBVault_GetLong(Id, 24, 0, 0, &nWriteOnceOffset); }
-      return nWriteOnceOffset;
+      long nVaultSize = 0;
+      unsafe { CBFSStorage_CBVault_GetLong(Id, 24, 0, 0, &nVaultSize); }
+      return nVaultSize;
     }
-    internal void  b(long writeOnceOffset) {
+    internal void  SetVaultSize(long vaultSize) {
       if (Id == IntPtr.Zero) return;
-      int ret_code = CBFSStorage_CBVault_Set(Id, 24, 0, ref writeOnceOffset, 0);
+      int ret_code = CBFSStorage_CBVault_Set(Id, 24, 0, ref vaultSize, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe long  ac() {
+    internal unsafe long  GetVaultSizeMax() {
       if (Id == IntPtr.Zero) return 0;
-      long nWriteOnceThreshold = 0;
-      unsafe { CBFSStorage_CBVault_GetLong(Id, 25, 0, 0, &nWriteOnceThreshold); }
-      return nWriteOnceThreshold;
+      long nVaultSizeMax = 0;
+      unsafe { CBFSStorage_CBVault_GetLong(Id, 25, 0, 0, &nVaultSizeMax); }
+      return nVaultSizeMax;
     }
-    internal void  c(long writeOnceThreshold) {
+    internal void  SetVaultSizeMax(long vaultSizeMax) {
       if (Id == IntPtr.Zero) return;
-      int ret_code = CBFSStorage_CBVault_Set(Id, 25, 0, ref writeOnceThreshold, 0);
+      int ret_code = CBFSStorage_CBVault_Set(Id, 25, 0, ref vaultSizeMax, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe long  ad() {
+    internal unsafe long  GetVaultSizeMin() {
       if (Id == IntPtr.Zero) return 0;
-      long nWriteThreshold = 0;
-      unsafe { CBFSStorage_CBVault_GetLong(Id, 26, 0, 0, &nWriteThreshold); }
-      return nWriteThreshold;
+      long nVaultSizeMin = 0;
+      unsafe { CBFSStorage_CBVault_GetLong(Id, 26, 0, 0, &nVaultSizeMin); }
+      return nVaultSizeMin;
     }
-    internal void  d(long writeThreshold) {
+    internal void  SetVaultSizeMin(long vaultSizeMin) {
       if (Id == IntPtr.Zero) return;
-      int ret_code = CBFSStorage_CBVault_Set(Id, 26, 0, ref writeThreshold, 0);
+      int ret_code = CBFSStorage_CBVault_Set(Id, 26, 0, ref vaultSizeMin, 0);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    internal unsafe int  ae() {
+    internal unsafe int  GetVaultState() {
       if (Id == IntPtr.Zero) return 0;
       return CBFSStorage_CBVault_GetInt(Id, 27, 0, 0, null);
     }
 
-    public unsafe void  a(String vaultFile, String hostFile){
+    public unsafe void  CacheFilePassword(String fileName, String password){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(vaultFile + "\0") : Marshal.StringToHGlobalUni(vaultFile + "\0");
-      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(hostFile + "\0") : Marshal.StringToHGlobalUni(hostFile + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(password + "\0") : Marshal.StringToHGlobalUni(password + "\0");
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 2 : 10002, 2, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
@@ -738,26 +738,26 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  h(int bufferSize){
+    public unsafe void  CheckAndRepair(int flags){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = (IntPtr)bufferSize;
+      ptrs[0] = (IntPtr)flags;
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 3 : 10003, 1, ptrs, cbs, null) : 0;
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe bool  b(String vaultFile, String hostFile){
+    public unsafe bool  CheckFilePassword(String fileName, String password){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(vaultFile + "\0") : Marshal.StringToHGlobalUni(vaultFile + "\0");
-      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(hostFile + "\0") : Marshal.StringToHGlobalUni(hostFile + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(password + "\0") : Marshal.StringToHGlobalUni(password + "\0");
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 4 : 10004, 2, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
@@ -766,13 +766,13 @@
       return ptrs[2] != IntPtr.Zero;
     }
 
-    public unsafe bool  f(String vaultDir){
+    public unsafe bool  CheckVaultPassword(String password){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(vaultDir + "\0") : Marshal.StringToHGlobalUni(vaultDir + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(password + "\0") : Marshal.StringToHGlobalUni(password + "\0");
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 5 : 10005, 1, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ret_code != 0)
@@ -780,19 +780,19 @@
       return ptrs[1] != IntPtr.Zero;
     }
 
-    public unsafe void  h(bool backward){
+    public unsafe void  CloseVault(bool force){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = (IntPtr)(backward ? 1 : 0);
+      ptrs[0] = (IntPtr)(force ? 1 : 0);
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 6 : 10006, 1, ptrs, cbs, null) : 0;
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe bool  af(){
+    public unsafe bool  CompactVault(){
       IntPtr  * ptrs = stackalloc IntPtr  [1];
       int  * cbs = stackalloc int  [1];
       for (int i = 0; i <= 0; i++){
@@ -804,7 +804,7 @@
       return ptrs[0] != IntPtr.Zero;
     }
 
-    public unsafe String  g(String configurationString){
+    public unsafe String  Config(String configurationString){
       if (configurationString == "LastError")
         return _lastError(Id);
       if (configurationString == "LastErrorCode")
@@ -823,17 +823,17 @@
       return Marshal.PtrToStringAnsi(ptrs[1]);
     }
 
-    public unsafe void  a(String vaultDir, String fileName, String filePath, int fileType, String fileLinkTarget){
+    public unsafe void  CopyFromVault(String vaultPath, String systemPath, String mask, int flags, String password){
       IntPtr  * ptrs = stackalloc IntPtr  [6];
       int  * cbs = stackalloc int  [6];
       for (int i = 0; i <= 5; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(vaultDir + "\0") : Marshal.StringToHGlobalUni(vaultDir + "\0");
-      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
-      ptrs[2] = isAndroid() ? Marshal.StringToHGlobalAnsi(filePath + "\0") : Marshal.StringToHGlobalUni(filePath + "\0");
-      ptrs[3] = (IntPtr)fileType;
-      ptrs[4] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileLinkTarget + "\0") : Marshal.StringToHGlobalUni(fileLinkTarget + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(vaultPath + "\0") : Marshal.StringToHGlobalUni(vaultPath + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(systemPath + "\0") : Marshal.StringToHGlobalUni(systemPath + "\0");
+      ptrs[2] = isAndroid() ? Marshal.StringToHGlobalAnsi(mask + "\0") : Marshal.StringToHGlobalUni(mask + "\0");
+      ptrs[3] = (IntPtr)flags;
+      ptrs[4] = isAndroid() ? Marshal.StringToHGlobalAnsi(password + "\0") : Marshal.StringToHGlobalUni(password + "\0");
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 9 : 10009, 5, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
@@ -843,21 +843,21 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  a(String vaultDir, String fileName, String filePath, int fileType, int fileFlags, String fileLinkTarget, int fileCompressionMethod, int filePreferredCompression, int fileCreationTimeOffset){
+    public unsafe void  CopyToVault(String systemPath, String vaultPath, String mask, int flags, int encryption, String password, int compression, int compressionLevel, int pagesPerBlock){
       IntPtr  * ptrs = stackalloc IntPtr  [10];
       int  * cbs = stackalloc int  [10];
       for (int i = 0; i <= 9; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(vaultDir + "\0") : Marshal.StringToHGlobalUni(vaultDir + "\0");
-      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
-      ptrs[2] = isAndroid() ? Marshal.StringToHGlobalAnsi(filePath + "\0") : Marshal.StringToHGlobalUni(filePath + "\0");
-      ptrs[3] = (IntPtr)fileType;
-      ptrs[4] = (IntPtr)fileFlags;
-      ptrs[5] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileLinkTarget + "\0") : Marshal.StringToHGlobalUni(fileLinkTarget + "\0");
-      ptrs[6] = (IntPtr)fileCompressionMethod;
-      ptrs[7] = (IntPtr)filePreferredCompression;
-      ptrs[8] = (IntPtr)fileCreationTimeOffset;
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(systemPath + "\0") : Marshal.StringToHGlobalUni(systemPath + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(vaultPath + "\0") : Marshal.StringToHGlobalUni(vaultPath + "\0");
+      ptrs[2] = isAndroid() ? Marshal.StringToHGlobalAnsi(mask + "\0") : Marshal.StringToHGlobalUni(mask + "\0");
+      ptrs[3] = (IntPtr)flags;
+      ptrs[4] = (IntPtr)encryption;
+      ptrs[5] = isAndroid() ? Marshal.StringToHGlobalAnsi(password + "\0") : Marshal.StringToHGlobalUni(password + "\0");
+      ptrs[6] = (IntPtr)compression;
+      ptrs[7] = (IntPtr)compressionLevel;
+      ptrs[8] = (IntPtr)pagesPerBlock;
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 10 : 10010, 9, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
@@ -867,28 +867,28 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  a(String entryPath, bool recursive){
+    public unsafe void  CreateDirectory(String directory, bool createParents){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
-      ptrs[1] = (IntPtr)(recursive ? 1 : 0);
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(directory + "\0") : Marshal.StringToHGlobalUni(directory + "\0");
+      ptrs[1] = (IntPtr)(createParents ? 1 : 0);
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 11 : 10011, 2, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  c(String oldPath, String newPath){
+    public unsafe void  CreateLink(String linkName, String destinationName){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(oldPath + "\0") : Marshal.StringToHGlobalUni(oldPath + "\0");
-      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(newPath + "\0") : Marshal.StringToHGlobalUni(newPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(linkName + "\0") : Marshal.StringToHGlobalUni(linkName + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(destinationName + "\0") : Marshal.StringToHGlobalUni(destinationName + "\0");
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 12 : 10012, 2, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
@@ -896,26 +896,26 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  h(String entryPath){
+    public unsafe void  DeleteFile(String fileName){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 13 : 10013, 1, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  a(String entryPath, int tagId, String tagName){
+    public unsafe void  DeleteFileTag(String fileName, int tagId, String tagName){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
       ptrs[1] = (IntPtr)tagId;
       ptrs[2] = isAndroid() ? Marshal.StringToHGlobalAnsi(tagName + "\0") : Marshal.StringToHGlobalUni(tagName + "\0");
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 14 : 10014, 3, ptrs, cbs, null) : 0;
@@ -925,13 +925,13 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe bool  i(String entryPath){
+    public unsafe bool  FileExists(String fileName){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 15 : 10015, 1, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ret_code != 0)
@@ -939,14 +939,14 @@
       return ptrs[1] != IntPtr.Zero;
     }
 
-    public unsafe bool  a(String entryPath, String mask, bool caseSensitive){
+    public unsafe bool  FileMatchesMask(String mask, String fileName, bool caseSensitive){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
-      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(mask + "\0") : Marshal.StringToHGlobalUni(mask + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(mask + "\0") : Marshal.StringToHGlobalUni(mask + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
       ptrs[2] = (IntPtr)(caseSensitive ? 1 : 0);
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 16 : 10016, 3, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
@@ -956,15 +956,15 @@
       return ptrs[3] != IntPtr.Zero;
     }
 
-    public unsafe bool  b(String entryPath, int flags, String password){
+    public unsafe bool  FileTagExists(String fileName, int tagId, String tagName){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
-      ptrs[1] = (IntPtr)flags;
-      ptrs[2] = isAndroid() ? Marshal.StringToHGlobalAnsi(password + "\0") : Marshal.StringToHGlobalUni(password + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
+      ptrs[1] = (IntPtr)tagId;
+      ptrs[2] = isAndroid() ? Marshal.StringToHGlobalAnsi(tagName + "\0") : Marshal.StringToHGlobalUni(tagName + "\0");
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 17 : 10017, 3, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ptrs[2] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[2]);
@@ -973,7 +973,7 @@
       return ptrs[3] != IntPtr.Zero;
     }
 
-    public unsafe void  e(long searchHandle){
+    public unsafe void  FindClose(long searchHandle){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -987,13 +987,13 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe long  a(String mask, int attributes, int flags){
+    public unsafe long  FindFirst(String fileMask, int attributes, int flags){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(mask + "\0") : Marshal.StringToHGlobalUni(mask + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileMask + "\0") : Marshal.StringToHGlobalUni(fileMask + "\0");
       ptrs[1] = (IntPtr)attributes;
       ptrs[2] = (IntPtr)flags;
       long nSearchHandle = 0;
@@ -1004,7 +1004,7 @@
       return nSearchHandle;
     }
 
-    public unsafe long  a(String directory, String query, int flags){
+    public unsafe long  FindFirstByQuery(String directory, String query, int flags){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
@@ -1022,7 +1022,7 @@
       return nSearchHandle;
     }
 
-    public unsafe bool  f(long searchHandle){
+    public unsafe bool  FindNext(long searchHandle){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1037,13 +1037,13 @@
       return ptrs[1] != IntPtr.Zero;
     }
 
-    public unsafe int  j(String entryPath){
+    public unsafe int  GetFileAttributes(String fileName){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 22 : 10022, 1, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ret_code != 0)
@@ -1051,13 +1051,13 @@
       return ptrs[1].ToInt32();
     }
 
-    public unsafe int  k(String entryPath){
+    public unsafe int  GetFileCompression(String fileName){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 23 : 10023, 1, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ret_code != 0)
@@ -1065,13 +1065,13 @@
       return ptrs[1].ToInt32();
     }
 
-    public unsafe System.DateTime  l(String entryPath){
+    public unsafe System.DateTime  GetFileCreationTime(String fileName){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
       long nCreationTime = 0;
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 24 : 10024, 1, ptrs, cbs, &nCreationTime) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
@@ -1080,13 +1080,13 @@
       return System.DateTime.FromFileTimeUtc(nCreationTime);
     }
 
-    public unsafe int  m(String entryPath){
+    public unsafe int  GetFileEncryption(String fileName){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 25 : 10025, 1, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ret_code != 0)
@@ -1094,13 +1094,13 @@
       return ptrs[1].ToInt32();
     }
 
-    public unsafe System.DateTime  n(String entryPath){
+    public unsafe System.DateTime  GetFileLastAccessTime(String fileName){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
       long nLastAccessTime = 0;
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 26 : 10026, 1, ptrs, cbs, &nLastAccessTime) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
@@ -1109,28 +1109,28 @@
       return System.DateTime.FromFileTimeUtc(nLastAccessTime);
     }
 
-    public unsafe long  o(String entryPath){
+    public unsafe long  GetFileMetadataSize(String fileName){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
-      long nEntryId = 0;
-      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 27 : 10027, 1, ptrs, cbs, &nEntryId) : 0;
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
+      long nMetadataSize = 0;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 27 : 10027, 1, ptrs, cbs, &nMetadataSize) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
-      return nEntryId;
+      return nMetadataSize;
     }
 
-    public unsafe System.DateTime  p(String entryPath){
+    public unsafe System.DateTime  GetFileModificationTime(String fileName){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
       long nModificationTime = 0;
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 28 : 10028, 1, ptrs, cbs, &nModificationTime) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
@@ -1139,13 +1139,13 @@
       return System.DateTime.FromFileTimeUtc(nModificationTime);
     }
 
-    public unsafe long  q(String entryPath){
+    public unsafe long  GetFileSize(String fileName){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
       long nSize = 0;
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 29 : 10029, 1, ptrs, cbs, &nSize) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
@@ -1154,13 +1154,13 @@
       return nSize;
     }
 
-    public unsafe byte[]  a(String entryPath, int tagId){
+    public unsafe byte[]  GetFileTag(String fileName, int tagId){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
       ptrs[1] = (IntPtr)tagId;
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 30 : 10030, 2, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
@@ -1171,14 +1171,14 @@
       return tagData;
     }
 
-    public unsafe String  d(String userData, String method){
+    public unsafe String  GetFileTagAsAnsiString(String fileName, String tagName){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(userData + "\0") : Marshal.StringToHGlobalUni(userData + "\0");
-      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(method + "\0") : Marshal.StringToHGlobalUni(method + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(tagName + "\0") : Marshal.StringToHGlobalUni(tagName + "\0");
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 31 : 10031, 2, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
@@ -1191,14 +1191,14 @@
       }
     }
 
-    public unsafe bool  e(String fileName, String itemMode){
+    public unsafe bool  GetFileTagAsBoolean(String fileName, String tagName){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
         cbs[i] = 0;
       }
       ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
-      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(itemMode + "\0") : Marshal.StringToHGlobalUni(itemMode + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(tagName + "\0") : Marshal.StringToHGlobalUni(tagName + "\0");
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 32 : 10032, 2, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
@@ -1207,48 +1207,48 @@
       return ptrs[2] != IntPtr.Zero;
     }
 
-    public unsafe System.DateTime  f(String fileName, String itemText){
+    public unsafe System.DateTime  GetFileTagAsDateTime(String fileName, String tagName){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
         cbs[i] = 0;
       }
       ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
-      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(itemText + "\0") : Marshal.StringToHGlobalUni(itemText + "\0");
-      long nItemTime = 0;
-      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 33 : 10033, 2, ptrs, cbs, &nItemTime) : 0;
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(tagName + "\0") : Marshal.StringToHGlobalUni(tagName + "\0");
+      long nValue = 0;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 33 : 10033, 2, ptrs, cbs, &nValue) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
-      return System.DateTime.FromFileTimeUtc(nItemTime);
+      return System.DateTime.FromFileTimeUtc(nValue);
     }
 
-    public unsafe long  g(String fileName, String itemTime){
+    public unsafe long  GetFileTagAsNumber(String fileName, String tagName){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
         cbs[i] = 0;
       }
       ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
-      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(itemTime + "\0") : Marshal.StringToHGlobalUni(itemTime + "\0");
-      long nItemTimeOffset = 0;
-      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 34 : 10034, 2, ptrs, cbs, &nItemTimeOffset) : 0;
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(tagName + "\0") : Marshal.StringToHGlobalUni(tagName + "\0");
+      long nValue = 0;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 34 : 10034, 2, ptrs, cbs, &nValue) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
-      return nItemTimeOffset;
+      return nValue;
     }
 
-    public unsafe String  h(String vaultPath, String itemPath){
+    public unsafe String  GetFileTagAsString(String fileName, String tagName){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(vaultPath + "\0") : Marshal.StringToHGlobalUni(vaultPath + "\0");
-      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(itemPath + "\0") : Marshal.StringToHGlobalUni(itemPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(tagName + "\0") : Marshal.StringToHGlobalUni(tagName + "\0");
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 35 : 10035, 2, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
@@ -1261,14 +1261,14 @@
       }
     }
 
-    public unsafe int  i(String vaultPath, String itemTag){
+    public unsafe int  GetFileTagDataType(String fileName, String tagName){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(vaultPath + "\0") : Marshal.StringToHGlobalUni(vaultPath + "\0");
-      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(itemTag + "\0") : Marshal.StringToHGlobalUni(itemTag + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(tagName + "\0") : Marshal.StringToHGlobalUni(tagName + "\0");
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 36 : 10036, 2, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
@@ -1277,14 +1277,14 @@
       return ptrs[2].ToInt32();
     }
 
-    public unsafe int  b(String itemTag, int tagFlags){
+    public unsafe int  GetFileTagSize(String fileName, int tagId){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(itemTag + "\0") : Marshal.StringToHGlobalUni(itemTag + "\0");
-      ptrs[1] = (IntPtr)tagFlags;
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
+      ptrs[1] = (IntPtr)tagId;
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 37 : 10037, 2, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ret_code != 0)
@@ -1292,7 +1292,7 @@
       return ptrs[2].ToInt32();
     }
 
-    public unsafe int  ag(){
+    public unsafe int  GetOriginatorProcessId(){
       IntPtr  * ptrs = stackalloc IntPtr  [1];
       int  * cbs = stackalloc int  [1];
       for (int i = 0; i <= 0; i++){
@@ -1304,7 +1304,7 @@
       return ptrs[0].ToInt32();
     }
 
-    public unsafe String  ah(){
+    public unsafe String  GetOriginatorProcessName(){
       IntPtr  * ptrs = stackalloc IntPtr  [1];
       int  * cbs = stackalloc int  [1];
       for (int i = 0; i <= 0; i++){
@@ -1320,7 +1320,7 @@
       }
     }
 
-    public unsafe int  ai(){
+    public unsafe int  GetOriginatorThreadId(){
       IntPtr  * ptrs = stackalloc IntPtr  [1];
       int  * cbs = stackalloc int  [1];
       for (int i = 0; i <= 0; i++){
@@ -1332,27 +1332,27 @@
       return ptrs[0].ToInt32();
     }
 
-    public unsafe long  aj(){
+    public unsafe long  GetOriginatorToken(){
       IntPtr  * ptrs = stackalloc IntPtr  [1];
       int  * cbs = stackalloc int  [1];
       for (int i = 0; i <= 0; i++){
         cbs[i] = 0;
       }
-      long nRDXHashValue = 0;
-      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 41 : 10041, 0, ptrs, cbs, &nRDXHashValue) : 0;
+      long nOriginatorToken = 0;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 41 : 10041, 0, ptrs, cbs, &nOriginatorToken) : 0;
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
-      return nRDXHashValue;
+      return nOriginatorToken;
     }
 
-    public unsafe int  g(long rdxHashSizeV){
+    public unsafe int  GetSearchResultAttributes(long searchHandle){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
         cbs[i] = 0;
       }
       ptrs[0] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
-      Marshal.WriteInt64(ptrs[0], rdxHashSizeV);
+      Marshal.WriteInt64(ptrs[0], searchHandle);
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 42 : 10042, 1, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ret_code != 0)
@@ -1360,30 +1360,30 @@
       return ptrs[1].ToInt32();
     }
 
-    public unsafe System.DateTime  h(long rdxHashValueV){
+    public unsafe System.DateTime  GetSearchResultCreationTime(long searchHandle){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
         cbs[i] = 0;
       }
       ptrs[0] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
-      Marshal.WriteInt64(ptrs[0], rdxHashValueV);
-      long nRDXHashValueTime = 0;
-      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 43 : 10043, 1, ptrs, cbs, &nRDXHashValueTime) : 0;
+      Marshal.WriteInt64(ptrs[0], searchHandle);
+      long nCreationTime = 0;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 43 : 10043, 1, ptrs, cbs, &nCreationTime) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
-      return System.DateTime.FromFileTimeUtc(nRDXHashValueTime);
+      return System.DateTime.FromFileTimeUtc(nCreationTime);
     }
 
-    public unsafe String  i(long rdxHashValueVEx){
+    public unsafe String  GetSearchResultFullName(long searchHandle){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
         cbs[i] = 0;
       }
       ptrs[0] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
-      Marshal.WriteInt64(ptrs[0], rdxHashValueVEx);
+      Marshal.WriteInt64(ptrs[0], searchHandle);
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 44 : 10044, 1, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ret_code != 0)
@@ -1395,23 +1395,23 @@
       }
     }
 
-    public unsafe System.DateTime  j(long rdxHashValueExV){
+    public unsafe System.DateTime  GetSearchResultLastAccessTime(long searchHandle){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
         cbs[i] = 0;
       }
       ptrs[0] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
-      Marshal.WriteInt64(ptrs[0], rdxHashValueExV);
-      long nRDXHashValueExTime = 0;
-      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 45 : 10045, 1, ptrs, cbs, &nRDXHashValueExTime) : 0;
+      Marshal.WriteInt64(ptrs[0], searchHandle);
+      long nLastAccessTime = 0;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 45 : 10045, 1, ptrs, cbs, &nLastAccessTime) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
-      return System.DateTime.FromFileTimeUtc(nRDXHashValueExTime);
+      return System.DateTime.FromFileTimeUtc(nLastAccessTime);
     }
 
-    public unsafe String  k(long searchHandle){
+    public unsafe String  GetSearchResultLinkDestination(long searchHandle){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1430,7 +1430,7 @@
       }
     }
 
-    public unsafe long  l(long searchHandle){
+    public unsafe long  GetSearchResultMetadataSize(long searchHandle){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1438,15 +1438,15 @@
       }
       ptrs[0] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
       Marshal.WriteInt64(ptrs[0], searchHandle);
-      long nSize = 0;
-      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 47 : 10047, 1, ptrs, cbs, &nSize) : 0;
+      long nMetadataSize = 0;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 47 : 10047, 1, ptrs, cbs, &nMetadataSize) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
-      return nSize;
+      return nMetadataSize;
     }
 
-    public unsafe System.DateTime  m(long searchHandle){
+    public unsafe System.DateTime  GetSearchResultModificationTime(long searchHandle){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1454,15 +1454,15 @@
       }
       ptrs[0] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
       Marshal.WriteInt64(ptrs[0], searchHandle);
-      long nTime = 0;
-      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 48 : 10048, 1, ptrs, cbs, &nTime) : 0;
+      long nModificationTime = 0;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 48 : 10048, 1, ptrs, cbs, &nModificationTime) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
-      return System.DateTime.FromFileTimeUtc(nTime);
+      return System.DateTime.FromFileTimeUtc(nModificationTime);
     }
 
-    public unsafe String  n(long searchHandle){
+    public unsafe String  GetSearchResultName(long searchHandle){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1481,7 +1481,7 @@
       }
     }
 
-    public unsafe long  o(long searchHandle){
+    public unsafe long  GetSearchResultSize(long searchHandle){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1489,15 +1489,15 @@
       }
       ptrs[0] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
       Marshal.WriteInt64(ptrs[0], searchHandle);
-      long nEntryId = 0;
-      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 50 : 10050, 1, ptrs, cbs, &nEntryId) : 0;
+      long nSize = 0;
+      int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 50 : 10050, 1, ptrs, cbs, &nSize) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
-      return nEntryId;
+      return nSize;
     }
 
-    public unsafe bool  ak(){
+    public unsafe bool  IsCBFSStorageVault(){
       IntPtr  * ptrs = stackalloc IntPtr  [1];
       int  * cbs = stackalloc int  [1];
       for (int i = 0; i <= 0; i++){
@@ -1509,7 +1509,7 @@
       return ptrs[0] != IntPtr.Zero;
     }
 
-    public unsafe bool  r(String directory){
+    public unsafe bool  IsDirectoryEmpty(String directory){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
@@ -1523,14 +1523,14 @@
       return ptrs[1] != IntPtr.Zero;
     }
 
-    public unsafe void  b(String sourcePath, String destinationPath, bool overwrite){
+    public unsafe void  MoveFile(String oldFileName, String newFileName, bool overwrite){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(sourcePath + "\0") : Marshal.StringToHGlobalUni(sourcePath + "\0");
-      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(destinationPath + "\0") : Marshal.StringToHGlobalUni(destinationPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(oldFileName + "\0") : Marshal.StringToHGlobalUni(oldFileName + "\0");
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(newFileName + "\0") : Marshal.StringToHGlobalUni(newFileName + "\0");
       ptrs[2] = (IntPtr)(overwrite ? 1 : 0);
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 53 : 10053, 3, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
@@ -1539,51 +1539,51 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe cbs200b  a(String chunkingMethod, int chunkingSensitivity, bool nameSpecificChunking, bool getMethodList, String methodList){
+    public unsafe NativeStream  OpenFile(String fileName, int openMode, bool readEnabled, bool writeEnabled, String password){
       IntPtr  * ptrs = stackalloc IntPtr  [6];
       int  * cbs = stackalloc int  [6];
       for (int i = 0; i <= 5; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(chunkingMethod + "\0") : Marshal.StringToHGlobalUni(chunkingMethod + "\0");
-      ptrs[1] = (IntPtr)chunkingSensitivity;
-      ptrs[2] = (IntPtr)(nameSpecificChunking ? 1 : 0);
-      ptrs[3] = (IntPtr)(getMethodList ? 1 : 0);
-      ptrs[4] = isAndroid() ? Marshal.StringToHGlobalAnsi(methodList + "\0") : Marshal.StringToHGlobalUni(methodList + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
+      ptrs[1] = (IntPtr)openMode;
+      ptrs[2] = (IntPtr)(readEnabled ? 1 : 0);
+      ptrs[3] = (IntPtr)(writeEnabled ? 1 : 0);
+      ptrs[4] = isAndroid() ? Marshal.StringToHGlobalAnsi(password + "\0") : Marshal.StringToHGlobalUni(password + "\0");
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 54 : 10054, 5, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ptrs[4] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[4]);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
-      return (ptrs[5] == IntPtr.Zero) ? null : new cbs200b(ptrs[5]);
+      return (ptrs[5] == IntPtr.Zero) ? null : new NativeStream(ptrs[5]);
     }
 
-    public unsafe cbs200b  a(String chunkingMethod, int chunkingSensitivity, bool nameSpecificChunking, bool getMethodList, bool fingerprintMethodList, bool getTagList, int fingerprintResourceSize, String tagList, int tagsHashMask, int tagsPerDataChars, int tagsPerNewlineChars){
+    public unsafe NativeStream  OpenFileEx(String fileName, int openMode, bool readEnabled, bool writeEnabled, bool shareDenyRead, bool shareDenyWrite, int encryption, String password, int compression, int compressionLevel, int pagesPerBlock){
       IntPtr  * ptrs = stackalloc IntPtr  [12];
       int  * cbs = stackalloc int  [12];
       for (int i = 0; i <= 11; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(chunkingMethod + "\0") : Marshal.StringToHGlobalUni(chunkingMethod + "\0");
-      ptrs[1] = (IntPtr)chunkingSensitivity;
-      ptrs[2] = (IntPtr)(nameSpecificChunking ? 1 : 0);
-      ptrs[3] = (IntPtr)(getMethodList ? 1 : 0);
-      ptrs[4] = (IntPtr)(fingerprintMethodList ? 1 : 0);
-      ptrs[5] = (IntPtr)(getTagList ? 1 : 0);
-      ptrs[6] = (IntPtr)fingerprintResourceSize;
-      ptrs[7] = isAndroid() ? Marshal.StringToHGlobalAnsi(tagList + "\0") : Marshal.StringToHGlobalUni(tagList + "\0");
-      ptrs[8] = (IntPtr)tagsHashMask;
-      ptrs[9] = (IntPtr)tagsPerDataChars;
-      ptrs[10] = (IntPtr)tagsPerNewlineChars;
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
+      ptrs[1] = (IntPtr)openMode;
+      ptrs[2] = (IntPtr)(readEnabled ? 1 : 0);
+      ptrs[3] = (IntPtr)(writeEnabled ? 1 : 0);
+      ptrs[4] = (IntPtr)(shareDenyRead ? 1 : 0);
+      ptrs[5] = (IntPtr)(shareDenyWrite ? 1 : 0);
+      ptrs[6] = (IntPtr)encryption;
+      ptrs[7] = isAndroid() ? Marshal.StringToHGlobalAnsi(password + "\0") : Marshal.StringToHGlobalUni(password + "\0");
+      ptrs[8] = (IntPtr)compression;
+      ptrs[9] = (IntPtr)compressionLevel;
+      ptrs[10] = (IntPtr)pagesPerBlock;
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 55 : 10055, 11, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ptrs[7] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[7]);
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
-      return (ptrs[11] == IntPtr.Zero) ? null : new cbs200b(ptrs[11]);
+      return (ptrs[11] == IntPtr.Zero) ? null : new NativeStream(ptrs[11]);
     }
 
-    public unsafe cbs200b  al(){
+    public unsafe NativeStream  OpenRootData(){
       IntPtr  * ptrs = stackalloc IntPtr  [1];
       int  * cbs = stackalloc int  [1];
       for (int i = 0; i <= 0; i++){
@@ -1592,29 +1592,29 @@
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 56 : 10056, 0, ptrs, cbs, null) : 0;
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
-      return (ptrs[0] == IntPtr.Zero) ? null : new cbs200b(ptrs[0]);
+      return (ptrs[0] == IntPtr.Zero) ? null : new NativeStream(ptrs[0]);
     }
 
-    public unsafe void  i(int backSteps){
+    public unsafe void  OpenVault(int openMode){
       IntPtr  * ptrs = stackalloc IntPtr  [2];
       int  * cbs = stackalloc int  [2];
       for (int i = 0; i <= 1; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = (IntPtr)backSteps;
+      ptrs[0] = (IntPtr)openMode;
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 57 : 10057, 1, ptrs, cbs, null) : 0;
       if (ret_code != 0)
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe String  b(String entryPath, bool isDirectory){
+    public unsafe String  ResolveLink(String linkName, bool normalize){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
-      ptrs[1] = (IntPtr)(isDirectory ? 1 : 0);
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(linkName + "\0") : Marshal.StringToHGlobalUni(linkName + "\0");
+      ptrs[1] = (IntPtr)(normalize ? 1 : 0);
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 58 : 10058, 2, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ret_code != 0)
@@ -1626,13 +1626,13 @@
       }
     }
 
-    public unsafe void  c(String entryPath, int attributes){
+    public unsafe void  SetFileAttributes(String fileName, int attributes){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
       ptrs[1] = (IntPtr)attributes;
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 59 : 10059, 2, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
@@ -1640,15 +1640,15 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  a(String entryPath, int compression, int level, int pagesPerBlock, String password){
+    public unsafe void  SetFileCompression(String fileName, int compression, int compressionLevel, int pagesPerBlock, String password){
       IntPtr  * ptrs = stackalloc IntPtr  [6];
       int  * cbs = stackalloc int  [6];
       for (int i = 0; i <= 5; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
       ptrs[1] = (IntPtr)compression;
-      ptrs[2] = (IntPtr)level;
+      ptrs[2] = (IntPtr)compressionLevel;
       ptrs[3] = (IntPtr)pagesPerBlock;
       ptrs[4] = isAndroid() ? Marshal.StringToHGlobalAnsi(password + "\0") : Marshal.StringToHGlobalUni(password + "\0");
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 60 : 10060, 5, ptrs, cbs, null) : 0;
@@ -1658,15 +1658,15 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  a(String entryPath, System.DateTime t){
+    public unsafe void  SetFileCreationTime(String fileName, System.DateTime creationTime){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
       ptrs[1] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
-      Marshal.WriteInt64(ptrs[1], cbs200g.toLong(t));
+      Marshal.WriteInt64(ptrs[1], NativeCbvault.toLong(creationTime));
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 61 : 10061, 2, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
@@ -1674,16 +1674,16 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  a(String fileName, int itemMode, String userData, String method){
+    public unsafe void  SetFileEncryption(String fileName, int encryption, String oldPassword, String newPassword){
       IntPtr  * ptrs = stackalloc IntPtr  [5];
       int  * cbs = stackalloc int  [5];
       for (int i = 0; i <= 4; i++){
         cbs[i] = 0;
       }
       ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
-      ptrs[1] = (IntPtr)itemMode;
-      ptrs[2] = isAndroid() ? Marshal.StringToHGlobalAnsi(userData + "\0") : Marshal.StringToHGlobalUni(userData + "\0");
-      ptrs[3] = isAndroid() ? Marshal.StringToHGlobalAnsi(method + "\0") : Marshal.StringToHGlobalUni(method + "\0");
+      ptrs[1] = (IntPtr)encryption;
+      ptrs[2] = isAndroid() ? Marshal.StringToHGlobalAnsi(oldPassword + "\0") : Marshal.StringToHGlobalUni(oldPassword + "\0");
+      ptrs[3] = isAndroid() ? Marshal.StringToHGlobalAnsi(newPassword + "\0") : Marshal.StringToHGlobalUni(newPassword + "\0");
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 62 : 10062, 4, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ptrs[2] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[2]);
@@ -1692,15 +1692,15 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  b(String entryPath, System.DateTime t){
+    public unsafe void  SetFileLastAccessTime(String fileName, System.DateTime lastAccessTime){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
       ptrs[1] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
-      Marshal.WriteInt64(ptrs[1], cbs200g.toLong(t));
+      Marshal.WriteInt64(ptrs[1], NativeCbvault.toLong(lastAccessTime));
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 63 : 10063, 2, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
@@ -1708,15 +1708,15 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  c(String entryPath, System.DateTime t){
+    public unsafe void  SetFileModificationTime(String fileName, System.DateTime modificationTime){
       IntPtr  * ptrs = stackalloc IntPtr  [3];
       int  * cbs = stackalloc int  [3];
       for (int i = 0; i <= 2; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
       ptrs[1] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
-      Marshal.WriteInt64(ptrs[1], cbs200g.toLong(t));
+      Marshal.WriteInt64(ptrs[1], NativeCbvault.toLong(modificationTime));
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 64 : 10064, 2, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
@@ -1724,13 +1724,13 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  a(String entryPath, long size, String password){
+    public unsafe void  SetFileSize(String fileName, long size, String password){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
       ptrs[1] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
       Marshal.WriteInt64(ptrs[1], size);
       ptrs[2] = isAndroid() ? Marshal.StringToHGlobalAnsi(password + "\0") : Marshal.StringToHGlobalUni(password + "\0");
@@ -1742,13 +1742,13 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  a(String entryPath, int tagId, byte[] data){
+    public unsafe void  SetFileTag(String fileName, int tagId, byte[] data){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
       ptrs[1] = (IntPtr)tagId;
       if (data == null) {
         ptrs[2] = IntPtr.Zero;
@@ -1764,13 +1764,13 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  a(String entryPath, String tagName, String value){
+    public unsafe void  SetFileTagAsAnsiString(String fileName, String tagName, String value){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
       ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(tagName + "\0") : Marshal.StringToHGlobalUni(tagName + "\0");
       ptrs[2] = isAndroid() ? Marshal.StringToHGlobalAnsi(value + "\0") : Marshal.StringToHGlobalUni(value + "\0");
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 67 : 10067, 3, ptrs, cbs, null) : 0;
@@ -1781,13 +1781,13 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  c(String entryPath, String tagName, bool value){
+    public unsafe void  SetFileTagAsBoolean(String fileName, String tagName, bool value){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
       ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(tagName + "\0") : Marshal.StringToHGlobalUni(tagName + "\0");
       ptrs[2] = (IntPtr)(value ? 1 : 0);
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 68 : 10068, 3, ptrs, cbs, null) : 0;
@@ -1797,16 +1797,16 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  a(String entryPath, String tagName, System.DateTime value){
+    public unsafe void  SetFileTagAsDateTime(String fileName, String tagName, System.DateTime value){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
       ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(tagName + "\0") : Marshal.StringToHGlobalUni(tagName + "\0");
       ptrs[2] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
-      Marshal.WriteInt64(ptrs[2], cbs200g.toLong(value));
+      Marshal.WriteInt64(ptrs[2], NativeCbvault.toLong(value));
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 69 : 10069, 3, ptrs, cbs, null) : 0;
       if (ptrs[0] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[0]);
       if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
@@ -1815,13 +1815,13 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  a(String entryPath, String tagName, long value){
+    public unsafe void  SetFileTagAsNumber(String fileName, String tagName, long value){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
       ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(tagName + "\0") : Marshal.StringToHGlobalUni(tagName + "\0");
       ptrs[2] = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(long)));
       Marshal.WriteInt64(ptrs[2], value);
@@ -1833,13 +1833,13 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  b(String entryPath, String tagName, String value){
+    public unsafe void  SetFileTagAsString(String fileName, String tagName, String value){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(entryPath + "\0") : Marshal.StringToHGlobalUni(entryPath + "\0");
+      ptrs[0] = isAndroid() ? Marshal.StringToHGlobalAnsi(fileName + "\0") : Marshal.StringToHGlobalUni(fileName + "\0");
       ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(tagName + "\0") : Marshal.StringToHGlobalUni(tagName + "\0");
       ptrs[2] = isAndroid() ? Marshal.StringToHGlobalAnsi(value + "\0") : Marshal.StringToHGlobalUni(value + "\0");
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 71 : 10071, 3, ptrs, cbs, null) : 0;
@@ -1850,15 +1850,15 @@
         throw new cbs200c(ret_code, _lastError(Id));
     }
 
-    public unsafe void  a(int itemType, String setFile, String clearFile){
+    public unsafe void  UpdateVaultEncryption(int encryption, String oldPassword, String newPassword){
       IntPtr  * ptrs = stackalloc IntPtr  [4];
       int  * cbs = stackalloc int  [4];
       for (int i = 0; i <= 3; i++){
         cbs[i] = 0;
       }
-      ptrs[0] = (IntPtr)itemType;
-      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(setFile + "\0") : Marshal.StringToHGlobalUni(setFile + "\0");
-      ptrs[2] = isAndroid() ? Marshal.StringToHGlobalAnsi(clearFile + "\0") : Marshal.StringToHGlobalUni(clearFile + "\0");
+      ptrs[0] = (IntPtr)encryption;
+      ptrs[1] = isAndroid() ? Marshal.StringToHGlobalAnsi(oldPassword + "\0") : Marshal.StringToHGlobalUni(oldPassword + "\0");
+      ptrs[2] = isAndroid() ? Marshal.StringToHGlobalAnsi(newPassword + "\0") : Marshal.StringToHGlobalUni(newPassword + "\0");
       int ret_code = (Id != IntPtr.Zero) ? CBFSStorage_CBVault_Do(Id, isAndroid() ? 72 : 10072, 3, ptrs, cbs, null) : 0;
       if (ptrs[1] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[1]);
       if (ptrs[2] != IntPtr.Zero) Marshal.FreeHGlobal(ptrs[2]);

@@ -4,9 +4,9 @@
     {
 
     // The identity of this machine, answered for Config("NodeID").
-    internal static class cbs200d {
+    internal static class NodeId {
 
-    public static String a() {
+    public static String Get() {
       return Environment.MachineName;
     }
     }

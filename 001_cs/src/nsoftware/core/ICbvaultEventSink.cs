@@ -4,7 +4,7 @@
     {
 
     // The sink that receives the native library's events.
-    internal interface cbs200e {
+    internal interface ICbvaultEventSink {
       void FireDataCompress(IntPtr inData, int inSize, IntPtr outData, int[] outSize, int compressionLevel, int[] resultCode);
       void FireDataDecompress(IntPtr inData, int inSize, IntPtr outData, int[] outSize, int[] resultCode);
       void FireDataDecrypt(IntPtr key, int keyLength, IntPtr salt1, int salt1Size, IntPtr salt2, int salt2Size, IntPtr data, int dataSize, int[] resultCode);

@@ -6,5 +6,5 @@
 
     // The native library's event callback.
     [UnmanagedFunctionPointer(CallingConvention.StdCall)]
-    internal unsafe delegate int cbs200f(IntPtr pObj, int eventId, int cparam, IntPtr * param, int* cbParam);
+    internal unsafe delegate int CbvaultEventCallback(IntPtr pObj, int eventId, int cparam, IntPtr * param, int* cbParam);
     }

@@ -5,7 +5,7 @@
     {
 
     // Handle of a stream opened inside a vault by the native library.
-    internal class cbs200b {
+    internal class NativeStream {
 
         private IntPtr Id = IntPtr.Zero;
 
@@ -26,7 +26,7 @@
     [DllImport("cbfsstorage", EntryPoint = "CBFSStorage_Stream_GetLastError", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.StdCall)]
     static extern IntPtr CBFSStorage_Stream_GetLastError(IntPtr lpStream);
 
-    public cbs200b(IntPtr id){
+    public NativeStream(IntPtr id){
       Id = id;
     }
 
