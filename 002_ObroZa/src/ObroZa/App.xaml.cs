@@ -58,7 +58,7 @@ namespace ObroZa
                 default:
                     Task.Factory.StartNew(async () =>
                     {
-                        using (var webServer = new WebServer(HttpListenerMode.EmbedIO, "http://localhost:8081/"))
+                        using (var webServer = new WebServer(HttpListenerMode.EmbedIO, AppSettings.LocalUrl))
                         {
                             _ = webServer.WithWebApi("/api", m => m.WithController(() => new PlayController()));
                             _ = webServer.WithModule(new WelsatroWebModule("/audio", null));

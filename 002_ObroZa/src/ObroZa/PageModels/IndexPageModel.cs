@@ -32,7 +32,7 @@ namespace ObroZa.PageModels
             var strUrl = Convert.ToString(initData);
 
 
-            if(Device.RuntimePlatform == Xamarin.Forms.Device.UWP)
+            if(Device.RuntimePlatform == Device.UWP)
             {
                 var serverPort = DependencyService.Get<Contracts.IDeviceService>().FreeTcpPort();
 
@@ -54,7 +54,7 @@ namespace ObroZa.PageModels
 
                 Task.Factory.StartNew(async () =>
                 {
-                    using (var server = _indexServer = new WebServer(HttpListenerMode.EmbedIO, $"http://localhost:2341"))
+                    using (var server = _indexServer = new WebServer(HttpListenerMode.EmbedIO, "http://localhost:2341"))
                     {
                         server.WithModule(new WelsatroIndexModule("/", strUrl));
 
@@ -62,7 +62,7 @@ namespace ObroZa.PageModels
                     }
                 });
 
-                SourceUrl = string.Format("http://localhost:2341");
+                SourceUrl = "http://localhost:2341";
             }
         }
     }

@@ -31,10 +31,10 @@ namespace ObroZa.PageModels
 
             _iContainerService = DependencyService.Get<IContainerService>();
 
-            _iContainerService.Open(source, "<container-secret>", false);
+            _iContainerService.Open(source, DbSettings.Passcode, false);
 
             DocumentStream = _iContainerService.OpenFile(_iContainerService.filename,
-                "<container-secret>", "");
+                DbSettings.Passcode, "");
 
             AppSettings.DocumentStream = DocumentStream;
         }

@@ -13,7 +13,7 @@ namespace ObroZa.PageModels
 
         private LibVLC libVlc;
         private StreamMediaInput streamMediaInput;
-        private readonly IContainerService _containnerService;
+        private readonly IContainerService _containerService;
         public event PropertyChangedEventHandler PropertyChanged;
         public LibVLC LibVLC
         {
@@ -30,21 +30,21 @@ namespace ObroZa.PageModels
 
         public VlcMediaElementPlayRioxPageModel()
         {
-            _containnerService = DependencyService.Get<IContainerService>();
-            _containnerService.Open(AppSettings.RioxFilePath, "", false);
+            _containerService = DependencyService.Get<IContainerService>();
+            _containerService.Open(AppSettings.RioxFilePath, "", false);
         }
 
         protected override void ViewIsAppearing(object sender, EventArgs e)
         {
             base.ViewIsAppearing(sender, e);
 
-            if (!_containnerService.Active) _containnerService.Open(AppSettings.RioxFilePath, "", false);
+            if (!_containerService.Active) _containerService.Open(AppSettings.RioxFilePath, "", false);
 
             Core.Initialize();
 
             LibVLC = new LibVLC(true);
 
-            streamMediaInput = new StreamMediaInput(_containnerService.OpenFile(_containnerService.filename, "video.avi",""));
+            streamMediaInput = new StreamMediaInput(_containerService.OpenFile(_containerService.filename, "video.avi",""));
             Media media = new Media(LibVLC, streamMediaInput, new string[] { });
 
             MediaPlayer = new MediaPlayer(media)
@@ -63,7 +63,7 @@ namespace ObroZa.PageModels
             MediaPlayer.Dispose();
             LibVLC.Dispose();
             streamMediaInput.Dispose();
-            _containnerService.Close(false);
+            _containerService.Close(false);
             base.ViewIsDisappearing(sender, e);
         }
 

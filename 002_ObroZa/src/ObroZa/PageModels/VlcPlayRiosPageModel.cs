@@ -12,8 +12,7 @@ namespace ObroZa.PageModels
     /// <summary>
     /// Page model representing a VLC player for RIOs
     /// </summary>
-    public class
-        VlcPlayRiosPageModel : FreshBasePageModel, INotifyPropertyChanged
+    public class VlcPlayRiosPageModel : FreshBasePageModel, INotifyPropertyChanged
     {
         public string SourceUrl { get; set; }
 
@@ -132,7 +131,7 @@ namespace ObroZa.PageModels
 
             _libVLC = new LibVLC(true);
 
-            using var media = new Media(_libVLC, new System.Uri($"{SourceUrl}"));
+            using var media = new Media(_libVLC, new System.Uri(SourceUrl));
 
             MediaPlayer = new MediaPlayer(_libVLC) { Media = media };
         }

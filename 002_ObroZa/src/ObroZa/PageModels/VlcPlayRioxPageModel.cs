@@ -8,8 +8,7 @@ using Xamarin.Forms;
 
 namespace ObroZa.PageModels
 {
-    public class
-        VlcPlayRioxPageModel : FreshBasePageModel, INotifyPropertyChanged
+    public class VlcPlayRioxPageModel : FreshBasePageModel, INotifyPropertyChanged
     {
         private readonly IContainerService containerService;
 

@@ -1,12 +1,15 @@
-#pragma warning disable 1591
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
-namespace ObroZa.Pages {
-    [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-    public partial class MainPage : global::Xamarin.Forms.ContentPage {
-        
-        public MainPage() {
-            this.InitializeComponent();
-            global::Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
+namespace ObroZa.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MainPage : ContentPage
+    {
+        public MainPage()
+        {
+            InitializeComponent();
+            NavigationPage.SetHasNavigationBar(this, false);
         }
     }
 }

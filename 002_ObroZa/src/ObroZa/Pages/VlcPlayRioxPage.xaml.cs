@@ -1,5 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using LibVLCSharp.Shared;
 
 namespace ObroZa.Pages
 {
@@ -11,7 +12,7 @@ namespace ObroZa.Pages
 			InitializeComponent();
 		}
 
-        void VideoView_MediaPlayerChanged(object sender, global::LibVLCSharp.Shared.MediaPlayerChangedEventArgs e)
+        void VideoView_MediaPlayerChanged(object sender, MediaPlayerChangedEventArgs e)
         {
             (this.BindingContext as PageModels.VlcPlayRioxPageModel).OnVideoViewInitialized();
         }
