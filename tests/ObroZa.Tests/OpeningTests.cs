@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using FreshMvvm;
 using ObroZa.Contracts;
 using ObroZa.Enums;
@@ -53,6 +54,7 @@ namespace ObroZa.Tests
             Host.Push<LoadingPageModel>(app).OpenContentCommand.Execute(null);
             Assert.True(Screen.Shows(AppSettings.LicenseIntegrityFailureMessage));
             Assert.Equal(File.ReadAllBytes(picked), File.ReadAllBytes(Path.Combine(Xamarin.Essentials.FileSystem.CacheDirectory, "ObroZa", Path.GetFileName(picked))));
+            Assert.DoesNotContain(picked, Directory.GetFiles("/proc/self/fd").Select(fd => new FileInfo(fd).LinkTarget));
 
             app = Host.Start(Device.iOS);
             Console.SetIn(new StringReader(Video(licence)));
@@ -87,6 +89,9 @@ namespace ObroZa.Tests
 
             Open(Containers.MakeFile(Guid.NewGuid() + AppSettings.MediaExtension, "not a container"));
             Assert.True(Screen.Shows("alert: ObroZa | Something went wrong"));
+
+            Open(Containers.MakeFile(Guid.NewGuid().ToString(), "not a container"));
+            Assert.False(Screen.Shows("alert:", 500));
         }
 
         [Fact]
@@ -103,6 +108,9 @@ namespace ObroZa.Tests
 
             Host.Pop(app);
             Assert.False(DependencyService.Get<IContainerService>().Active);
+
+            Host.Push<PlatformPlayPdfPageModel>(app);
+            Host.Pop(app);
         }
     }
 }

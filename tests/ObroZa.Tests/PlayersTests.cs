@@ -3,6 +3,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Text;
+using System.Threading;
 using FreshMvvm;
 using LibVLCSharp.Shared;
 using MediaManager;
@@ -99,6 +100,7 @@ namespace ObroZa.Tests
             Assert.Equal(Containers.Data("seg0.ts"), Get("http://localhost:8081/audio/seg0.ts").Content.ReadAsByteArrayAsync().Result);
             Assert.Equal(Containers.Data("stream.key"), Get("http://localhost:8081/audio/stream.key").Content.ReadAsByteArrayAsync().Result);
             Assert.Equal(HttpStatusCode.NotFound, Get("http://localhost:8081/audio/seg9.ts").StatusCode);
+            Assert.Equal(HttpStatusCode.InternalServerError, Get("http://localhost:8081/audio").StatusCode);
 
             AppSettings.Rios.M3u8ClientSecret = "-secret";
             Assert.Equal(HttpStatusCode.BadRequest, Get("http://localhost:8081/audio/seg0.ts").StatusCode);
@@ -114,6 +116,7 @@ namespace ObroZa.Tests
             Assert.True(Get("http://localhost:8080/audio/stream.m3u8").IsSuccessStatusCode);
             Assert.Equal(Containers.Data("seg0.ts"), Get("http://localhost:8080/audio/seg0.ts").Content.ReadAsByteArrayAsync().Result);
             Assert.Equal(HttpStatusCode.NotFound, Get("http://localhost:8080/hd-720/seg9.ts").StatusCode);
+            Assert.Equal(HttpStatusCode.InternalServerError, Get("http://localhost:8080/audio").StatusCode);
 
             AppSettings.Rios.M3u8ClientSecret = "-secret";
             Assert.Equal(HttpStatusCode.BadRequest, Get("http://localhost:8080/audio/seg0.ts").StatusCode);
@@ -143,6 +146,11 @@ namespace ObroZa.Tests
             Assert.Equal(AppSettings.Play, model.SourceUrl);
             Assert.True(ServedToThePlayer());
             Pop(app);
+
+            Push<PlayRiosForAndroidPageModel>(app);
+            Pop(app);
+            Thread.Sleep(2000);
+            Assert.False(CrossMediaManager.Current.IsPlaying());
         }
 
         [Fact]
@@ -201,6 +209,14 @@ namespace ObroZa.Tests
                 ("/index.html", Containers.Data("stream.key")));
             model = Push<IndexPageModel>(app, other);
             Assert.True(Screen.Until(() => Host.Answers(model.SourceUrl) && Get(model.SourceUrl).Content.ReadAsByteArrayAsync().Result.SequenceEqual(Containers.Data("stream.key"))));
+
+            app = Start(Device.UWP);
+            var closed = Push<IndexPageModel>(app, path).SourceUrl;
+            Assert.True(Screen.Until(() => Host.Answers(closed)));
+            Pop(app);
+            model = Push<IndexPageModel>(app, other);
+            Assert.True(Screen.Until(() => Host.Answers(model.SourceUrl)));
+            Assert.False(Host.Answers(closed));
         }
 
         [Fact]

@@ -45,7 +45,7 @@ namespace ObroZa.CustomRenderers
                     }
                     else
                     {
-                        MainThread.BeginInvokeOnMainThread(() => { action.Invoke(data); });
+                        MainThread.BeginInvokeOnMainThread(() => { action?.Invoke(data); });
                     }
 
                     break;

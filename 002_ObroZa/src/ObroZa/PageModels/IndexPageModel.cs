@@ -35,10 +35,11 @@ namespace ObroZa.PageModels
             if(Device.RuntimePlatform == Device.UWP)
             {
                 var serverPort = DependencyService.Get<Contracts.IDeviceService>().FreeTcpPort();
+                _indexServer?.Dispose();
 
                 Task.Factory.StartNew(async () =>
                 {
-                    using (var server = new WebServer(HttpListenerMode.EmbedIO, $"http://localhost:{serverPort}"))
+                    using (var server = _indexServer = new WebServer(HttpListenerMode.EmbedIO, $"http://localhost:{serverPort}"))
                     {
                         server.WithModule(new WelsatroIndexModule("/", strUrl));
 

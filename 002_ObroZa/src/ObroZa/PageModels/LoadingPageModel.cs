@@ -85,7 +85,8 @@ namespace ObroZa.PageModels
                                         Directory.CreateDirectory(Path.Combine(path, "ObroZa"));
                                     }
                                     using (var fileST = File.Create(Path.Combine(path, "ObroZa", filePick.FileName)))
-                                        await (await filePick.OpenReadAsync()).CopyToAsync(fileST);
+                                    using (var pickedST = await filePick.OpenReadAsync())
+                                        await pickedST.CopyToAsync(fileST);
                                     strFilePath = Path.Combine(path, "ObroZa", filePick.FileName);
                                 }
                                 break;
@@ -99,7 +100,7 @@ namespace ObroZa.PageModels
                     #region MP4-HLS
 
                     var strExtn = Path.GetExtension(strFilePath);
-                    if (AppSettings.AllowedEncryptedMediaExtensions.Any(a => a.Contains(strExtn)))
+                    if (AppSettings.AllowedEncryptedMediaExtensions.Any(a => a == strExtn))
                     {
                         if (Path.GetExtension(strFilePath).Equals(".m3u8"))
                         {

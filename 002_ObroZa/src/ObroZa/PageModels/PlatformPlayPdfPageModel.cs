@@ -42,9 +42,9 @@ namespace ObroZa.PageModels
         protected override void ViewIsDisappearing(object sender, EventArgs e)
         {
             base.ViewIsDisappearing(sender, e);
-            AppSettings.DocumentStream.Close();
-            DocumentStream.Close();
-            _iContainerService.Close(false);
+            AppSettings.DocumentStream?.Close();
+            DocumentStream?.Close();
+            _iContainerService?.Close(false);
         }
     }
 }

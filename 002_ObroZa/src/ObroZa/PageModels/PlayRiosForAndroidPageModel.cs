@@ -10,6 +10,7 @@ namespace ObroZa.PageModels
     public class PlayRiosForAndroidPageModel : FreshBasePageModel
     {
         private string _sourceUrl;
+        private bool _isAppearing;
 
         public string SourceUrl
         {
@@ -29,7 +30,10 @@ namespace ObroZa.PageModels
         protected override async void ViewIsAppearing(object sender, EventArgs e)
         {
             base.ViewIsAppearing(sender, e);
+            _isAppearing = true;
             await Task.Delay(1000);
+            if (!_isAppearing)
+                return;
 
             SourceUrl = AppSettings.Play;
 
@@ -41,6 +45,12 @@ namespace ObroZa.PageModels
 
                 await CrossMediaManager.Current.Play(item);
             }
+        }
+
+        protected override void ViewIsDisappearing(object sender, EventArgs e)
+        {
+            base.ViewIsDisappearing(sender, e);
+            _isAppearing = false;
         }
     }
 }

@@ -10,6 +10,7 @@ namespace ObroZa.Providers
     public class WelsatroIndexModule : WebModuleBase
     {
         private IContainerService _container;
+        private readonly object _containerLock = new object();
 
         /// <summary>
         /// Initializes a new instance of the <see cref="WelsatroIndexModule"/> class.
@@ -35,10 +36,13 @@ namespace ObroZa.Providers
         /// </summary>
         protected override Task OnRequestAsync(IHttpContext context)
         {
-            if (_container == null)
+            lock (_containerLock)
             {
-                _container = DependencyService.Get<IContainerService>(DependencyFetchTarget.NewInstance);
-                _container.Open(ContentPath, _container.PasswordEntryID, true);
+                if (_container == null)
+                {
+                    _container = DependencyService.Get<IContainerService>(DependencyFetchTarget.NewInstance);
+                    _container.Open(ContentPath, _container.PasswordEntryID, true);
+                }
             }
 
             var fileName = WebUtility.UrlDecode(context.Request.Url.AbsolutePath.Substring(1));

@@ -12,6 +12,7 @@ namespace ObroZa.Providers
     public class WelsatroWebModule : WebModuleBase
     {
         private IContainerService _container;
+        private readonly object _containerLock = new object();
 
         #region Declarations
 
@@ -64,19 +65,22 @@ namespace ObroZa.Providers
         {
             byte[] buffer = null;
 
-            if (AppSettings.WelsatroInit)
+            lock (_containerLock)
             {
-                _container?.Close(true);
-                _container = null;
-
-                if (_container == null)
+                if (AppSettings.WelsatroInit)
                 {
-                    _container = DependencyService.Get<IContainerService>();
+                    _container?.Close(true);
+                    _container = null;
 
-                    _container.Open(AppSettings.Rios.FilePath, "", false);
+                    if (_container == null)
+                    {
+                        _container = DependencyService.Get<IContainerService>();
 
+                        _container.Open(AppSettings.Rios.FilePath, "", false);
+
+                    }
+                    AppSettings.WelsatroInit = false;
                 }
-                AppSettings.WelsatroInit = false;
             }
 
             var fileName = context.Request.Url.AbsolutePath;
@@ -106,7 +110,7 @@ namespace ObroZa.Providers
                 {
                     try
                     {
-                        var stream = _container.OpenFile(fileName, _container.PasswordEntryID, "");
+                        using var stream = _container.OpenFile(fileName, _container.PasswordEntryID, "");
                         context.Response.ContentType = Tools.ContentTypes.TryGetValue(System.IO.Path.GetExtension(fileName), out var contentType) ? contentType : Tools.StandardContentType;
 
                         context.Response.ContentLength64 = stream.Length;
@@ -127,6 +131,7 @@ namespace ObroZa.Providers
                     catch (Exception ex)
                     {
                         _ = ex.HResult;
+                        throw;
                     }
                 }
                 catch (Exception exc)

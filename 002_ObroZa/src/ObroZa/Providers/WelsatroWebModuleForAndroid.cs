@@ -12,6 +12,7 @@ namespace ObroZa.Providers
     public class WelsatroWebModuleForAndroid : WebModuleBase
     {
         private IContainerService _container;
+        private readonly object _containerLock = new object();
 
         private const char _otherDirectorySeparatorChar = ':';
         private static readonly bool _useCaseSensitiveFileNames;
@@ -33,16 +34,19 @@ namespace ObroZa.Providers
         {
             byte[] buffer = null;
 
-            if (AppSettings.WelsatroInit)
+            lock (_containerLock)
             {
-                _container?.Close(true);
-                _container = null;
-                if (_container == null)
+                if (AppSettings.WelsatroInit)
                 {
-                    _container = DependencyService.Get<IContainerService>();
-                    _container.Open(AppSettings.Rios.FilePath, _container.PasswordEntryID, false);
+                    _container?.Close(true);
+                    _container = null;
+                    if (_container == null)
+                    {
+                        _container = DependencyService.Get<IContainerService>();
+                        _container.Open(AppSettings.Rios.FilePath, _container.PasswordEntryID, false);
+                    }
+                    AppSettings.WelsatroInit = false;
                 }
-                AppSettings.WelsatroInit = false;
             }
 
             var fileName = context.Request.Url.AbsolutePath;
@@ -66,7 +70,7 @@ namespace ObroZa.Providers
                 {
                     try
                     {
-                        var stream = _container.OpenFile(fileName, _container.PasswordEntryID, "");
+                        using var stream = _container.OpenFile(fileName, _container.PasswordEntryID, "");
                         context.Response.ContentType = Tools.ContentTypes.TryGetValue(System.IO.Path.GetExtension(fileName), out var contentType) ? contentType : Tools.StandardContentType;
 
                         context.Response.ContentLength64 = stream.Length;
@@ -85,6 +89,7 @@ namespace ObroZa.Providers
                     catch (Exception ex)
                     {
                         _ = ex.HResult;
+                        throw;
                     }
                     context.Response.StatusCode = (int)HttpStatusCode.OK;
                     context.Response.OutputStream.Flush();
